@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using DG.Tweening;
+
+namespace CandyWar {
+    /// <summary>
+    /// Popup that shows the unlock condition of a locked character or theme.
+    /// </summary>
+    public class UnlockConditionController : MonoBehaviour {
+        [SerializeField] private Text _conditionText;
+        [SerializeField] private BaseAnimationController _animationController;
+
+        public void Show(ProductItem item) {
+            _animationController.In();
+            var text = "";
+            if (item.GetType() == typeof(CharacterItem)) {
+                var theme = (CharacterItem)item;
+                // The localized text for the unlockStats key is used as a format string; {0}
+                // receives unlockValue.
+                text = string.Format(LocalizationManager.instance.GetText(theme.character.unlockStats), theme.character.unlockValue);
+            }
+            else {
+                // Any item that is not exactly CharacterItem is cast to ThemeItem, and the cast
+                // throws for other types.
+                var theme = (ThemeItem)item;
+                text = string.Format(LocalizationManager.instance.GetText(theme.theme.unlockStats), theme.theme.unlockValue);
+            }
+            _conditionText.text = text;
+        }
+
+        public void Back() {
+            _animationController.Out(null);
+        }
+    }
+}

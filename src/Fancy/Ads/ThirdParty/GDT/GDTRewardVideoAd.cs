@@ -1,0 +1,110 @@
+using System;
+using UnityEngine;
+
+namespace Fancy.Ads.ThirdParty.GDT
+{
+    public class GDTRewardVideoAd : GDTBaseAd
+    {
+        private AndroidJavaObject _nativeVideAd;
+        private static bool needResetAudioListener = false;
+        public GDTRewardVideoAd(GDTAndroidNative androidNative, string adId) : base(androidNative, adId)
+        {
+        }
+
+        /// <summary>
+        /// A new RewardVideoAD replaces the previous object on each load; the old listener can
+        /// still fire.
+        /// </summary>
+        protected override void LoadNativeAd()
+        {
+            Debug.Log("load reward video....");
+            AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
+            {
+                _nativeAdObject = new AndroidJavaObject("com.qq.e.ads.rewardvideo.RewardVideoAD", _androidNative.activity, _androidNative.appId, _adId, new RewardVideoADListener(this));
+                _nativeAdObject.Call("loadAD");
+            });
+            _androidNative.RunOnUIThread(runnable);
+        }
+
+        protected override void ShowNativeAd()
+        {
+            Debug.Log("show reward video....");
+
+            AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
+            {
+                // Does nothing if no load has started yet.
+                if (_nativeAdObject == null)
+                {
+                    return;
+                }
+                _nativeAdObject.Call("showAD");
+            });
+            _androidNative.RunOnUIThread(runnable);
+        }
+
+        public class RewardVideoADListener : AndroidJavaProxy
+        {
+            GDTRewardVideoAd _rewardVideoAd;
+
+            public RewardVideoADListener(GDTRewardVideoAd rewardVideoAd) : base("com.qq.e.ads.rewardvideo.RewardVideoADListener")
+            {
+                _rewardVideoAd = rewardVideoAd;
+            }
+
+            void onADLoad()
+            {
+                // Local clock ticks and the SDK expire timestamp are only logged, in different
+                // units; expiry is not enforced.
+                var crshTs = System.DateTime.Now.Ticks;
+                long exts = _rewardVideoAd._nativeAdObject.Call<long>("getExpireTimestamp");
+                Debug.Log("onADLoad..."+ crshTs+", "+ exts);
+                AndroidAd.HandleNativeAdLoaded(_rewardVideoAd, _rewardVideoAd._nativeAdObject);
+            }
+
+            void onVideoCached()
+            {
+            }
+
+            void onADShow()
+            {
+
+            }
+
+            void onADExpose()
+            {
+
+            }
+
+            /// <summary>
+            /// Only onReward reports Finished. Closing without a reward sends nothing, so there is
+            /// no Skipped result for GDT.
+            /// </summary>
+            void onReward()
+            {
+                Debug.Log("onReward...");
+                HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
+            }
+
+            void onADClick()
+            {
+            }
+
+            void onVideoComplete()
+            {
+
+            }
+
+            void onADClose()
+            {
+            }
+
+            void onError(AndroidJavaObject adError)
+            {
+                Debug.Log("onError...");
+                int errorCode = adError.Call<int>("getErrorCode");
+                string errorMsg = adError.Call<string>("getErrorMsg");
+                HandleNativeAdError(_rewardVideoAd, errorCode, errorMsg);
+            }
+        }
+    }
+}

@@ -1,0 +1,132 @@
+using UnityEngine;
+
+namespace Fancy.Ads.ThirdParty.MeiZu
+{
+    /// <summary>
+    /// Banner shown in a container at the bottom of the screen. The size and slide-time constants
+    /// are not used by this class.
+    /// </summary>
+    public class MZBannerAd : MZBaseAd
+    {
+        public const int BannerWidth = 1080;
+        public const int BannerHeight = 169;
+        public const int BannerSlideTime = 30000;
+
+        private AndroidJavaObject _frameLayout;
+        private AndroidJavaObject _relativeLayout;
+
+        public MZBannerAd(MZAndroidNative androidNative, string adId) : base(androidNative, adId)
+        {
+            // Set so that Destroy calls this method name on the native banner object.
+            _nativeDestroyFunction = "onDestory";
+        }
+
+        /// <summary>
+        /// Each load adds a new overlay to the content view and creates a new SQBanner, while the
+        /// older views stay attached.
+        /// </summary>
+        protected override void LoadNativeAd()
+        {
+            AndroidJavaRunnable r = delegate
+            {
+                AndroidJavaObject activity = _androidNative.activity;
+                AndroidJavaObject resouceJavaObject = activity.Call<AndroidJavaObject>("getResources");
+                int resouceId = resouceJavaObject.Call<int>("getIdentifier", "content", "id", "android");
+                AndroidJavaObject contentView = activity.Call<AndroidJavaObject>("findViewById", resouceId);
+
+                _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
+
+                AndroidJavaObject relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+
+                contentView.Call("addView", _relativeLayout, relativeParam);
+
+                _frameLayout = new AndroidJavaObject("android.widget.FrameLayout", activity);
+
+                // Full width (-1), wrap height (-2), with rule 12 (ALIGN_PARENT_BOTTOM) to pin the
+                // banner to the bottom.
+                AndroidJavaObject frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
+                frameParam.Call("addRule", 12);
+
+                _relativeLayout.Call("addView", _frameLayout, frameParam);
+
+                // The SDK renders into _frameLayout. Errors come back later through
+                // BannerListener.
+                _nativeAdObject = new AndroidJavaObject("com.shenqi.sqsdk.SQBanner", activity, _adId, _frameLayout, new BannerListener(this));
+
+                // Loaded is reported once the object is created, before any ad content arrives. A
+                // later failure comes through onAdError.
+                HandleNativeAdLoaded(this, _nativeAdObject);
+            };
+            _androidNative.RunOnUIThread(r);
+        }
+
+        /// <summary>
+        /// The null check happens before the runnable is queued. A show that arrives before the
+        /// load runnable has run is therefore only logged.
+        /// </summary>
+        protected override void ShowNativeAd()
+        {
+            if (_relativeLayout != null)
+            {
+                AndroidJavaRunnable r = delegate
+                {
+                    _relativeLayout.Call("setVisibility", 0);
+                };
+                _androidNative.RunOnUIThread(r);
+            }
+            else
+            {
+                Debug.Log("Banner is not prepared.");
+            }
+        }
+
+        /// <summary>
+        /// 8 is View.GONE. The native banner is not destroyed.
+        /// </summary>
+        protected override void HideNativeAd()
+        {
+            if (_relativeLayout == null) Debug.Log("relative layout == null");
+            if (_relativeLayout != null)
+            {
+                AndroidJavaRunnable r = delegate
+                {
+                    _relativeLayout.Call("setVisibility", 8);
+                };
+                _androidNative.RunOnUIThread(r);
+            }
+        }
+
+        private class BannerListener : AndroidJavaProxy
+        {
+            private MZBaseAd _bannerAd;
+
+            public BannerListener(MZBaseAd bannerAd) : base("com.shenqi.sdk.listener.BannerListener")
+            {
+                _bannerAd = bannerAd;
+            }
+
+            public void onAdShow()
+            {
+                Debug.Log("BannerListener onAdShow");
+            }
+
+            public void onAdClick()
+            {
+                Debug.Log("BannerListener onAdClick");
+            }
+
+            /// <summary>
+            /// All banner errors use code -1.
+            /// </summary>
+            public void onAdError(string error)
+            {
+                HandleNativeAdError(_bannerAd, -1, error);
+            }
+
+            public void onAdClose()
+            {
+                Debug.Log("BannerListener onAdClose");
+            }
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using UnityEngine;
+
+namespace Fancy.Ads.ThirdParty.Oppo
+{
+    /// <summary>
+    /// OPPO banner, full-width at the bottom of a full-screen RelativeLayout.
+    /// </summary>
+    public class OppoBannerAd : OppoBaseAd
+    {
+        private AndroidJavaObject _relativeLayout;
+
+        public OppoBannerAd(OppoAndroidNative androidNative, string adId) : base(androidNative, adId)
+        {
+        }
+
+        protected override void LoadNativeAd()
+        {
+            AndroidJavaRunnable runnable = () =>
+            {
+                this.CreateContainer();
+
+                this._nativeAdObject = new AndroidJavaObject("com.oppo.mobad.api.ad.BannerAd",
+                    _androidNative.activity, _adId);
+                _nativeAdObject.Call("setAdListener", new IBannerAdListener(this));
+
+                // getAdView is read straight after loadAd; if it returns null, the banner is never
+                // attached.
+                this._nativeAdObject.Call("loadAd");
+
+                AndroidJavaObject obj = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
+
+                if (obj != null)
+                {
+                    // MATCH_PARENT width and WRAP_CONTENT height; rule 12 is ALIGN_PARENT_BOTTOM.
+                    AndroidJavaObject layoutParam =
+                        new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams",
+                            (-1), (-2));
+
+                    layoutParam.Call("addRule", (12));
+
+
+                    _relativeLayout.Call("addView", obj, layoutParam);
+                }
+
+                // Loaded is reported as soon as load is requested, not when onAdReady arrives,
+                // which is ignored.
+                HandleNativeAdLoaded(this, _nativeAdObject);
+            };
+
+            this._androidNative.RunOnUIThread(runnable);
+        }
+
+
+        protected override void ShowNativeAd()
+        {
+            Debug.Log("show banner ....");
+            AndroidJavaRunnable runnable = () =>
+            {
+                if (this._relativeLayout != null)
+                {
+                    this._relativeLayout.Call("setVisibility", 0);
+                }
+            };
+            this._androidNative.RunOnUIThread(runnable);
+        }
+
+        protected override void HideNativeAd()
+        {
+            Debug.Log("hide banner....");
+            AndroidJavaRunnable runnable = () =>
+            {
+                if (this._relativeLayout != null)
+                {
+                    this._relativeLayout.Call("setVisibility", 8);
+                }
+            };
+
+            this._androidNative.RunOnUIThread(runnable);
+        }
+
+        /// <summary>
+        /// Each call adds one more match-parent RelativeLayout to the content root.
+        /// </summary>
+        private void CreateContainer()
+        {
+            AndroidJavaObject activity = this._androidNative.activity;
+
+            var resources = activity.Call<AndroidJavaObject>("getResources");
+            var layoutId = resources.Call<int>("getIdentifier", "content", "id", "android");
+            var containerLayout = activity.Call<AndroidJavaObject>("findViewById", layoutId);
+
+
+            this._relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
+            var frameLayoutParams =
+                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+
+            containerLayout.Call("addView", this._relativeLayout, frameLayoutParams);
+        }
+
+        private class IBannerAdListener : AndroidJavaProxy
+        {
+            private OppoBannerAd _interactionAd;
+
+            public IBannerAdListener(OppoBannerAd interactionAd) : base(
+                "com.oppo.mobad.api.listener.IBannerAdListener")
+            {
+                _interactionAd = interactionAd;
+            }
+
+            public void onAdShow()
+            {
+            }
+
+            /// <summary>
+            /// Failure is the only banner event passed on; the code is always -1.
+            /// </summary>
+            public void onAdFailed(string message)
+            {
+                HandleNativeAdError(_interactionAd, -1, message);
+            }
+
+            public void onAdReady()
+            {
+            }
+
+            public void onAdClick()
+            {
+            }
+
+            public void onAdClose()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,141 @@
+using UnityEngine;
+
+namespace Fancy.Ads.ThirdParty.Vivo
+{
+    /// <summary>
+    /// Banner that is put inside its own RelativeLayout over the activity content, so it can be
+    /// shown and hidden by toggling visibility.
+    /// </summary>
+    public class VivoBannerAd : VivoBaseAd
+    {
+        class IAdListener : AndroidJavaProxy
+        {
+            private VivoBannerAd _interactionAd;
+
+            public IAdListener(VivoBannerAd interactionAd) : base("com.vivo.mobilead.listener.IAdListener")
+            {
+                _interactionAd = interactionAd;
+            }
+
+            public void onAdShow()
+            {
+            }
+
+            public void onAdFailed(AndroidJavaObject vivoAdError)
+            {
+                int code = vivoAdError.Call<int>("getErrorCode");
+                string msg = vivoAdError.Call<string>("getErrorMsg");
+                HandleNativeAdError(_interactionAd, code, msg);
+            }
+
+            public void onAdReady()
+            {
+            }
+
+            public void onAdClick()
+            {
+            }
+
+            public void onAdClosed()
+            {
+            }
+        }
+
+        private AndroidJavaObject _relativeLayout;
+
+        public VivoBannerAd(VivoAndroidNative androidNative, string adId) : base(androidNative, adId)
+        {
+        }
+
+
+
+        /// <summary>
+        /// Builds a new native banner on each load. Its view is attached only while no layout
+        /// exists yet, so only the first load reports loaded.
+        /// </summary>
+        protected override void LoadNativeAd()
+        {
+            AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
+            {
+                AndroidJavaObject builder =
+                    new AndroidJavaObject("com.vivo.mobilead.banner.BannerAdParams$Builder", _adId);
+                AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
+                _nativeAdObject = new AndroidJavaObject("com.vivo.mobilead.banner.VivoBannerAd",
+                    _androidNative.activity, objBuilders, new IAdListener(this));
+                Debug.Log("banner init ....");
+                AndroidJavaObject ad2 = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
+                if (ad2 != null)
+                {
+                    if (_relativeLayout == null)
+                    {
+                        AndroidJavaObject activity = _androidNative.activity;
+                        int content = activity.Call<AndroidJavaObject>("getResources")
+                            .Call<int>("getIdentifier", "content", "id", "android");
+                        AndroidJavaObject container = activity.Call<AndroidJavaObject>("findViewById", content);
+                        _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
+                        // -1, -1 is MATCH_PARENT for both sides, so the holder layout covers the
+                        // whole screen.
+                        AndroidJavaObject param =
+                            new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                        container.Call("addView", _relativeLayout, param);
+                        AndroidJavaObject @params =
+                            new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
+                        // 12 is RelativeLayout.ALIGN_PARENT_BOTTOM, which pins the banner to the
+                        // bottom edge.
+                        @params.Call("addRule", 12);
+                        _relativeLayout.Call("addView", ad2, @params);
+                        // Loaded is reported as soon as the view is attached, not from onAdReady.
+                        HandleNativeAdLoaded(this, _nativeAdObject);
+                    }
+                }
+                else
+                {
+                    Debug.LogWarning("banner view == null");
+                }
+            });
+            _androidNative.RunOnUIThread(runnable);
+        }
+
+        protected override void ShowNativeAd()
+        {
+            Debug.Log("show banner ....");
+            AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
+            {
+                if (_relativeLayout != null)
+                {
+                    // 0 is View.VISIBLE.
+                    _relativeLayout.Call("setVisibility", 0);
+                }
+            });
+            _androidNative.RunOnUIThread(runnable);
+        }
+
+        protected override void HideNativeAd()
+        {
+            Debug.Log("hide banner....");
+            if (_relativeLayout == null)
+                Debug.Log("relative layout == null");
+            if (_relativeLayout != null)
+            {
+                AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
+                {
+                    // 8 is View.GONE, so the hidden banner takes no layout space.
+                    _relativeLayout.Call("setVisibility", 8);
+                });
+                _androidNative.RunOnUIThread(runnable);
+            }
+        }
+
+        /// <summary>
+        /// Hides the layout directly on the UI thread without the logging of HideNativeAd.
+        /// </summary>
+        public override void Hide()
+        {
+            if (_relativeLayout != null)
+            {
+                AndroidJavaRunnable runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", 8); });
+                _androidNative.RunOnUIThread(runnable);
+            }
+        }
+    }
+}

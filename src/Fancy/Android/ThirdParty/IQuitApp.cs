@@ -1,0 +1,7 @@
+namespace Fancy.Android.ThirdParty
+{
+    public interface IQuitApp
+    {
+        void HandleMonoUpdate();
+    }
+}
