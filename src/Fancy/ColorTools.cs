@@ -23,7 +23,7 @@ namespace Fancy {
         }
 
         /// 根据 string 类型的 Hex 值得到对应的颜色
-        public static Color GetColorFromHex(string hexString) {
+        public static Color GetColorFromHex(this string hexString) {
             // 移除开头的 # 符号
             if (hexString.StartsWith("#", System.StringComparison.Ordinal)) {
                 hexString = hexString.Substring(1);
