@@ -237,7 +237,7 @@ namespace CandyWar
 				AdsHistory.instance.fullScreenVideoCounter = 0;
 
 				var result = ad.result;
-				if (result == AdResult.Success)
+				if (result == AdResult.Finished)
 				{
 					AdsHistory.instance.videoAdsTotal++;
 					AdsHistory.instance.Save();

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Extentions;
 
 namespace CandyWar
 {
@@ -143,7 +142,7 @@ namespace CandyWar
 			_state = State.PlayAds;
 
 			Ads.ShowAdOnce(AdType.RewardVideo, (ad) => {
-				if(ad.result == AdResult.Success)
+				if(ad.result == AdResult.Finished)
 				{
 					StartPrizeAnimation();
 			

@@ -140,7 +140,7 @@ public class ResurrectController : MonoBehaviour {
 	{
 		_state = State.End;
 
-		if(_adObject.result == AdResult.Success)
+		if(_adObject.result == AdResult.Finished)
 		{
 			_uISecondChanceEvent.Raise();
 

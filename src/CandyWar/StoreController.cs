@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.Advertisements;
-using DG.Tweening;
-using PathologicalGames;
 using UnityEngine.SceneManagement;
 
 namespace CandyWar {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using PathologicalGames;
-using SimpleJson;
 
 namespace CandyWar {
     /// <summary>

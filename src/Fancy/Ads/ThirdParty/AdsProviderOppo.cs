@@ -1,6 +1,5 @@
 using System;
 using Fancy.Ads.ThirdParty.Oppo;
-using Fancy.InfoProvider;
 using UnityEngine;
 
 namespace Fancy.Ads.ThirdParty

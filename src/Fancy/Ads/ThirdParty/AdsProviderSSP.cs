@@ -1,5 +1,4 @@
 using Fancy.Ads.ThirdParty.SSP;
-using Fancy.InfoProvider;
 using UnityEngine;
 
 namespace Fancy.Ads.ThirdParty

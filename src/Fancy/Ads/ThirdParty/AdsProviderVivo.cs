@@ -1,6 +1,5 @@
 using System;
 using Fancy.Ads.ThirdParty.Vivo;
-using Fancy.InfoProvider;
 using UnityEngine;
 
 namespace Fancy.Ads.ThirdParty

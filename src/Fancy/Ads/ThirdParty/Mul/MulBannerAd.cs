@@ -1,4 +1,3 @@
-using Fancy.ResourceManager;
 using UnityEngine;
 
 namespace Fancy.Ads.ThirdParty.Mul

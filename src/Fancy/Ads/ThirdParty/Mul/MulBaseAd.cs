@@ -1,5 +1,4 @@
 using System;
-using Fancy.ResourceManager;
 using UnityEngine;
 
 namespace Fancy.Ads.ThirdParty.Mul
