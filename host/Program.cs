@@ -1,0 +1,76 @@
+// The start: does the engine's part for the game. It registers the scenes (built in code with the
+// objects, serialized values and event wiring that the scene files would hold), loads the first,
+// runs frames on simulated time and takes typed input, one command a line.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CandyWar.Host
+{
+    public static class Program
+    {
+        public const float FrameTime = 1f / 60f;
+
+        public static int Main(string[] args)
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Scenes.Register();
+            Engine.LoadScene(Scenes.First);
+            string line;
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Console.WriteLine("> " + line);
+                if (!Execute(line)) break;
+            }
+            Engine.Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
+            return 0;
+        }
+
+        static bool Execute(string line)
+        {
+            var parts = line.Split(new[] { ' ' }, 2);
+            var arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "wait":
+                    float seconds = float.Parse(arg, CultureInfo.InvariantCulture);
+                    for (float t = 0; t < seconds - 1e-4f && !Application.quitRequested; t += FrameTime) Engine.Step(FrameTime);
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("Unknown command: " + line);
+                    break;
+            }
+            return true;
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>Prints every active Text by object path, then the active Buttons.</summary>
+        static void PrintScreen()
+        {
+            var all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToArray();
+            foreach (var text in all.SelectMany(go => go.GetComponents<Text>()))
+            {
+                if (text.enabled) Console.WriteLine("[text] " + PathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
+            }
+            foreach (var button in all.SelectMany(go => go.GetComponents<Button>()))
+            {
+                if (button.enabled) Console.WriteLine("[button] " + button.name + (button.interactable ? "" : " (not interactable)"));
+            }
+        }
+    }
+}
