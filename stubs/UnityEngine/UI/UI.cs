@@ -26,7 +26,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        public Font font;
+        public Font font = new Font();
         public int fontSize = 14;
         public FontStyle fontStyle;
         public TextAnchor alignment;
