@@ -99,6 +99,9 @@ namespace Fancy.Ads.ThirdParty
 
         protected bool _showRequested;
 
+        protected const int MATCH_PARENT = AndroidConstants.MATCH_PARENT;
+        protected const int WRAP_CONTENT = AndroidConstants.WRAP_CONTENT;
+
         #endregion
 
         #region AbstractMethods

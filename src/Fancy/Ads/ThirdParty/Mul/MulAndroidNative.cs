@@ -88,7 +88,7 @@ namespace Fancy.Ads.ThirdParty.Mul
                 // different certificates are never mixed.
                 AndroidJavaObject md = msClass.CallStatic<AndroidJavaObject>("getInstance", "SHA");
                 byte[] b = signature.Call<byte[]>("toByteArray");
-                md.Call<byte>("update", b);
+                md.Call("update", b);
                 string key = new AndroidJavaClass("android.util.Base64").CallStatic<string>("encodeToString", md.Call<byte[]>("digest"), 0);
                 Debug.Log("key:" + key);
                 Debug.Log("key length: " + key.Length);

@@ -1,0 +1,104 @@
+// Stand-in for the Android widgets that the ad code builds (View, RelativeLayout, FrameLayout and their LayoutParams)
+// and android.widget.Toast, whose text prints through Debug.Log.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Android
+{
+    public class View
+    {
+        public const int VISIBLE = 0;
+        public const int GONE = 8;
+        public readonly string name;
+        public int visibility;
+        public ViewGroup parent;
+        public LayoutParams layoutParams;
+
+        public View(string name) { this.name = name; }
+
+        public void setVisibility(int visibility) { this.visibility = visibility; }
+
+        /// <summary>Stand-in only: on screen, with every parent visible.</summary>
+        public bool shown { get { return visibility == VISIBLE && (parent == null || parent.shown); } }
+    }
+
+    public class ViewGroup : View
+    {
+        public readonly List<View> children = new List<View>();
+
+        public ViewGroup(string name) : base(name) { }
+
+        public void addView(View child, LayoutParams layoutParams)
+        {
+            child.parent = this;
+            child.layoutParams = layoutParams;
+            children.Add(child);
+        }
+
+        public void removeView(View child)
+        {
+            children.Remove(child);
+            child.parent = null;
+        }
+    }
+
+    [JavaClass("android.widget.FrameLayout")]
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Activity context) : base("FrameLayout") { }
+    }
+
+    [JavaClass("android.widget.RelativeLayout")]
+    public class RelativeLayout : ViewGroup
+    {
+        public RelativeLayout(Activity context) : base("RelativeLayout") { }
+    }
+
+    public class LayoutParams
+    {
+        public readonly int width;
+        public readonly int height;
+
+        public LayoutParams(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    [JavaClass("android.widget.FrameLayout$LayoutParams")]
+    public class FrameLayoutParams : LayoutParams
+    {
+        public FrameLayoutParams(int width, int height) : base(width, height) { }
+    }
+
+    [JavaClass("android.widget.RelativeLayout$LayoutParams")]
+    public class RelativeLayoutParams : LayoutParams
+    {
+        public readonly List<int> rules = new List<int>();
+
+        public RelativeLayoutParams(int width, int height) : base(width, height) { }
+
+        public void addRule(int verb) { rules.Add(verb); }
+    }
+
+    [JavaClass("android.widget.Toast")]
+    public class Toast
+    {
+        public const int LENGTH_SHORT = 0;
+        public readonly string text;
+        public bool showing;
+
+        Toast(string text) { this.text = text; }
+
+        public static Toast makeText(Activity context, string text, int duration) { return new Toast(text); }
+
+        public void show()
+        {
+            showing = true;
+            Debug.Log("[Toast] " + text);
+        }
+
+        public void cancel() { showing = false; }
+    }
+}
