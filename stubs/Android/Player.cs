@@ -50,7 +50,7 @@ namespace Android
         public readonly FrameLayout content;
         readonly HashSet<string> _granted = new HashSet<string>();
 
-        public Activity() { content = new FrameLayout(this); }
+        public Activity() { content = new FrameLayout(this) { isWindowContent = true }; }
 
         public void runOnUiThread(AndroidJavaRunnable action) { action(); }
         public Resources getResources() { return new Resources(); }

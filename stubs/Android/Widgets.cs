@@ -13,13 +13,14 @@ namespace Android
         public int visibility;
         public ViewGroup parent;
         public LayoutParams layoutParams;
+        internal bool isWindowContent;
 
         public View(string name) { this.name = name; }
 
         public void setVisibility(int visibility) { this.visibility = visibility; }
 
-        /// <summary>Stand-in only: on screen, with every parent visible.</summary>
-        public bool shown { get { return visibility == VISIBLE && (parent == null || parent.shown); } }
+        /// <summary>Stand-in only: on screen, in the activity's content with every parent visible.</summary>
+        public bool shown { get { return visibility == VISIBLE && (parent != null ? parent.shown : isWindowContent); } }
     }
 
     public class ViewGroup : View

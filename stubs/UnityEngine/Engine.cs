@@ -55,7 +55,11 @@ namespace UnityEngine
         /// <summary>Clears every object and all static engine state; the registered scenes stay.</summary>
         public static void Reset()
         {
-            foreach (var go in s_objects.ToArray()) go.destroyed = true;
+            foreach (var go in s_objects.ToArray())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             s_objects.Clear();
             s_coroutines.Clear();
             s_invokes.Clear();
