@@ -8,7 +8,6 @@ namespace Android
     public class View
     {
         public const int VISIBLE = 0;
-        public const int GONE = 8;
         public readonly string name;
         public int visibility;
         public ViewGroup parent;

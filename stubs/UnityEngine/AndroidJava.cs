@@ -27,7 +27,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        static Dictionary<string, Type> s_classes = new Dictionary<string, Type>();
+        static readonly Dictionary<string, Type> s_classes = new Dictionary<string, Type>();
         const BindingFlags Any = BindingFlags.Public | BindingFlags.FlattenHierarchy;
 
         readonly Type _type;
@@ -52,11 +52,7 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { Method(methodName, BindingFlags.Static, args, false); }
         public T CallStatic<T>(string methodName, params object[] args) { return Cast<T>(Method(methodName, BindingFlags.Static, args, true)); }
         public T Get<T>(string fieldName) { return Cast<T>(Field(fieldName, BindingFlags.Instance).GetValue(instance)); }
-        public void Set<T>(string fieldName, T value) { Field(fieldName, BindingFlags.Instance).SetValue(instance, Unwrap(value)); }
         public T GetStatic<T>(string fieldName) { return Cast<T>(Field(fieldName, BindingFlags.Static).GetValue(null)); }
-        public void SetStatic<T>(string fieldName, T value) { Field(fieldName, BindingFlags.Static).SetValue(null, Unwrap(value)); }
-
-        public override string ToString() { return _type.Name + (instance == null ? "" : ": " + instance); }
 
         object Method(string name, BindingFlags flags, object[] args, bool returns)
         {
