@@ -13,6 +13,7 @@ namespace CandyWar.Host
         public static void Build()
         {
             BuildData();
+            Add<Fancy.Android.AndroidQuitApp>(Obj("AndroidQuitApp"));
         }
 
         static void BuildData()

@@ -42,6 +42,10 @@ namespace CandyWar.Host
                     float seconds = float.Parse(arg, CultureInfo.InvariantCulture);
                     for (float t = 0; t < seconds - 1e-4f && !Application.quitRequested; t += FrameTime) Engine.Step(FrameTime);
                     break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    Engine.Step(FrameTime);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
