@@ -9,7 +9,10 @@ namespace CandyWar.Tests
         {
             using (var host = new Host())
             {
-                var output = host.Run("wait 1", "screen", "wait 1");
+                var output = host.Run("wait 1.5", "screen", "wait 2");
+                Assert.Contains("permission dialog", output);
+                Assert.Contains("Mul inited", output);
+                Assert.DoesNotContain("showing Mul interstitial", output);
                 Assert.Contains("jinruyouxi", output);
                 Assert.DoesNotContain(CandyWar.Host.EntranceScene.Advice, output);
                 Assert.Contains("Scene loaded: 2 Game", output);
@@ -22,7 +25,9 @@ namespace CandyWar.Tests
                 Assert.Equal("1", (string)host.Saved("Pets")["unlockedPets"][0]["id"]);
 
                 host.Edit("PlayData", d => d["_gemBalance"] = 42);
-                output = host.Run("wait 2");
+                output = host.Run("wait 6");
+                Assert.True(output.IndexOf("showing Mul interstitial") < output.IndexOf("Scene loaded: 1 Entrance"), output);
+                Assert.Contains("Scene loaded: 2 Game", output);
                 Assert.DoesNotContain("Data version is changed.", output);
                 Assert.Equal(42, (int)host.Saved("PlayData")["_gemBalance"]);
             }
@@ -33,7 +38,7 @@ namespace CandyWar.Tests
         {
             using (var host = new Host { language = "zh_CN.UTF-8" })
             {
-                var output = host.Run("wait 1", "screen");
+                var output = host.Run("wait 2", "screen");
                 Assert.Contains("AdvicePanel/AdviceText: " + CandyWar.Host.EntranceScene.Advice, output);
             }
         }
@@ -43,17 +48,17 @@ namespace CandyWar.Tests
         {
             using (var host = new Host())
             {
-                host.Run("wait 2");
+                host.Run("wait 3");
                 host.SetPref("Data_Version", 0);
                 host.Edit("PlayData", d => d["_gemBalance"] = 7);
-                var output = host.Run("wait 2");
+                var output = host.Run("wait 6");
                 Assert.Contains("Data version is changed.", output);
                 Assert.Equal(7, (int)host.Saved("PlayData")["_gemBalance"]);
                 Assert.Equal(1, (int)host.Prefs["Data_Version"]);
 
                 host.SetPref("Data_Version", 0);
                 host.SetPref("PlayData", "{not json");
-                output = host.Run("wait 2");
+                output = host.Run("wait 6");
                 Assert.Contains("Exception", output);
                 Assert.Equal(1, (int)host.Saved("PlayData")["_gemBalance"]);
                 Assert.Equal(1, (int)host.Prefs["Data_Version"]);
