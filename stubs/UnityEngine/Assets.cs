@@ -50,5 +50,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Material() { }
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
+        public bool HasProperty(string name) { return name == "_Color" || name == "_MainTex"; }
     }
 }

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace CandyWar
+{
+    /// <summary>
+    /// The power-ups running now, shared by the objects that hold this asset.
+    /// </summary>
+    [CreateAssetMenu]
+    public class PowerUpList : ScriptableObject
+    {
+        public List<PowerUp> Items = new List<PowerUp>();
+
+        public void Add(PowerUp powerUp)
+        {
+            Items.Add(powerUp);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace CandyWar
+{
+    public class VibrationController : UnitySingleton<VibrationController>
+    {
+        /// <summary>
+        /// A short vibration, only when the player has vibration on in the settings.
+        /// </summary>
+        public void Impact()
+        {
+            if (GameSettings.instance != null && GameSettings.instance.vibrationOn)
+            {
+                Handheld.Vibrate();
+            }
+        }
+    }
+}
