@@ -6,7 +6,6 @@ namespace CandyWar
     /// <summary>
     /// The enemies alive in the level, shared by the objects that hold this asset.
     /// </summary>
-    [CreateAssetMenu]
     public class EnemyList : ScriptableObject
     {
         public List<EnemyController> Items = new List<EnemyController>();

@@ -6,7 +6,6 @@ namespace CandyWar
     /// <summary>
     /// The power-ups running now, shared by the objects that hold this asset.
     /// </summary>
-    [CreateAssetMenu]
     public class PowerUpList : ScriptableObject
     {
         public List<PowerUp> Items = new List<PowerUp>();

@@ -9,7 +9,7 @@ namespace CandyWar
         /// </summary>
         public void Impact()
         {
-            if (GameSettings.instance != null && GameSettings.instance.vibrationOn)
+            if (GameSettings.instance.vibrationOn)
             {
                 Handheld.Vibrate();
             }
