@@ -23,7 +23,10 @@ namespace CandyWar.Host
                 Language("English", "english", "en"),
                 Language("Chinese", "chinese", "zh"),
             };
-            UserDataBundle.instance.LoadAll(1);
+            Add<UserDataLoader>(Obj("UserDataLoader"))
+                .Set("gameplay", ScriptableObject.CreateInstance<Gameplay>())
+                .Set("gameSession", ScriptableObject.CreateInstance<SessionStats>())
+                .Set("gemSettings", ScriptableObject.CreateInstance<GemSettings>());
             Add<CharacterDatabase>(Obj("CharacterDatabase")).Set("characterDefinitions", new[]
             {
                 Character("1", "Candy", "gamePlayed", 0),
