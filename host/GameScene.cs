@@ -10,10 +10,34 @@ namespace CandyWar.Host
 {
     public static partial class GameScene
     {
+        // The objects that more than one part of the scene wires to.
+        static GameObject canvas;
+        static GameManager gameManager;
+        static Fancy.GameEvent restartEvent;
+        static Fancy.GameEvent secondChanceEvent;
+        static MainMenuController mainMenu;
+        static LevelInfoController levelInfo;
+
         public static void Build()
         {
             BuildData();
+            canvas = UI("Canvas", null);
+            canvas.AddComponent<Canvas>();
+            restartEvent = ScriptableObject.CreateInstance<Fancy.GameEvent>();
+            secondChanceEvent = ScriptableObject.CreateInstance<Fancy.GameEvent>();
+            BuildWorld();
+            BuildMenus();
+            WireWorldToMenus();
             Add<Fancy.Android.AndroidQuitApp>(Obj("AndroidQuitApp"));
+        }
+
+        /// <summary>A listener that calls target.method when the event is raised.</summary>
+        static void Listen(Fancy.GameEvent gameEvent, Object target, string method)
+        {
+            var listener = Add<Fancy.GameEventListener>(Obj(method + "Listener"));
+            listener.Event = gameEvent;
+            listener.Response = new UnityEngine.Events.UnityEvent();
+            Wire(listener.Response, target, method);
         }
 
         static void BuildData()

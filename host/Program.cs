@@ -46,6 +46,22 @@ namespace CandyWar.Host
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     Engine.Step(FrameTime);
                     break;
+                case "click":
+                    Click(arg);
+                    break;
+                case "touch":
+                    Input.Touch(new Vector2(float.Parse(arg, CultureInfo.InvariantCulture), Screen.height * 0.2f));
+                    Engine.Step(FrameTime);
+                    break;
+                case "release":
+                    Input.Release();
+                    Engine.Step(FrameTime);
+                    break;
+                case "pause":
+                case "resume":
+                    Engine.Broadcast("OnApplicationPause", parts[0] == "pause");
+                    Engine.Step(FrameTime);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -56,6 +72,18 @@ namespace CandyWar.Host
                     break;
             }
             return true;
+        }
+
+        /// <summary>Presses the active Button of that name (or path end), then runs a frame.</summary>
+        static void Click(string name)
+        {
+            var button = Engine.AllObjects()
+                .Where(go => go.activeInHierarchy && (go.name == name || PathOf(go.transform).EndsWith("/" + name)))
+                .Select(go => go.GetComponent<Button>())
+                .FirstOrDefault(b => b != null && b.enabled);
+            if (button == null) Console.WriteLine("No active button " + name);
+            else if (!button.Press()) Console.WriteLine("Button " + name + " is not interactable");
+            Engine.Step(FrameTime);
         }
 
         static string PathOf(Transform t)

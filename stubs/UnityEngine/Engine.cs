@@ -119,10 +119,12 @@ namespace UnityEngine
             {
                 s_building--;
             }
-            foreach (var go in s_objects.ToArray())
+            var added = s_objects.Where(go => !before.Contains(go)).ToArray();
+            foreach (var go in added)
             {
-                if (!before.Contains(go)) AwakenOne(go);
+                foreach (var c in go.components) Object.FillSerializedDefaults(c);
             }
+            foreach (var go in added) AwakenOne(go);
         }
 
         // ---- messages

@@ -157,6 +157,32 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>What the editor's serializer does to an object it saves in a scene: a serialized
+        /// field of a serializable class, an array, a list or a string is never null.</summary>
+        internal static void FillSerializedDefaults(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (var f in SerializedFields(target.GetType()))
+            {
+                var type = f.FieldType;
+                var value = f.GetValue(target);
+                if (value == null)
+                {
+                    if (type == typeof(string)) value = "";
+                    else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
+                    else if (typeof(Object).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) continue;
+                    else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType || type.IsDefined(typeof(SerializableAttribute), false)) value = Activator.CreateInstance(type, true);
+                    else continue;
+                    f.SetValue(target, value);
+                }
+                if (!type.IsValueType && type != typeof(string) && !type.IsArray && !typeof(IList).IsAssignableFrom(type)
+                    && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    FillSerializedDefaults(value, depth + 1);
+                }
+            }
+        }
+
         static object CopyValue(object value, Dictionary<Object, Object> map)
         {
             if (value == null) return null;
