@@ -17,6 +17,7 @@ namespace CandyWar.Host
         static Fancy.GameEvent secondChanceEvent;
         static MainMenuController mainMenu;
         static LevelInfoController levelInfo;
+        static PetController petController;
 
         public static void Build()
         {
@@ -49,7 +50,7 @@ namespace CandyWar.Host
             };
             Add<UserDataLoader>(Obj("UserDataLoader"))
                 .Set("gameplay", ScriptableObject.CreateInstance<Gameplay>())
-                .Set("gameSession", ScriptableObject.CreateInstance<SessionStats>())
+                .Set("gameSession", ScriptableObject.CreateInstance<SessionStats>().Set("_currentLevel", ScriptableObject.CreateInstance<LevelStats>()))
                 .Set("gemSettings", ScriptableObject.CreateInstance<GemSettings>());
             Add<CharacterDatabase>(Obj("CharacterDatabase")).Set("characterDefinitions", new[]
             {

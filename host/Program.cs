@@ -74,13 +74,17 @@ namespace CandyWar.Host
             return true;
         }
 
-        /// <summary>Presses the active Button of that name (or path end), then runs a frame.</summary>
+        /// <summary>Presses the active Button of that name (or path end), the Nth of that name when
+        /// a number follows (e.g. store items, which are clones of one name), then runs a frame.</summary>
         static void Click(string name)
         {
+            int index, space = name.LastIndexOf(' ');
+            if (space < 0 || !int.TryParse(name.Substring(space + 1), out index)) index = 1;
+            else name = name.Substring(0, space);
             var button = Engine.AllObjects()
                 .Where(go => go.activeInHierarchy && (go.name == name || PathOf(go.transform).EndsWith("/" + name)))
                 .Select(go => go.GetComponent<Button>())
-                .FirstOrDefault(b => b != null && b.enabled);
+                .Where(b => b != null && b.enabled).Skip(index - 1).FirstOrDefault();
             if (button == null) Console.WriteLine("No active button " + name);
             else if (!button.Press()) Console.WriteLine("Button " + name + " is not interactable");
             Engine.Step(FrameTime);
@@ -91,13 +95,17 @@ namespace CandyWar.Host
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
-        /// <summary>Prints every active Text by object path, then the active Buttons.</summary>
+        /// <summary>Prints every active Text by object path, then the active Sliders and Buttons.</summary>
         static void PrintScreen()
         {
             var all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToArray();
             foreach (var text in all.SelectMany(go => go.GetComponents<Text>()))
             {
                 if (text.enabled) Console.WriteLine("[text] " + PathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
+            }
+            foreach (var slider in all.SelectMany(go => go.GetComponents<Slider>()))
+            {
+                Console.WriteLine("[slider] " + PathOf(slider.transform) + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             }
             foreach (var button in all.SelectMany(go => go.GetComponents<Button>()))
             {

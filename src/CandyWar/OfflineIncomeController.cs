@@ -125,6 +125,7 @@ namespace CandyWar
 			else if (_gemEarned < 10 || WeaponProfile.instance.fireRateLevel < 1)
 			{
 				AddGems();
+				PayoutDone();
 
 				DisableAndCallback();
 				return false;

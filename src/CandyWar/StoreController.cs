@@ -125,9 +125,9 @@ namespace CandyWar {
                 ChangeSelectedItem(ref _currentCharacterItem, selectedItem);
             }
 
-            // The numerator comes from ThemeProfile even on the character tab, while the total is
-            // the character count.
-            SetUnlockCount(ThemeProfile.instance.GetUnlockedCount(), characters.Length);
+            // Unlocked characters over all characters, counted the same way as the themes on the
+            // theme tab.
+            SetUnlockCount(CharacterProfile.instance.GetUnlockedCount(), characters.Length);
 
             // If activeId matched no item and random is off, _currentCharacterItem is null here
             // and this throws.

@@ -37,7 +37,8 @@ namespace UnityEngine.Events
                 if (!call.target) continue;
                 var m = Engine.FindMethod(call.target.GetType(), call.methodName);
                 if (m == null) throw new MissingMethodException(call.target.GetType().Name, call.methodName);
-                var callArgs = m.GetParameters().Length == 0 ? new object[0] : call.argument != null ? new[] { call.argument } : args;
+                // No argument and none from the event: the editor's None, a null object.
+                var callArgs = m.GetParameters().Length == 0 ? new object[0] : call.argument != null ? new[] { call.argument } : args.Length > 0 ? args : new object[1];
                 try
                 {
                     m.Invoke(call.target, callArgs);
