@@ -14,10 +14,10 @@ namespace CandyWar.Host
             var go = UI("Upgrade", ui, false);
             var upgrade = Add<UpgradeController>(go);
             var body = UI("Body", go.transform);
-            MenuAnim<UpgradeAnimationController>(go).Set("_animationPanel", body.transform)
+            var anim = MenuAnim<UpgradeAnimationController>(go).Set("_animationPanel", body.transform)
                 .Set("_animationPanelEndedPosition", new Vector2(0f, -900f)).Set("_startGameTip", startGameTip);
             var panels = new[] { UI("WeaponPanel", body.transform), UI("PetPanel", body.transform, false), UI("IncomePanel", body.transform, false) };
-            upgrade.Set("_upgradePanels", panels).Set("_petTrialLabel", petTrialLabel);
+            upgrade.Set("_upgradePanels", panels).Set("_petTrialLabel", petTrialLabel).Set("_upgradeAnimationController", anim);
             MenuUpgrade(upgrade, panels[0], "fireRate", "FireRate");
             MenuUpgrade(upgrade, panels[0], "firePower", "FirePower");
             MenuUpgrade(upgrade, panels[2], "gem", "Gem");
@@ -48,7 +48,7 @@ namespace CandyWar.Host
                     .Set("_petOption" + n + "MaxButton", MenuText("PetMax" + n, panels[1].transform, "Max").gameObject);
             }
 
-            var close = Btn("UpgradeClose", body.transform, go.GetComponent<UpgradeAnimationController>(), "Out");
+            var close = Btn("UpgradeClose", body.transform, anim, "Out");
             Wire(close.onClick, page, "Reset");
             Wire(close.onClick, mainMenu.gameObject, "SetActive", true);
             Wire(close.onClick, upgrade, "CheckAndShowUnlockSuccessPanel");

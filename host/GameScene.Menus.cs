@@ -79,6 +79,7 @@ namespace CandyWar.Host
                 Wire(button.onClick, gemBar, "Out", 0f);
                 Wire(button.onClick, upgradeAnim, "Out");
             }
+            Wire(store.onClick, upgradeAnim, "Out");
             Wire(store.onClick, menuAnim, "Out", BuildStore(ui).gameObject);
 
             var settings = Add<SettingController>(UI("Settings", ui, false));

@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Linq;
+using CandyWar.Host;
+using Fancy.Ads;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace CandyWar.Tests
+{
+    /// <summary>The menus' rules: the classes called directly, or the game scene loaded in-process.</summary>
+    public class MenuRuleTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "candywar-menus-" + Guid.NewGuid().ToString("N"));
+
+        public MenuRuleTests()
+        {
+            Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
+            Engine.Reset();
+            Gameplay.Choose(ScriptableObject.CreateInstance<Gameplay>());
+            UserDataBundle.instance.DeleteAll();
+            UserDataBundle.instance.LoadAll(1);
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+
+        /// <summary>The game scene with ads up, run until the main menu is in.</summary>
+        static void LoadGameScene()
+        {
+            AdsCenter.Init();
+            Scenes.Register();
+            Engine.LoadScene(2);
+            Engine.Run(1f);
+        }
+
+        static Button Find(string name)
+        {
+            return Engine.AllObjects().Where(go => go.name == name).Select(go => go.GetComponent<Button>()).First();
+        }
+
+        static void Click(string name, float seconds = 0.5f)
+        {
+            Assert.True(Find(name).Press(), name);
+            Engine.Run(seconds);
+        }
+
+        static bool Active(string name) { return Engine.AllObjects().Any(go => go.name == name && go.activeInHierarchy); }
+
+        [Fact]
+        public void UnaffordableUpgradeMaySwapForItsVideoWhoseRewardRaisesTheLevel()
+        {
+            PlayData.instance.gemBalance = 2;
+            LoadGameScene();
+            Click("WeaponTab");
+            var upgrade = UnityEngine.Object.FindObjectOfType<UpgradeController>();
+            Assert.True(upgrade.fireRateButton.interactable);
+            upgrade.Set("_adsWeight", 0f);
+            Click("FireRate");
+            Assert.False(upgrade.fireRateButton.interactable);
+            Assert.False(Active("FireRateVideo"));
+
+            upgrade.Set("_adsWeight", 1f);
+            int videos = AdsHistory.instance.videoAdsTotal;
+            Click("FirePower");
+            Assert.Equal(0, PlayData.instance.gemBalance);
+            Assert.False(Active("FirePower"));
+            Click("FirePowerVideo", 4f);
+            Assert.Equal(2, WeaponProfile.instance.firePowerLevel);
+            Assert.Equal(videos + 1, AdsHistory.instance.videoAdsTotal);
+            Assert.True(Active("FirePower"));
+            Assert.False(Active("FirePowerVideo"));
+        }
+
+        [Fact]
+        public void PetTrialOfferedAfterLossesShowsOnTheMenuAndIsTakenByVideo()
+        {
+            LoadGameScene();
+            Assert.False(Active("PetTrialLabel"));
+            SessionStats.instance.currentLevel.availableTrialPetId = "1";
+            var menu = UnityEngine.Object.FindObjectOfType<MainMenuController>();
+            menu.gameObject.SetActive(false);
+            menu.ShowRestartGame();
+            Engine.Run(0.5f);
+            Assert.True(Active("PetTrialLabel"));
+            Click("PetTab");
+            Assert.False(Active("PetTrialLabel"));
+            Assert.True(Active("TrialLabel"));
+            Assert.True(Active("PetUpgrade1"));
+            Click("Pet1", 4f);
+            Assert.Equal("1", SessionStats.instance.currentLevel.trialPetId);
+            Assert.False(Active("TrialLabel"));
+            Assert.False(Active("PetUpgrade1"));
+            Assert.True(Active("PetMax1"));
+            Assert.True(Active("PetMax2"));
+        }
+
+        [Fact]
+        public void SoundOffMutesTheListenerAndSettingsAreSaved()
+        {
+            LoadGameScene();
+            Click("SettingsButton");
+            Click("Sound");
+            Click("Vibration");
+            Assert.Equal(0f, AudioListener.volume);
+            PlayerPrefs.Unload();
+            var saved = StorageUtility.Load<GameSettings>("Settings");
+            Assert.False(saved.soundFxOn);
+            Assert.False(saved.vibrationOn);
+            Click("Sound");
+            Assert.Equal(1f, AudioListener.volume);
+        }
+    }
+}
