@@ -100,6 +100,55 @@ namespace CandyWar.Tests
         }
 
         [Fact]
+        public void UnlockChecksUnlockWhatReachedItsValueOnceAndMarkItNew()
+        {
+            LoadGameScene();
+            Assert.Equal(-1, UnlockStats.instance.GetCurrentValue("noSuchStat"));
+            Assert.Equal(-1, UnlockStats.instance.GetCurrentValue(""));
+            PlayData.instance.currentLevel = 5;
+            PlayData.instance.bossKilledTotal = 2;
+            Assert.Equal(4, UnlockStats.instance.GetCurrentValue("passedLevel"));
+            Assert.Equal(new[] { "12" }, CharacterProfile.instance.CheckForCharactersToUnlock());
+            Assert.Equal(new[] { "2" }, ThemeProfile.instance.CheckForThemesToUnlock());
+            Assert.Equal(new[] { "2", "3" }, PetProfile.instance.CheckForPetsToUnlock());
+            Assert.Empty(CharacterProfile.instance.CheckForCharactersToUnlock());
+            Assert.Empty(PetProfile.instance.CheckForPetsToUnlock());
+            Assert.Equal(new[] { "12" }, CharacterProfile.instance.GetNewUnlockCharacters());
+            Assert.True(ThemeProfile.instance.IsThemeNewUnlocked("2"));
+            Assert.False(ThemeProfile.instance.IsThemeNewUnlocked("1"));
+        }
+
+        [Fact]
+        public void OfflineIncomeNeedsFiveMinutesAndStopsAtTheCap()
+        {
+            var income = new IncomeProfile();
+            income.lastPayoutTime = DateTime.Now.AddMinutes(-4).Ticks;
+            Assert.Equal(0, income.GetOfflineIncome());
+            income.lastPayoutTime = DateTime.Now.AddMinutes(30).Ticks;
+            Assert.Equal(0, income.GetOfflineIncome());
+            income.lastPayoutTime = DateTime.Now.AddMinutes(-60).Ticks;
+            Assert.Equal(175, income.GetOfflineIncome());
+            income.offlineIncomeLevel = 2;
+            Assert.Equal(210, income.GetOfflineIncome());
+            income.offlineIncomeLevel = 0;
+            income.lastPayoutTime = DateTime.Now.AddDays(-2).Ticks;
+            Assert.Equal(525, income.GetOfflineIncome());
+        }
+
+        [Fact]
+        public void BriefNumbersAndTextWidths()
+        {
+            Assert.Equal("999", 999L.ToBriefNumber());
+            Assert.Equal("1K", 1000L.ToBriefNumber());
+            Assert.Equal("1.36K", 1364L.ToBriefNumber());
+            Assert.Equal("-2.5M", (-2500000L).ToBriefNumber());
+            var font = new Font();
+            Assert.Equal(20, "ab".CalculateTextLength(font, 20, FontStyle.Normal));
+            Assert.Equal(30, "第1".CalculateTextLength(font, 20, FontStyle.Normal));
+            Assert.Equal(22, "ab".CalculateTextLength(font, 20, FontStyle.Bold));
+        }
+
+        [Fact]
         public void SoundOffMutesTheListenerAndSettingsAreSaved()
         {
             LoadGameScene();
