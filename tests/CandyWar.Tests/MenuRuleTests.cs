@@ -19,7 +19,6 @@ namespace CandyWar.Tests
             Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
             Engine.Reset();
             Gameplay.Choose(ScriptableObject.CreateInstance<Gameplay>());
-            UserDataBundle.instance.DeleteAll();
             UserDataBundle.instance.LoadAll(1);
         }
 
