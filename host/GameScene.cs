@@ -17,6 +17,7 @@ namespace CandyWar.Host
         static Fancy.GameEvent secondChanceEvent;
         static MainMenuController mainMenu;
         static LevelInfoController levelInfo;
+        static PetController petController;
 
         public static void Build()
         {
@@ -49,7 +50,7 @@ namespace CandyWar.Host
             };
             Add<UserDataLoader>(Obj("UserDataLoader"))
                 .Set("gameplay", ScriptableObject.CreateInstance<Gameplay>())
-                .Set("gameSession", ScriptableObject.CreateInstance<SessionStats>())
+                .Set("gameSession", ScriptableObject.CreateInstance<SessionStats>().Set("_currentLevel", ScriptableObject.CreateInstance<LevelStats>()))
                 .Set("gemSettings", ScriptableObject.CreateInstance<GemSettings>());
             Add<CharacterDatabase>(Obj("CharacterDatabase")).Set("characterDefinitions", new[]
             {
@@ -66,11 +67,11 @@ namespace CandyWar.Host
             });
             Add<PetDatabase>(Obj("PetDatabase")).Set("_petDefinitions", new[]
             {
-                Pet("1", "Bunny", PetAbilityType.ShootingAddition, "gamePlayed", 0, 0.1f, 0.1f, 1f, 1f),
-                Pet("2", "Dragon", PetAbilityType.Fireball, "passedLevel", 2, 10f, 1f, 100f, 5f),
-                Pet("3", "Owl", PetAbilityType.BlackHole, "passedLevel", 4, 2f, 1f, 6f, 3f),
-                Pet("4", "Fox", PetAbilityType.ArrowShooting, "passedLevel", 6, 3f, 1f, 10f, 5f),
-                Pet("5", "Panda", PetAbilityType.Stick, "passedLevel", 8, 1f, 1f, 5f, 3f),
+                Pet("1", "Bunny", PetAbilityType.ShootingAddition, "gamePlayed", 0, 120f, 120f, 200f, 200f),
+                Pet("2", "Dragon", PetAbilityType.Fireball, "passedLevel", 2, 0.3f, 50f, 1f, 200f),
+                Pet("3", "Owl", PetAbilityType.BlackHole, "passedLevel", 4, 2f, 2f, 5f, 5f),
+                Pet("4", "Fox", PetAbilityType.ArrowShooting, "passedLevel", 6, 50f, 1f, 200f, 3f),
+                Pet("5", "Panda", PetAbilityType.Stick, "passedLevel", 8, 50f, 2f, 200f, 5f),
             });
         }
 

@@ -17,6 +17,8 @@ namespace CandyWar.Host
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            var seed = Environment.GetEnvironmentVariable("CANDYWAR_SEED");
+            if (!string.IsNullOrEmpty(seed)) UnityEngine.Random.InitState(int.Parse(seed));
             Scenes.Register();
             Engine.LoadScene(Scenes.First);
             string line;
@@ -91,13 +93,26 @@ namespace CandyWar.Host
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
-        /// <summary>Prints every active Text by object path, then the active Buttons.</summary>
+        /// <summary>Prints every active Text by object path, the fill of filled Images and Sliders, what is
+        /// drawn in the world (renderers, particles) with its place, then the active Buttons.</summary>
         static void PrintScreen()
         {
             var all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToArray();
             foreach (var text in all.SelectMany(go => go.GetComponents<Text>()))
             {
                 if (text.enabled) Console.WriteLine("[text] " + PathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
+            }
+            foreach (var image in all.SelectMany(go => go.GetComponents<Image>()))
+            {
+                if (image.enabled && image.type == Image.Type.Filled) Console.WriteLine("[fill] " + PathOf(image.transform) + ": " + image.fillAmount.ToString("0.00"));
+            }
+            foreach (var slider in all.SelectMany(go => go.GetComponents<Slider>()))
+            {
+                if (slider.enabled) Console.WriteLine("[slider] " + PathOf(slider.transform) + ": " + slider.value.ToString("0.00"));
+            }
+            foreach (var go in all.Where(go => go.GetComponent<ParticleSystem>() != null || go.GetComponents<Renderer>().Any(r => r.enabled)))
+            {
+                Console.WriteLine("[world] " + PathOf(go.transform) + " at " + go.transform.position.x.ToString("0.0") + "," + go.transform.position.y.ToString("0.0"));
             }
             foreach (var button in all.SelectMany(go => go.GetComponents<Button>()))
             {

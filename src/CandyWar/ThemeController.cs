@@ -62,6 +62,7 @@ namespace CandyWar
             // frees up memory and finalizes resources by default before loading a new theme
             if (_themeLoaded != null)
             {
+                _themeLoaded.SetActive(false);
                 Destroy(_themeLoaded);
             }
         }
