@@ -120,6 +120,7 @@ namespace CandyWar.Host
             var go = Prefab("Boss");
             var boss = Add<BossController>(go);
             Boss(go, boss);
+            Art("Body", go.transform);
             var laser = Laser(go, "Laser");
             Add<BossLaser>(go).Set("_movement", boss.movement).Set("_laser", laser);
             return go;

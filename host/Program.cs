@@ -17,8 +17,6 @@ namespace CandyWar.Host
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            var seed = Environment.GetEnvironmentVariable("CANDYWAR_SEED");
-            if (!string.IsNullOrEmpty(seed)) UnityEngine.Random.InitState(int.Parse(seed));
             Scenes.Register();
             Engine.LoadScene(Scenes.First);
             string line;
@@ -63,6 +61,9 @@ namespace CandyWar.Host
                 case "resume":
                     Engine.Broadcast("OnApplicationPause", parts[0] == "pause");
                     Engine.Step(FrameTime);
+                    break;
+                case "seed":
+                    UnityEngine.Random.InitState(int.Parse(arg));
                     break;
                 case "screen":
                     PrintScreen();
