@@ -21,7 +21,6 @@ namespace CandyWar.Host
             gameManager = Add<GameManager>(Obj("GameManager"));
             Listen(restartEvent, gameManager, "Reset");
             Listen(secondChanceEvent, gameManager, "StartSecondChance");
-            BuildAudio();
             BuildField();
             DressDatabases();
 
@@ -41,17 +40,6 @@ namespace CandyWar.Host
 
             BuildLevelPanels();
             WireGame();
-        }
-
-        static void BuildAudio()
-        {
-            var go = Obj("AudioController", null, false);
-            var sources = new AudioSource[3];
-            for (int i = 0; i < 3; i++) sources[i] = Add<AudioSource>(go);
-            sources[2].clip = Clip("Fire");
-            Add<AudioController>(go).Set("bgAudioSource", sources[0]).Set("otherAudioSource", sources[1]).Set("fireAudioSource", sources[2])
-                .Set("playingBg", new[] { Clip("Playing1"), Clip("Playing2") }).Set("levelPassBg", Clip("LevelPass"));
-            go.SetActive(true);
         }
 
         /// <summary>Camera, walls, Bottom, the safe zone's top and the recycle zone above the field.</summary>

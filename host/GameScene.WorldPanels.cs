@@ -69,7 +69,7 @@ namespace CandyWar.Host
             var prizeBar = UI("PrizeBar", go.transform);
             var flyingGem = Engine.MakePrefab(UI("FlyingGem", null));
             Add<Image>(flyingGem);
-            var collect = UI("CollectGemAnimation", canvas.transform);
+            var collect = UI("GameOverCollectGems", canvas.transform);
             gameOver.Set("_levelScoreText", Label("LevelScore", go.transform)).Set("_highScoreText", Label("HighScore", go.transform))
                 .Set("_levelProgressText", Label("ProgressLeft", fail.transform)).Set("_levelProgress", Add<Slider>(UI("Progress", fail.transform)))
                 .Set("_currentLevelText", Label("CurrentLevel", go.transform)).Set("_levelGemText", gemText)

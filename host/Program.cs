@@ -77,13 +77,17 @@ namespace CandyWar.Host
             return true;
         }
 
-        /// <summary>Presses the active Button of that name (or path end), then runs a frame.</summary>
+        /// <summary>Presses the active Button of that name (or path end), the Nth of that name when
+        /// a number follows (e.g. store items, which are clones of one name), then runs a frame.</summary>
         static void Click(string name)
         {
+            int index, space = name.LastIndexOf(' ');
+            if (space < 0 || !int.TryParse(name.Substring(space + 1), out index)) index = 1;
+            else name = name.Substring(0, space);
             var button = Engine.AllObjects()
                 .Where(go => go.activeInHierarchy && (go.name == name || PathOf(go.transform).EndsWith("/" + name)))
                 .Select(go => go.GetComponent<Button>())
-                .FirstOrDefault(b => b != null && b.enabled);
+                .Where(b => b != null && b.enabled).Skip(index - 1).FirstOrDefault();
             if (button == null) Console.WriteLine("No active button " + name);
             else if (!button.Press()) Console.WriteLine("Button " + name + " is not interactable");
             Engine.Step(FrameTime);
@@ -94,8 +98,8 @@ namespace CandyWar.Host
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
-        /// <summary>Prints every active Text by object path, the fill of filled Images and Sliders, what is
-        /// drawn in the world (renderers, particles) with its place, then the active Buttons.</summary>
+        /// <summary>Prints every active Text by object path, then the fill of the filled Images, the
+        /// Sliders, what is drawn in the world (renderers, particles) with its place, and the Buttons.</summary>
         static void PrintScreen()
         {
             var all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToArray();
@@ -105,15 +109,15 @@ namespace CandyWar.Host
             }
             foreach (var image in all.SelectMany(go => go.GetComponents<Image>()))
             {
-                if (image.enabled && image.type == Image.Type.Filled) Console.WriteLine("[fill] " + PathOf(image.transform) + ": " + image.fillAmount.ToString("0.00"));
+                if (image.enabled && image.type == Image.Type.Filled) Console.WriteLine("[fill] " + PathOf(image.transform) + ": " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
             }
             foreach (var slider in all.SelectMany(go => go.GetComponents<Slider>()))
             {
-                if (slider.enabled) Console.WriteLine("[slider] " + PathOf(slider.transform) + ": " + slider.value.ToString("0.00"));
+                Console.WriteLine("[slider] " + PathOf(slider.transform) + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             }
             foreach (var go in all.Where(go => go.GetComponent<ParticleSystem>() != null || go.GetComponents<Renderer>().Any(r => r.enabled)))
             {
-                Console.WriteLine("[world] " + PathOf(go.transform) + " at " + go.transform.position.x.ToString("0.0") + "," + go.transform.position.y.ToString("0.0"));
+                Console.WriteLine("[world] " + PathOf(go.transform) + " at " + go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture));
             }
             foreach (var button in all.SelectMany(go => go.GetComponents<Button>()))
             {
