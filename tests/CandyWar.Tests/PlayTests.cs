@@ -112,25 +112,25 @@ namespace CandyWar.Tests
         }
 
         [Fact]
-        public void LossOffersASecondChanceByVideoThenTheGameOverPanelAndARestart()
+        public void LossOffersASecondChanceByVideoElseTheGameOverPanelAndARestart()
         {
+            var die = new[] { "seed 1", "click Play", "touch 540", "wait 8", "touch 100", "release", "wait 4", "screen", "wait 2.5", "screen" };
             using (var host = new Host())
             {
-                var output = host.Run("wait 6", "seed 1", "click Play", "touch 540", "wait 8", "touch 100", "release", "wait 4", "screen", "wait 2.5", "screen",
-                    "click Video", "wait 4", "screen", "touch 540", "wait 60", "release", "wait 3", "screen", "click Collect", "wait 3",
-                    "seed 1", "click NextLevel", "touch 540", "wait 6", "touch 100", "release", "wait 30", "screen", "click Collect", "wait 3", "click Play", "wait 1");
-                var s = Screens(output);
+                var s = Screens(host.Run(In("wait 6", die, "wait 4", "screen", "click Collect", "wait 3", "screen")));
                 Assert.Contains("[fill] Canvas/Resurrect/Countdown", s[1]);
                 Assert.Contains("[button] Video", s[1]);
+                Assert.DoesNotContain("Resurrect", s[2]);
+                Assert.Equal(100 - Number(s[0], "ProgressText"), 100 - Number(s[2], "FailScorePanel/ProgressLeft"));
+                Assert.Contains("[button] Play", s[3]);
+                Assert.Equal(1, (int)PlayData(host)["currentLevelAttempts"]);
+                Assert.Equal(1, (int)PlayData(host)["gamesPlayed"]);
+
+                s = Screens(host.Run(In("wait 6", die, "click Video", "wait 4", "screen", "touch 540", "wait 60", "screen")));
                 Assert.Contains("PlayingPanel/Score: " + Number(s[0], "PlayingPanel/Score") + "\n", s[2]);
                 Assert.Contains("ProgressText: " + Number(s[0], "ProgressText") + "%", s[2]);
                 Assert.Contains("Level 1 passed!", s[3]);
-                Assert.DoesNotContain("Resurrect", s[4]);
-                Assert.InRange(Number(s[4], "FailScorePanel/ProgressLeft"), 1, 99);
-                Assert.Equal(2, Regex.Matches(output, "开始关卡：lvl2").Count);
-                var data = PlayData(host);
-                Assert.Equal(1, (int)data["currentLevelAttempts"]);
-                Assert.Equal(2, (int)data["gamesPlayed"]);
+                Assert.Equal(2, (int)PlayData(host)["gamesPlayed"]);
             }
         }
 
