@@ -45,7 +45,7 @@ namespace CandyWar.Host
         /// <summary>Camera, walls, Bottom, the safe zone's top and the recycle zone above the field.</summary>
         static void BuildField()
         {
-            var cam = At(Obj("Main Camera"), 0, 0);
+            var cam = Obj("Main Camera");
             cam.transform.localPosition = new Vector3(0, 0, -10);
             cam.tag = "MainCamera";
             Add<Camera>(cam).orthographicSize = 8;
@@ -73,14 +73,10 @@ namespace CandyWar.Host
             On(gameManager, "onStageReload", enemyManager, "CleanUp");
             On(gameManager, "onStageReload", themeController, "Reload");
             On(gameManager, "onStageReload", player, "Reload");
-            On(gameManager, "onWaitForNewGame", player, "DisableFire");
+            On(gameManager, "onLevelReadyToStart", levelInfo, "ResetForNewLevel");
+            On(gameManager, "onLevelReadyToStart", enemyManager, "ResetForNewLevel");
             foreach (var e in new[] { "onLevelReadyToStart", "onSecondChanceStart" })
             {
-                if (e == "onLevelReadyToStart")
-                {
-                    On(gameManager, e, levelInfo, "ResetForNewLevel");
-                    On(gameManager, e, enemyManager, "ResetForNewLevel");
-                }
                 On(gameManager, e, enemyManager, "Resume");
                 On(gameManager, e, player, "Revive");
                 On(gameManager, e, player, "EnableFire");
