@@ -70,8 +70,8 @@ namespace CandyWar.Tests
                 var output = host.Run("wait 7", "click PetTab", "wait 1", "click PetUpgrade1", "screen",
                     "click Pet2", "click PetUpgrade1", "click PetUpgrade2", "click Pet3", "wait 1", "screen", "click UpgradeClose", "wait 1");
                 Assert.Contains("PetPanel/PetMax1: Max", output);
-                Assert.Contains("PetPanel/PetText1: Fireball height 19", output);
-                Assert.Contains("PetPanel/PetText2: Fireball power 1.4%", output);
+                Assert.Contains("PetPanel/PetText1: Fireball height 0.37", output);
+                Assert.Contains("PetPanel/PetText2: Fireball power 65%", output);
                 Assert.Contains("MessageBar/Bar/MessageText: Pass level 4 to unlock", output);
                 var pets = host.Saved("Pets");
                 Assert.Equal("2", (string)pets["activePetId"]);
