@@ -62,6 +62,9 @@ namespace CandyWar.Host
                     Engine.Broadcast("OnApplicationPause", parts[0] == "pause");
                     Engine.Step(FrameTime);
                     break;
+                case "seed":
+                    UnityEngine.Random.InitState(int.Parse(arg));
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -95,7 +98,8 @@ namespace CandyWar.Host
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
-        /// <summary>Prints every active Text by object path, then the active Sliders and Buttons.</summary>
+        /// <summary>Prints every active Text by object path, then the fill of the filled Images, the
+        /// Sliders, what is drawn in the world (renderers, particles) with its place, and the Buttons.</summary>
         static void PrintScreen()
         {
             var all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToArray();
@@ -103,9 +107,17 @@ namespace CandyWar.Host
             {
                 if (text.enabled) Console.WriteLine("[text] " + PathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
             }
+            foreach (var image in all.SelectMany(go => go.GetComponents<Image>()))
+            {
+                if (image.enabled && image.type == Image.Type.Filled) Console.WriteLine("[fill] " + PathOf(image.transform) + ": " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+            }
             foreach (var slider in all.SelectMany(go => go.GetComponents<Slider>()))
             {
                 Console.WriteLine("[slider] " + PathOf(slider.transform) + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            foreach (var go in all.Where(go => go.GetComponent<ParticleSystem>() != null || go.GetComponents<Renderer>().Any(r => r.enabled)))
+            {
+                Console.WriteLine("[world] " + PathOf(go.transform) + " at " + go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture));
             }
             foreach (var button in all.SelectMany(go => go.GetComponents<Button>()))
             {
