@@ -9,8 +9,6 @@ namespace CandyWar.Host
     {
         static UpgradeController BuildUpgrade(Transform ui, GameObject startGameTip, GameObject petTrialLabel, PageButtonsAnimation page)
         {
-            // The panel moves the world's camera; a branch without the world brings its own.
-            if (Camera.main == null) Add<Camera>(Obj("Main Camera"));
             var go = UI("Upgrade", ui, false);
             var upgrade = Add<UpgradeController>(go);
             var body = UI("Body", go.transform);

@@ -74,7 +74,7 @@ namespace CandyWar.Host
             }
             foreach (var button in new[] { play, nextLevel })
             {
-                if (levelInfo != null) Wire(button.onClick, menuAnim, "Out", levelInfo.gameObject);
+                Wire(button.onClick, menuAnim, "Out", levelInfo.gameObject);
                 Wire(button.onClick, gameManager, button == play ? "StartNewGame" : "GoToNextLevel");
                 Wire(button.onClick, gemBar, "Out", 0f);
                 Wire(button.onClick, upgradeAnim, "Out");
@@ -104,11 +104,8 @@ namespace CandyWar.Host
             unlock.Set("_animationController", MenuAnim<SettingAnimationController>(unlock.gameObject)).Fill();
             Btn("UnlockOk", unlock.transform, unlock, "Hide");
             upgrade.Set("_unlockSuccessController", unlock);
-            if (petController != null)
-            {
-                Wire(MenuEvent(unlock, "_reloadPetEvent"), petController, "Reload");
-                Wire(MenuEvent(upgrade, "_reloadPetEvent"), petController, "Reload");
-            }
+            On(unlock, "_reloadPetEvent", petController, "Reload");
+            On(upgrade, "_reloadPetEvent", petController, "Reload");
 
             mainMenu.Set("_animationController", menuAnim).Set("_offlineIncomeController", offline).Set("_unlockSuccessController", unlock)
                 .Set("_restartGamePanel", restart).Set("_nextLevelPanel", next).Set("_petTrialLabel", trial)
@@ -139,14 +136,6 @@ namespace CandyWar.Host
         {
             Add<CanvasGroup>(panel);
             return Add<T>(panel);
-        }
-
-        /// <summary>The UnityEvent held in a serialized field, made when the field is still empty.</summary>
-        static UnityEvent MenuEvent(Component owner, string field)
-        {
-            var e = (UnityEvent)Get(owner, field) ?? new UnityEvent();
-            owner.Set(field, e);
-            return e;
         }
 
         /// <summary>A text that the scene localizes by key.</summary>
