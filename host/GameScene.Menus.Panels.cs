@@ -92,7 +92,7 @@ namespace CandyWar.Host
             condition.Set("_animationController", MenuAnim<SettingAnimationController>(condition.gameObject)).Fill();
             Btn("UnlockConditionBack", condition.transform, condition, "Back");
             store.Set("_unlockIntroduceController", condition);
-            Wire(MenuEvent(store, "_uiRestartGameEvent"), restartEvent, "Raise");
+            On(store, "_uiRestartGameEvent", restartEvent, "Raise");
             Btn("StoreBack", go.transform, anim, "Out", mainMenu.gameObject);
             return store.Fill();
         }

@@ -32,9 +32,8 @@ namespace CandyWar.Host
             mainMenu = Add<MainMenuController>(menu);
             var menuAnim = MenuAnim<MainMenuAnimationController>(menu);
             Add<IphoneXUIAdapter>(menu).Set("_rootPanelRectTransform", menu.transform);
-            var wait = MenuEvent(gameManager, "onWaitForNewGame");
-            Wire(wait, menuAnim, "In");
-            Wire(wait, gemBar, "In", 0f);
+            On(gameManager, "onWaitForNewGame", menuAnim, "In");
+            On(gameManager, "onWaitForNewGame", gemBar, "In", 0f);
             Add<UpdateLevelNumber>(UI("LevelBadge", menu.transform)).Fill();
             var restart = UI("RestartGamePanel", menu.transform);
             var play = Btn("Play", restart.transform);

@@ -100,11 +100,11 @@ namespace CandyWar.Host
         }
 
         /// <summary>A persistent call on the UnityEvent in the field of that name.</summary>
-        static void On(Object owner, string field, Object target, string method)
+        static void On(Object owner, string field, Object target, string method, object argument = null)
         {
             var e = (UnityEvent)Get(owner, field);
             if (e == null) owner.Set(field, e = new UnityEvent());
-            Wire(e, target, method);
+            Wire(e, target, method, argument);
         }
 
         static GameObject At(GameObject go, float x, float y)
