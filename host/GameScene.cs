@@ -22,8 +22,11 @@ namespace CandyWar.Host
         public static void Build()
         {
             BuildData();
+            // A screen-space canvas: its children's positions are screen pixels.
             canvas = UI("Canvas", null);
             canvas.AddComponent<Canvas>();
+            ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             restartEvent = ScriptableObject.CreateInstance<Fancy.GameEvent>();
             secondChanceEvent = ScriptableObject.CreateInstance<Fancy.GameEvent>();
             BuildWorld();

@@ -41,7 +41,7 @@ namespace CandyWar.Tests
             {
                 host.Run("wait 3");
                 host.Edit("PlayData", d => { d["_gemBalance"] = 8; d["guide"] = 1; });
-                var output = host.Run("wait 7", "click WeaponTab", "wait 1", "click FireRate", "click FirePower", "click FirePower", "screen",
+                var output = host.Run("wait 7", "seed 1", "click WeaponTab", "wait 1", "click FireRate", "click FirePower", "click FirePower", "screen",
                     "click IncomeTab", "wait 1", "click Gem", "click OfflineIncome", "screen", "click WeaponTab", "wait 1", "screen");
                 Assert.Contains("WeaponPanel/FireRateText: 4/s", output);
                 Assert.Contains("WeaponPanel/FireRate/Price: 3", output);
