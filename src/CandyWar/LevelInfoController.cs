@@ -140,6 +140,7 @@ namespace CandyWar
 			if (_scoreTween != null)
 			{
 				_scoreTween.destroy();
+				_scoreTween = null;
 			}
 		}
 
