@@ -16,7 +16,7 @@ namespace UnityEngine
         public static Sprite Blank(string name) { return new Sprite { name = name }; }
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, Bold }
 
     public struct CharacterInfo
     {
@@ -32,7 +32,7 @@ namespace UnityEngine
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
             float w = ch >= 0x2E80 ? size : size * 0.5f;
-            if (style == FontStyle.Bold || style == FontStyle.BoldAndItalic) w *= 1.1f;
+            if (style == FontStyle.Bold) w *= 1.1f;
             info = new CharacterInfo { advance = Mathf.RoundToInt(w) };
             return true;
         }
@@ -47,7 +47,6 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Texture2D mainTexture;
-        public Vector2 mainTextureOffset;
         public Material() { }
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
         public bool HasProperty(string name) { return name == "_Color" || name == "_MainTex"; }

@@ -1,12 +1,10 @@
-// Stand-in for the Unity engine's Camera: orthographic size and the conversions between world,
-// screen and viewport points.
+// Stand-in for the Unity engine's Camera: orthographic size and the conversions between world
+// and screen points.
 namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -23,10 +21,6 @@ namespace UnityEngine
             }
         }
 
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-
         float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -39,17 +33,6 @@ namespace UnityEngine
         {
             var c = transform.position;
             return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 p)
-        {
-            return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         }
     }
 }

@@ -85,11 +85,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var needed in new[] { req.m_Type0, req.m_Type1 })
-                {
-                    if (needed == typeof(RectTransform)) EnsureRectTransform();
-                    else if (needed != null && GetComponent(needed) == null) AddComponentSilently(needed);
-                }
+                if (req.m_Type0 == typeof(RectTransform)) EnsureRectTransform();
+                else if (GetComponent(req.m_Type0) == null) AddComponentSilently(req.m_Type0);
             }
             if (type == typeof(RectTransform))
             {
