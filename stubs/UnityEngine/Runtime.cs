@@ -21,7 +21,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
 
         internal static void Advance(float dt)
         {
@@ -39,8 +38,6 @@ namespace UnityEngine
             timeScale = 1f;
         }
     }
-
-    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public enum SystemLanguage
     {
@@ -70,10 +67,7 @@ namespace UnityEngine
 
         public static string productName = "CandyWar";
         public static string identifier = "com.fancy.candywar";
-        public static string version = "1.0";
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
         /// <summary>Set by Quit; the host ends after the frame.</summary>
         public static bool quitRequested { get; internal set; }
@@ -111,7 +105,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -125,18 +119,10 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, Convert.ToString(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Convert.ToString(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, Convert.ToString(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString()); }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, Convert.ToString(message)); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     /// <summary>Key-value storage in PlayerPrefs.json under the data folder, written on Save and on quit.</summary>
@@ -164,19 +150,12 @@ namespace UnityEngine
         public static void Unload() { s_values = null; }
 
         public static void SetInt(string key, int value) { Values[key] = (long)value; }
-        public static void SetFloat(string key, float value) { Values[key] = (double)value; }
         public static void SetString(string key, string value) { Values[key] = value; }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             object v;
             return Values.TryGetValue(key, out v) && v is long ? (int)(long)v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is double ? (float)(double)v : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -187,7 +166,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
@@ -229,21 +207,14 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_settings); }
 
-        public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type, s_settings); }
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, s_settings);
         }
     }
 
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
-    }
-
     /// <summary>Loads Resources/&lt;path&gt;.json beside the program: a ScriptableObject gets its fields
-    /// from the JSON, a TextAsset its text.</summary>
+    /// from the JSON.</summary>
     public static class Resources
     {
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -255,7 +226,6 @@ namespace UnityEngine
             var file = Path.Combine(root, path + ".json");
             if (!File.Exists(file)) return null;
             var text = File.ReadAllText(file);
-            if (type == typeof(TextAsset)) return new TextAsset { name = Path.GetFileName(path), text = text };
             if (!typeof(ScriptableObject).IsAssignableFrom(type)) return null;
             var so = ScriptableObject.CreateInstance(type);
             so.name = Path.GetFileName(path);
@@ -264,26 +234,18 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+    public enum KeyCode { Escape = 27 }
 
     /// <summary>Keys and the pointer, set by the host's typed input. A press lasts one frame.</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
         static bool s_pointer;
-        static bool s_pointerDown;
-        static bool s_pointerUp;
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return button == 0 && s_pointer; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_pointerDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && s_pointerUp; }
-        public static int touchCount { get { return s_pointer ? 1 : 0; } }
 
         /// <summary>Stand-in only: the key is down during the next frame.</summary>
         public static void PressKey(KeyCode key) { s_down.Add(key); }
@@ -291,24 +253,14 @@ namespace UnityEngine
         /// <summary>Stand-in only: the pointer goes down (or moves) at this screen position.</summary>
         public static void Touch(Vector2 screenPosition)
         {
-            if (!s_pointer) s_pointerDown = true;
             s_pointer = true;
             mousePosition = screenPosition;
         }
 
         /// <summary>Stand-in only: the pointer goes up.</summary>
-        public static void Release()
-        {
-            if (s_pointer) s_pointerUp = true;
-            s_pointer = false;
-        }
+        public static void Release() { s_pointer = false; }
 
-        internal static void EndFrame()
-        {
-            s_down.Clear();
-            s_pointerDown = false;
-            s_pointerUp = false;
-        }
+        internal static void EndFrame() { s_down.Clear(); }
 
         internal static void Reset()
         {
@@ -322,8 +274,6 @@ namespace UnityEngine
     {
         public static int width = 1080;
         public static int height = 1920;
-        public static float dpi = 420f;
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 
     public static class Handheld
