@@ -39,7 +39,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float repeat;
             public int frame;
         }
 
@@ -48,9 +47,6 @@ namespace UnityEngine
             s_scenes[index] = builder;
             s_sceneNames[index] = name;
         }
-
-        public static string SceneName(int index) { return s_sceneNames[index]; }
-        public static int SceneCount { get { return s_scenes.Count; } }
 
         /// <summary>Clears every object and all static engine state; the registered scenes stay.</summary>
         public static void Reset()
@@ -171,13 +167,6 @@ namespace UnityEngine
             }
         }
 
-        internal static object Call(object target, string name)
-        {
-            var m = FindMethod(target.GetType(), name);
-            if (m == null) throw new MissingMethodException(target.GetType().Name, name);
-            return m.Invoke(target, new object[0]);
-        }
-
         static IEnumerable<MonoBehaviour> Behaviours(GameObject go, bool onlyActive)
         {
             if (onlyActive && !go.activeSelf) yield break;
@@ -209,7 +198,7 @@ namespace UnityEngine
 
         static void Sleep(MonoBehaviour mb)
         {
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             if (mb.enableSent)
             {
                 mb.enableSent = false;
@@ -304,8 +293,8 @@ namespace UnityEngine
             if (mb != null)
             {
                 if (mb.enableSent) Sleep(mb);
-                StopCoroutines(mb, null);
-                CancelInvoke(mb, null);
+                StopCoroutines(mb);
+                CancelInvoke(mb);
                 if (mb.awoken) SendMessage(mb, "OnDestroy");
             }
             if (onComponentDestroyed != null) onComponentDestroyed(c);
@@ -331,11 +320,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var co in s_coroutines)
             {
-                if (co.owner == (object)owner && (routine == null || co.routine == routine)) co.stopped = true;
+                if (co.owner == (object)owner) co.stopped = true;
             }
         }
 
@@ -367,18 +356,7 @@ namespace UnityEngine
                     co.stack.Push((IEnumerator)value);
                     continue;
                 }
-                co.realtime = false;
-                co.resumeTime = 0f;
-                co.waitingOn = null;
-                if (value is WaitForSeconds) co.resumeTime = Time.time + ((WaitForSeconds)value).seconds;
-                else if (value is WaitForSecondsRealtime)
-                {
-                    co.realtime = true;
-                    co.resumeTime = Time.unscaledTime + ((WaitForSecondsRealtime)value).seconds;
-                }
-                else if (value is Coroutine) co.waitingOn = (Coroutine)value;
-                else if (value is WaitUntil) co.waitingOn = null;
-                co.pendingCondition = value as WaitUntil;
+                co.resumeTime = value is WaitForSeconds ? Time.time + ((WaitForSeconds)value).seconds : 0f;
                 return;
             }
             co.done = true;
@@ -395,28 +373,21 @@ namespace UnityEngine
                     continue;
                 }
                 if (co.lastFrame == Time.frameCount) continue;
-                if ((co.realtime ? Time.unscaledTime : Time.time) < co.resumeTime) continue;
-                if (co.waitingOn != null && !co.waitingOn.done && !co.waitingOn.stopped) continue;
-                if (co.pendingCondition != null && !co.pendingCondition.predicate()) continue;
+                if (Time.time < co.resumeTime) continue;
                 co.lastFrame = Time.frameCount;
                 Advance(co);
                 if (co.done) s_coroutines.Remove(co);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, repeat = repeat, frame = Time.frameCount });
+            s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, frame = Time.frameCount });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Any(i => i.owner == (object)owner && i.method == method);
+            s_invokes.RemoveAll(i => i.owner == (object)owner);
         }
 
         static void RunInvokes()
@@ -426,7 +397,7 @@ namespace UnityEngine
                 if (!s_invokes.Contains(inv)) continue;
                 if (inv.owner.destroyed) { s_invokes.Remove(inv); continue; }
                 if (inv.frame == Time.frameCount || Time.time < inv.due) continue;
-                if (inv.repeat > 0) inv.due += inv.repeat; else s_invokes.Remove(inv);
+                s_invokes.Remove(inv);
                 SendMessage(inv.owner, inv.method);
             }
         }
