@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return _activeSelf; } }
 
@@ -176,7 +175,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return gameObjectField; } }
         public Transform transform { get { return gameObjectField.transform; } }
-        public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
 
         public override string name
         {
@@ -185,12 +183,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public bool CompareTag(string value) { return gameObject.CompareTag(value); }
     }
