@@ -89,13 +89,12 @@ namespace Android
         public PackageInfo getPackageInfo(string packageName, int flags)
         {
             var signed = (flags & GET_SIGNATURES) != 0;
-            return new PackageInfo { packageName = packageName, signatures = signed ? new[] { new Signature() } : null };
+            return new PackageInfo { signatures = signed ? new[] { new Signature() } : null };
         }
     }
 
     public class PackageInfo
     {
-        public string packageName;
         public Signature[] signatures;
     }
 

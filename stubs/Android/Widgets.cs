@@ -11,7 +11,6 @@ namespace Android
         public readonly string name;
         public int visibility;
         public ViewGroup parent;
-        public LayoutParams layoutParams;
         internal bool isWindowContent;
 
         public View(string name) { this.name = name; }
@@ -31,7 +30,6 @@ namespace Android
         public void addView(View child, LayoutParams layoutParams)
         {
             child.parent = this;
-            child.layoutParams = layoutParams;
             children.Add(child);
         }
 
@@ -54,32 +52,20 @@ namespace Android
         public RelativeLayout(Activity context) : base("RelativeLayout") { }
     }
 
-    public class LayoutParams
-    {
-        public readonly int width;
-        public readonly int height;
-
-        public LayoutParams(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
+    public class LayoutParams { }
 
     [JavaClass("android.widget.FrameLayout$LayoutParams")]
     public class FrameLayoutParams : LayoutParams
     {
-        public FrameLayoutParams(int width, int height) : base(width, height) { }
+        public FrameLayoutParams(int width, int height) { }
     }
 
     [JavaClass("android.widget.RelativeLayout$LayoutParams")]
     public class RelativeLayoutParams : LayoutParams
     {
-        public readonly List<int> rules = new List<int>();
+        public RelativeLayoutParams(int width, int height) { }
 
-        public RelativeLayoutParams(int width, int height) : base(width, height) { }
-
-        public void addRule(int verb) { rules.Add(verb); }
+        public void addRule(int verb) { }
     }
 
     [JavaClass("android.widget.Toast")]
@@ -87,18 +73,13 @@ namespace Android
     {
         public const int LENGTH_SHORT = 0;
         public readonly string text;
-        public bool showing;
 
         Toast(string text) { this.text = text; }
 
         public static Toast makeText(Activity context, string text, int duration) { return new Toast(text); }
 
-        public void show()
-        {
-            showing = true;
-            Debug.Log("[Toast] " + text);
-        }
+        public void show() { Debug.Log("[Toast] " + text); }
 
-        public void cancel() { showing = false; }
+        public void cancel() { }
     }
 }

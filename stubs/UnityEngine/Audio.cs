@@ -8,8 +8,6 @@ namespace UnityEngine
         public bool loop;
         bool _playing;
         float _startTime;
-        /// <summary>Stand-in only: the last clip given to PlayOneShot.</summary>
-        internal AudioClip lastOneShot;
 
         public bool isPlaying
         {
@@ -24,7 +22,7 @@ namespace UnityEngine
 
         public void Stop() { _playing = false; }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class AudioListener : Behaviour

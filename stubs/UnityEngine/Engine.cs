@@ -32,8 +32,6 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's messages; Unity logs them and goes on.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
 
-        public static int currentScene { get; private set; }
-
         class Invocation
         {
             public MonoBehaviour owner;
@@ -104,7 +102,6 @@ namespace UnityEngine
                 if (go.transform.parent == null && !go.keptOnLoad) DestroyNow(go);
             }
             var before = new HashSet<GameObject>(s_objects);
-            currentScene = index;
             Debug.Log("Scene loaded: " + index + " " + s_sceneNames[index]);
             s_building++;
             try

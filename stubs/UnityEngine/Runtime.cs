@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
@@ -25,7 +24,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
@@ -33,7 +31,7 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = unscaledTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -148,8 +148,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         [SerializeField] Vector2 _sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
@@ -187,8 +185,6 @@ namespace UnityEngine
             var rt = other as RectTransform;
             if (rt == null) return;
             rt._sizeDelta = _sizeDelta;
-            rt.anchorMin = anchorMin;
-            rt.anchorMax = anchorMax;
             rt.pivot = pivot;
         }
     }

@@ -45,9 +45,8 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
-        public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable
