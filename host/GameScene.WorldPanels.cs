@@ -70,13 +70,17 @@ namespace CandyWar.Host
             var flyingGem = Engine.MakePrefab(UI("FlyingGem", null));
             Add<Image>(flyingGem);
             var collect = UI("GameOverCollectGems", canvas.transform);
+            var crown = UI("Crown", go.transform);
+            Label("CrownText", crown.transform, "★");
+            // The panel's clip ends with the level progress bar filled (UpdateSlider: 2 s, then 1 s).
+            Add<Animator>(go).AddEvent(3f, "OnLevelProgressAnimationCompleted");
             gameOver.Set("_levelScoreText", Label("LevelScore", go.transform)).Set("_highScoreText", Label("HighScore", go.transform))
                 .Set("_levelProgressText", Label("ProgressLeft", fail.transform)).Set("_levelProgress", Add<Slider>(UI("Progress", fail.transform)))
                 .Set("_currentLevelText", Label("CurrentLevel", go.transform)).Set("_levelGemText", gemText)
                 .Set("_currentPassLevelText", Label("PassLevel", pass.transform))
                 .Set("_doubleLevelGemText", Label("DoubleGems", doubleButton.transform)).Set("_doubleGemMultiplerText", Label("Multipler", doubleButton.transform, "x2"))
                 .Set("_prizeGemMultiplerText", Label("Multipler", prizeButton.transform, "x5"))
-                .Set("_failScorePanel", fail).Set("_passScorePanel", pass).Set("_crownPanel", UI("Crown", go.transform))
+                .Set("_failScorePanel", fail).Set("_passScorePanel", pass).Set("_crownPanel", crown)
                 .Set("_crownAppearAudioClip", Clip("Crown")).Set("_gameOverAudioClip", Clip("GameOver")).Set("_collectGemAudioClip", Clip("CollectGem"))
                 .Set("_positionAdjuster", Add<AdjustPositionByTextLength>(gems).Set("_text", gemText).Set("_target", gemIcon.transform).Set("_startX", -20f))
                 .Set("_collectGemAnimation", Add<CollectGemAnimation>(collect).Set("_gemPrefab", flyingGem))

@@ -43,7 +43,9 @@ namespace CandyWar.Host
                     for (float t = 0; t < seconds - 1e-4f && !Application.quitRequested; t += FrameTime) Engine.Step(FrameTime);
                     break;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    KeyCode key;
+                    if (Enum.TryParse(arg, true, out key)) Input.PressKey(key);
+                    else Console.WriteLine("Unknown key: " + arg);
                     Engine.Step(FrameTime);
                     break;
                 case "click":

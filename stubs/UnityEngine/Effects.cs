@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Animator and ParticleSystem: they keep the state the game sets
-// (animator parameters, the particle system's main module) and draw nothing.
+// (animator parameters, the particle system's main module) and draw nothing. An animator plays its
+// clip from the start whenever it becomes active, sending the clip's animation events.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +9,39 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
+        [SerializeField] List<float> _eventTimes = new List<float>();
+        [SerializeField] List<string> _eventFunctions = new List<string>();
+        float _time = -1f;
+
         public void SetInteger(string name, int value) { integers[name] = value; }
+
+        /// <summary>Stand-in only: an animation event of the clip, as the clip asset holds it: the
+        /// function is sent to the object's scripts that many seconds into the clip.</summary>
+        public void AddEvent(float time, string function)
+        {
+            _eventTimes.Add(time);
+            _eventFunctions.Add(function);
+        }
+
+        /// <summary>Called each frame by the engine; a time of -1 means not playing.</summary>
+        internal void Tick(float deltaTime)
+        {
+            if (!isActiveAndEnabled)
+            {
+                _time = -1f;
+                return;
+            }
+            float before = _time < 0 ? -1f : _time;
+            _time = Mathf.Max(_time, 0f) + deltaTime;
+            for (int i = 0; i < _eventTimes.Count; i++)
+            {
+                if (_eventTimes[i] <= before || _eventTimes[i] > _time) continue;
+                foreach (var c in gameObject.components.ToArray())
+                {
+                    if (c is MonoBehaviour) Engine.SendMessage(c, _eventFunctions[i]);
+                }
+            }
+        }
     }
 
     public sealed class ParticleSystem : Component

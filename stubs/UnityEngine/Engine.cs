@@ -431,6 +431,10 @@ namespace UnityEngine
             {
                 if (mb.started && mb.isActiveAndEnabled) SendMessage(mb, "Update");
             }
+            foreach (var go in s_objects.ToArray())
+            {
+                foreach (var animator in go.components.OfType<Animator>().ToArray()) animator.Tick(Time.deltaTime);
+            }
             RunInvokes();
             RunCoroutines();
             if (onFrame != null) onFrame();

@@ -78,6 +78,7 @@ namespace CandyWar.Tests
                 Assert.InRange(Number(s[2], "LevelGemBar/Gems"), 1, 27);
                 Assert.Contains("Firework(Clone)", s[3]);
                 Assert.Contains("PassScorePanel/PassLevel: Level 1 passed!", s[3]);
+                Assert.Contains("GameOver/Crown/CrownText", s[3]);
                 Assert.Equal(28, Number(s[3], "LevelGems"));
                 var data = PlayData(host);
                 Assert.Equal(2, (int)data["currentLevel"]);

@@ -63,7 +63,16 @@ namespace UnityEngine.UI
         public bool Press()
         {
             if (!isActiveAndEnabled || !interactable) return false;
-            m_OnClick.Invoke();
+            try
+            {
+                m_OnClick.Invoke();
+            }
+            catch (Exception ex)
+            {
+                // As Unity's event system does, what a click handler throws is logged.
+                Engine.exceptions.Add(ex);
+                Debug.LogException(ex);
+            }
             return true;
         }
     }
