@@ -13,23 +13,19 @@ using AView = Android.View;
 
 namespace CandyWar.Tests
 {
-    public class AdsTests : IDisposable
+    public class AdsTests : InProcess
     {
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "candywar-ads-" + Guid.NewGuid().ToString("N"));
         readonly List<string> _log = new List<string>();
 
         public AdsTests()
         {
-            Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
-            Engine.Reset();
             Debug.onLog += OnLog;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Debug.onLog -= OnLog;
-            Engine.Reset();
-            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+            base.Dispose();
         }
 
         void OnLog(LogType type, string text) { _log.Add(type + " " + text); }

@@ -6,23 +6,8 @@ using Xunit;
 
 namespace CandyWar.Tests
 {
-    public class DataRuleTests : IDisposable
+    public class DataRuleTests : InProcess
     {
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "candywar-rules-" + Guid.NewGuid().ToString("N"));
-
-        public DataRuleTests()
-        {
-            Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
-            Engine.Reset();
-            Gameplay.Choose(ScriptableObject.CreateInstance<Gameplay>());
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public void StorageKeepsSerializedFieldsAndGivesNullWhenAbsent()
         {

@@ -9,6 +9,26 @@ using Xunit;
 
 namespace CandyWar.Tests
 {
+    /// <summary>In-process tests: a data folder of their own, the engine's static state reset and
+    /// the default tuning chosen.</summary>
+    public abstract class InProcess : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "candywar-" + Guid.NewGuid().ToString("N"));
+
+        protected InProcess()
+        {
+            Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
+            UnityEngine.Engine.Reset();
+            CandyWar.Gameplay.Choose(UnityEngine.ScriptableObject.CreateInstance<CandyWar.Gameplay>());
+        }
+
+        public virtual void Dispose()
+        {
+            UnityEngine.Engine.Reset();
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+    }
+
     /// <summary>Runs the host as a user does: typed input on standard input, a data folder of its
     /// own, the output read back.</summary>
     public sealed class Host : IDisposable

@@ -10,22 +10,11 @@ using Xunit;
 namespace CandyWar.Tests
 {
     /// <summary>The menus' rules: the classes called directly, or the game scene loaded in-process.</summary>
-    public class MenuRuleTests : IDisposable
+    public class MenuRuleTests : InProcess
     {
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "candywar-menus-" + Guid.NewGuid().ToString("N"));
-
         public MenuRuleTests()
         {
-            Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
-            Engine.Reset();
-            Gameplay.Choose(ScriptableObject.CreateInstance<Gameplay>());
             UserDataBundle.instance.LoadAll(1);
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
         }
 
         /// <summary>The game scene with ads up, run until the main menu is in.</summary>

@@ -11,19 +11,15 @@ using Object = UnityEngine.Object;
 namespace CandyWar.Tests
 {
     /// <summary>The rules under play: the game scene loaded in-process, its classes called directly.</summary>
-    public class PlayRuleTests : IDisposable
+    public class PlayRuleTests : InProcess
     {
         const float Frame = 1f / 60f;
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "candywar-play-" + Guid.NewGuid().ToString("N"));
         readonly GameManager _game;
         readonly EnemyManager _enemies;
         readonly EnemyList _alive;
 
         public PlayRuleTests()
         {
-            Environment.SetEnvironmentVariable("CANDYWAR_DATA", _folder);
-            Engine.Reset();
-            Gameplay.Choose(ScriptableObject.CreateInstance<Gameplay>());
             UserDataBundle.instance.DeleteAll();
             UserDataBundle.instance.LoadAll(1);
             UnityEngine.Random.InitState(1);
@@ -34,12 +30,6 @@ namespace CandyWar.Tests
             _game = Object.FindObjectOfType<GameManager>();
             _enemies = Object.FindObjectOfType<EnemyManager>();
             _alive = (EnemyList)SceneKit.Get(_enemies, "aliveEnemies");
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
         }
 
         static LevelStats Level { get { return SessionStats.instance.currentLevel; } }
