@@ -60,7 +60,7 @@ namespace CandyWar.Host
                 Character("1", "Candy", "gamePlayed", 0),
                 Character("2", "Mint", "gamePlayed", 3),
                 Character("3", "Cocoa", "enemyKilledTotal", 300),
-                Character("12", "Prince", "bossKilledTotal", 2),
+                Character("12", "prince", "bossKilledTotal", 2),
             });
             Add<ThemeDatabase>(Obj("ThemeDatabase")).Set("themeDefinitions", new[]
             {
