@@ -33,7 +33,7 @@ namespace CandyWar.Host
                 selects[i] = Btn("Pet" + pets[i].id, panels[1].transform, upgrade, "OnPetChange", pets[i].id);
                 petIcons[i] = Add<Image>(UI("Icon", selects[i].transform));
                 shadows[i] = Add<Image>(UI("Shadow", selects[i].transform));
-                trials[i] = MenuText("TrialLabel", selects[i].transform, "Trial").gameObject;
+                trials[i] = Localized("TrialLabel", selects[i].transform, "Trial").gameObject;
                 adIcons[i] = Add<Image>(UI("AdIcon", selects[i].transform)).gameObject;
             }
             upgrade.Set("_petIcons", petIcons).Set("_petShadows", shadows).Set("_petTrailLabels", trials).Set("_petAdIcons", adIcons).Set("_petSelectBtns", selects);
@@ -43,7 +43,7 @@ namespace CandyWar.Host
                 upgrade.Set("_petUpgrade" + n + "Button", button).Set("petPriceText" + n, Label("Price", button.transform))
                     .Set("_petLabel" + n, Add<Image>(UI("PetLabel" + n, panels[1].transform)))
                     .Set("petText" + n, Label("PetText" + n, panels[1].transform))
-                    .Set("_petOption" + n + "MaxButton", MenuText("PetMax" + n, panels[1].transform, "Max").gameObject);
+                    .Set("_petOption" + n + "MaxButton", Localized("PetMax" + n, panels[1].transform, "Max").gameObject);
             }
 
             var close = Btn("UpgradeClose", body.transform, anim, "Out");
@@ -56,7 +56,7 @@ namespace CandyWar.Host
         /// <summary>One upgrade: its title, value text, buy button with the price, and video button.</summary>
         static void MenuUpgrade(UpgradeController upgrade, GameObject panel, string field, string name)
         {
-            MenuText(name + "Title", panel.transform, name + "Title");
+            Localized(name + "Title", panel.transform, name + "Title");
             var button = Btn(name, panel.transform);
             var video = Btn(name + "Video", panel.transform);
             video.gameObject.SetActive(false);
@@ -69,8 +69,8 @@ namespace CandyWar.Host
             var go = UI("Store", ui, false);
             var store = Add<StoreController>(go);
             var anim = MenuAnim<BaseAnimationController>(go);
-            MenuText("Caption", Btn("CharactersTab", go.transform, store, "ShowCharacterPanel").transform, "Characters");
-            MenuText("Caption", Btn("ThemesTab", go.transform, store, "ShowThemePanel").transform, "Themes");
+            Localized("Caption", Btn("CharactersTab", go.transform, store, "ShowCharacterPanel").transform, "Characters");
+            Localized("Caption", Btn("ThemesTab", go.transform, store, "ShowThemePanel").transform, "Themes");
             store.Set("_characterBgColor", new Color(1f, 0.8f, 0.9f)).Set("_themeBgColor", new Color(0.8f, 0.9f, 1f));
             foreach (var kind in new[] { "Character", "Theme" })
             {
@@ -80,7 +80,7 @@ namespace CandyWar.Host
                 var content = UI("Content", UI("Viewport", scroll.transform).transform);
                 scroll.content = (RectTransform)content.transform;
                 var random = MenuItem<ProductItem>("Random" + kind, content.transform, store);
-                MenuText("Caption", random.transform, "Random");
+                Localized("Caption", random.transform, "Random");
                 Wire(random.GetComponent<Button>().onClick, store, "On" + kind + "RandomSelected");
                 ProductItem template = kind == "Character" ? MenuItem<CharacterItem>(kind + "Item", content.transform, store) : MenuItem<ThemeItem>(kind + "Item", content.transform, store);
                 Wire(template.GetComponent<Button>().onClick, template, "OnClicked");
@@ -108,7 +108,7 @@ namespace CandyWar.Host
             Label("Mark", selected.transform, "✓");
             var progress = Add<Slider>(UI("UnlockProgress", button.transform, false));
             var lockImage = Add<Image>(UI("Lock", button.transform, false));
-            MenuText("LockText", lockImage.transform, "Locked");
+            Localized("LockText", lockImage.transform, "Locked");
             var redPoint = Label("RedPoint", button.transform, "●").gameObject;
             redPoint.SetActive(false);
             var scale = Add<GoTweenLocalScaleAnimation>(button.gameObject);

@@ -15,9 +15,9 @@ namespace CandyWar.Host
             var audio = Add<AudioController>(Obj("AudioController"));
             audio.Set("bgAudioSource", MenuSource("BgAudio", audio, null))
                 .Set("otherAudioSource", MenuSource("OtherAudio", audio, null))
-                .Set("fireAudioSource", MenuSource("FireAudio", audio, MenuClip("fire")))
-                .Set("playingBg", new[] { MenuClip("playing1"), MenuClip("playing2") })
-                .Set("levelPassBg", MenuClip("levelPass"));
+                .Set("fireAudioSource", MenuSource("FireAudio", audio, Clip("fire")))
+                .Set("playingBg", new[] { Clip("playing1"), Clip("playing2") })
+                .Set("levelPassBg", Clip("levelPass"));
             Add<FadeCanvas>(UI("FadeCanvas", ui)).Fill();
 
             var gemBar = Add<GemBar>(UI("GemBar", ui));
@@ -37,7 +37,7 @@ namespace CandyWar.Host
             Add<UpdateLevelNumber>(UI("LevelBadge", menu.transform)).Fill();
             var restart = UI("RestartGamePanel", menu.transform);
             var play = Btn("Play", restart.transform);
-            var tip = MenuText("StartGameTip", play.transform, "TapToStart");
+            var tip = Localized("StartGameTip", play.transform, "TapToStart");
             Add<CanvasGroup>(tip.gameObject);
             var next = UI("NextLevelPanel", menu.transform);
             var nextLevel = Btn("NextLevel", next.transform);
@@ -60,7 +60,7 @@ namespace CandyWar.Host
                 arrows[i] = Add<Image>(UI("Arrow", tabs[i].transform));
                 Label("Hint", arrows[i].transform, "▲");
             }
-            var trial = MenuText("PetTrialLabel", tabs[1].transform, "Trial").gameObject;
+            var trial = Localized("PetTrialLabel", tabs[1].transform, "Trial").gameObject;
             page.Set("_btns", tabs).Set("_icons", icons).Set("_normalBgSprites", MenuSprites("tab", 3)).Set("_selectedBgSprites", MenuSprites("tabSelected", 3));
             var arrowGuide = Add<UpgradeGuideController>(page.gameObject).Set("_arrows", arrows);
 
@@ -83,18 +83,18 @@ namespace CandyWar.Host
 
             var settings = Add<SettingController>(UI("Settings", ui, false));
             var settingsAnim = MenuAnim<SettingAnimationController>(settings.gameObject);
-            MenuText("SettingsTitle", settings.transform, "Settings");
+            Localized("SettingsTitle", settings.transform, "Settings");
             settings.Set("_audioBtn", MenuSwitch(settings, "Sound", "OnAudioBtnClicked"))
                 .Set("_shakeBtn", MenuSwitch(settings, "Vibration", "OnShakeBtnClicked")).Fill();
             Btn("SettingsClose", settings.transform, settingsAnim, "Out");
             Wire(settingsButton.onClick, settingsAnim, "In");
 
             var offline = Add<OfflineIncomeController>(UI("OfflineIncome", ui, false));
-            MenuText("OfflineIncomeTitle", offline.transform, "OfflineIncomeTitle");
+            Localized("OfflineIncomeTitle", offline.transform, "OfflineIncomeTitle");
             var collectButton = Btn("OfflineCollect", offline.transform, offline, "onGemEarnedButtonClick");
-            MenuText("Caption", collectButton.transform, "Collect");
+            Localized("Caption", collectButton.transform, "Collect");
             var doubleButton = Btn("OfflineDouble", offline.transform, offline, "OnDoubleBonusButtonClick");
-            MenuText("Caption", doubleButton.transform, "Double");
+            Localized("Caption", doubleButton.transform, "Double");
             offline.Set("gemEarnedText", Label("GemEarned", collectButton.transform)).Set("doubleEarnedText", Label("DoubleEarned", doubleButton.transform))
                 .Set("_doubleButton", doubleButton.gameObject).Set("_collectGemAnimation", collect)
                 .Set("_animationController", MenuAnim<SettingAnimationController>(offline.gameObject)).Fill();
@@ -138,7 +138,7 @@ namespace CandyWar.Host
         }
 
         /// <summary>A text that the scene localizes by key.</summary>
-        static Text MenuText(string name, Transform parent, string key)
+        static Text Localized(string name, Transform parent, string key)
         {
             var text = Label(name, parent);
             Add<Localize>(text.gameObject).key = key;
@@ -150,7 +150,7 @@ namespace CandyWar.Host
         {
             var button = Btn(name, settings.transform, settings, method);
             Add<Image>(UI("Knob", button.transform));
-            MenuText(name + "Label", settings.transform, name);
+            Localized(name + "Label", settings.transform, name);
             return button;
         }
 
@@ -160,8 +160,6 @@ namespace CandyWar.Host
             source.clip = clip;
             return source;
         }
-
-        static AudioClip MenuClip(string name) { return new AudioClip { name = name }; }
 
         static Sprite[] MenuSprites(string name, int count)
         {

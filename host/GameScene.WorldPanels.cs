@@ -26,7 +26,7 @@ namespace CandyWar.Host
             Add<LevelGemBar>(gemBar).Set("_gemIcon", gemIcon)
                 .Set("_positionAdjuster", Add<AdjustPositionByTextLength>(gemText.gameObject).Set("_text", gemText).Set("_target", gemIcon.transform).Set("_startX", -20f));
             var pause = UI("PausePanel", panel.transform, false);
-            Localized("Paused", pause.transform);
+            Localized("Paused", pause.transform, "Paused");
             Btn("Resume", pause.transform, levelInfo, "OnResume");
 
             var resurrect = Panel("Resurrect");
@@ -48,7 +48,7 @@ namespace CandyWar.Host
             UI("GemUIAnimationPanel", canvas.transform);
 
             var resurrectController = Add<ResurrectController>(resurrect);
-            Localized("SecondChance", resurrect.transform);
+            Localized("SecondChance", resurrect.transform, "SecondChance");
             resurrectController.Set("_gameOverPanel", gameOverGo).Set("_uISecondChanceEvent", secondChanceEvent).Set("_levelInfoPanel", panel)
                 .Set("_entryButton", Btn("Video", resurrect.transform, resurrectController, "OnSurrectButtonClick").gameObject)
                 .Set("_circle", Filled("Countdown", resurrect.transform));
@@ -124,7 +124,7 @@ namespace CandyWar.Host
             var panel = UI("BossPanel", go.transform, false);
             Add<CanvasGroup>(panel);
             var text = UI("TextPanel", panel.transform);
-            Localized("BossComing", text.transform);
+            Localized("BossComing", text.transform, "BossComing");
             return Add<BossAppearAnimationController>(go).Set("bossPanel", panel).Set("textPanel", text)
                 .Set("iconPanel", UI("IconPanel", panel.transform)).Set("background", UI("Background", panel.transform))
                 .Set("_appearAudioClip", Clip("BossAppear")).Set("_appearAudioClip2", Clip("BossRoar"));
@@ -142,14 +142,6 @@ namespace CandyWar.Host
             var image = Add<Image>(UI(name, parent));
             image.type = Image.Type.Filled;
             return image;
-        }
-
-        /// <summary>A text that the scene localizes by its key, also its object's name.</summary>
-        static Text Localized(string key, Transform parent)
-        {
-            var text = Label(key, parent);
-            Add<Localize>(text.gameObject).key = key;
-            return text;
         }
     }
 }

@@ -90,7 +90,7 @@ namespace CandyWar.Host
         static void ValueCanvas(EnemyController enemy)
         {
             var canvas = UI("Canvas", enemy.transform);
-            Add<Canvas>(canvas).renderMode = RenderMode.WorldSpace;
+            Add<Canvas>(canvas);
             var white = UI("WhiteValueBg", canvas.transform);
             var black = UI("BlackValueBg", canvas.transform);
             Add<Image>(white);

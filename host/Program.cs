@@ -39,8 +39,7 @@ namespace CandyWar.Host
             switch (parts[0])
             {
                 case "wait":
-                    float seconds = float.Parse(arg, CultureInfo.InvariantCulture);
-                    for (float t = 0; t < seconds - 1e-4f && !Application.quitRequested; t += FrameTime) Engine.Step(FrameTime);
+                    Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture), FrameTime);
                     break;
                 case "key":
                     KeyCode key;

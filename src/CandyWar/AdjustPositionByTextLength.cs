@@ -21,10 +21,6 @@ namespace CandyWar
         public void UpdateText(string text)
         {
             _text.text = text;
-            if (_target == null)
-            {
-                return;
-            }
             Vector2 position = _target.anchoredPosition;
             position.x = _startX - text.CalculateTextLength(_text.font, _text.fontSize, _text.fontStyle);
             _target.anchoredPosition = position;

@@ -27,7 +27,7 @@ namespace CandyWar
             PlayData.instance.gemBalance += gems;
             PlayData.instance.Save();
 
-            if (gems <= 0 || count <= 0 || _gemPrefab == null)
+            if (gems <= 0 || count <= 0)
             {
                 Arrived(gems, done);
                 return;

@@ -298,8 +298,8 @@ namespace CandyWar
 			}
 
 			Vector3 originalScale = trans.localScale;
-			// Scales up, then a chained tween scales back; _scoreTween is nulled only when the
-			// second one finishes.
+			// Scales up, then a chained tween scales back; _scoreTween is nulled when the second
+			// one finishes or when the panel is disabled.
 			_scoreTween = Go.to(
 				trans,
 				scaleScoreTextDuration,

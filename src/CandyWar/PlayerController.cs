@@ -159,7 +159,7 @@ namespace CandyWar
             _powerLeft -= hit;
 
             // The bullet follows the theme's style: light bullets on a light theme.
-            var prefab = Theme.current == null || Theme.current.IsThemeStyleLight() ? _character.lightBulletPrefab : _character.darkBulletPrefab;
+            var prefab = Theme.current.IsThemeStyleLight() ? _character.lightBulletPrefab : _character.darkBulletPrefab;
             if (prefab != _bulletPrefab)
             {
                 if (_bulletPool != null)

@@ -26,10 +26,6 @@ namespace CandyWar
             {
                 _bag.AddRange(_items);
             }
-            if (_bag.Count == 0)
-            {
-                return default(T);
-            }
             int index = Random.Range(0, _bag.Count);
             T item = _bag[index];
             _bag.RemoveAt(index);

@@ -14,10 +14,6 @@ namespace CandyWar
         /// </summary>
         public static string ToBriefNumber(this long number)
         {
-            if (number < 0)
-            {
-                return "-" + ToBriefNumber(-number);
-            }
             if (number < 1000)
             {
                 return number.ToString(CultureInfo.InvariantCulture);

@@ -34,8 +34,7 @@ namespace CandyWar
             // load the new theme only if it is different from the one currently loaded
             if (SessionStats.instance.loadedThemeId != themeId)
             {
-                // The old theme is destroyed before the new one is created; Destroy takes effect
-                // at the end of the frame, so both exist briefly.
+                // The old theme is deactivated and destroyed before the new one is created.
                 CleanUp();
 
                 // getting the data from the theme id

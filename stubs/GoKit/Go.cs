@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GoEaseType { Linear, QuadOut, CircOut, BackOut, BackInOut, BounceOut }
+public enum GoEaseType { Linear, QuadOut, CircOut, BackInOut, BounceOut }
 
 public enum GoLoopType { RestartFromBeginning, PingPong }
 
@@ -43,7 +43,6 @@ public static class Go
         {
             case GoEaseType.QuadOut: return t * (2f - t);
             case GoEaseType.CircOut: return Mathf.Sqrt(1f - (t - 1f) * (t - 1f));
-            case GoEaseType.BackOut: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
             case GoEaseType.BackInOut:
                 const float s2 = s * 1.525f;
                 t *= 2f;

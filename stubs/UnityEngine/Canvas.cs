@@ -1,12 +1,9 @@
 // Stand-in for the Unity engine's Canvas and CanvasGroup: state only.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode;
     }
 
     public sealed class CanvasGroup : Behaviour

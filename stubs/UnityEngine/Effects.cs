@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's Animator and ParticleSystem: they keep the state the game sets
-// (animator parameters, the particle system's main module) and draw nothing. An animator plays its
+// Stand-in for the Unity engine's Animator and ParticleSystem: they draw nothing, so animator
+// parameters are dropped and the particle system keeps only its main module. An animator plays its
 // clip from the start whenever it becomes active, sending the clip's animation events.
 using System.Collections.Generic;
 
@@ -7,13 +7,11 @@ namespace UnityEngine
 {
     public sealed class Animator : Behaviour
     {
-        internal readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-
         [SerializeField] List<float> _eventTimes = new List<float>();
         [SerializeField] List<string> _eventFunctions = new List<string>();
         float _time = -1f;
 
-        public void SetInteger(string name, int value) { integers[name] = value; }
+        public void SetInteger(string name, int value) { }
 
         /// <summary>Stand-in only: an animation event of the clip, as the clip asset holds it: the
         /// function is sent to the object's scripts that many seconds into the clip.</summary>

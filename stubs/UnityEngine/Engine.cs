@@ -454,10 +454,10 @@ namespace UnityEngine
             if (s_pendingScene >= 0) LoadScene(s_pendingScene);
         }
 
-        /// <summary>Runs frames of dt seconds until the given seconds of real time have passed.</summary>
+        /// <summary>Runs frames of dt seconds until the given seconds have passed or the app quits.</summary>
         public static void Run(float seconds, float dt = 1f / 60f)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += dt) Step(dt);
+            for (float t = 0; t < seconds - 1e-4f && !Application.quitRequested; t += dt) Step(dt);
         }
 
         /// <summary>Sends a message to every live behaviour, e.g. OnApplicationPause.</summary>

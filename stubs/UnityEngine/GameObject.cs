@@ -16,7 +16,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0], false) { }
         public GameObject(string name, params Type[] componentTypes) : this(name, componentTypes, false) { }
 
@@ -149,23 +148,10 @@ namespace UnityEngine
 
         public bool CompareTag(string value) { return tag == value; }
 
-        /// <summary>Finds an active object by name, or by a path of names split by '/'.</summary>
+        /// <summary>Finds an active object by name.</summary>
         public static GameObject Find(string name)
         {
-            var parts = name.TrimStart('/').Split('/');
-            foreach (var go in Engine.SceneObjects())
-            {
-                if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
-                var t = go.transform;
-                bool match = true;
-                for (int i = parts.Length - 2; i >= 0 && match; i--)
-                {
-                    t = t.parent;
-                    match = t != null && t.name == parts[i];
-                }
-                if (match) return go;
-            }
-            return null;
+            return Engine.SceneObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
     }
 

@@ -76,7 +76,7 @@ namespace UnityEngine
             quitRequested = true;
         }
 
-        /// <summary>The language of the environment's culture (LANG, LC_ALL), as Unity reads the device's.</summary>
+        /// <summary>The language of the environment's culture (LC_ALL, else LANG), as Unity reads the device's.</summary>
         public static SystemLanguage systemLanguage
         {
             get
@@ -196,12 +196,7 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
-        }
+        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, s_settings); }
 
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_settings); }
 
@@ -215,7 +210,7 @@ namespace UnityEngine
     /// from the JSON.</summary>
     public static class Resources
     {
-        public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 

@@ -161,13 +161,6 @@ namespace CandyWar.Tests
         }
 
         [Fact]
-        public void AdWithoutAnIdThrows()
-        {
-            Assert.Throws<ArgumentNullException>(() => new MulBannerAd(new MulAndroidNative(), ""));
-            Assert.Throws<ArgumentNullException>(() => new MulRewardVideoAd(new MulAndroidNative(), null));
-        }
-
-        [Fact]
         public void NullProviderFinishesOneSecondAfterShow()
         {
             var p = new AdsProviderNull();

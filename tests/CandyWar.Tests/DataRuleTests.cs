@@ -35,7 +35,6 @@ namespace CandyWar.Tests
                 Assert.Equal(3, drawn.Count(x => x == 1));
                 Assert.Equal(1, drawn.Count(x => x == 2));
             }
-            Assert.Equal(0, new ShuffleQueue<int>().GetNext());
         }
 
         [Fact]

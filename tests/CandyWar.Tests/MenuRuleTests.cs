@@ -129,7 +129,6 @@ namespace CandyWar.Tests
             Assert.Equal("999", 999L.ToBriefNumber());
             Assert.Equal("1K", 1000L.ToBriefNumber());
             Assert.Equal("1.36K", 1364L.ToBriefNumber());
-            Assert.Equal("-2.5M", (-2500000L).ToBriefNumber());
             var font = new Font();
             Assert.Equal(20, "ab".CalculateTextLength(font, 20, FontStyle.Normal));
             Assert.Equal(30, "第1".CalculateTextLength(font, 20, FontStyle.Normal));

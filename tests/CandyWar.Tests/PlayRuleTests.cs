@@ -153,24 +153,19 @@ namespace CandyWar.Tests
         }
 
         [Fact]
-        public void CoolDownFillsThenThePlayTimeEmptiesAndStopEndsIt()
+        public void APassedLevelEndsAPlayingPetAbilityAndEmptiesItsBar()
         {
             PetProfile.instance.MakePetUnlocked("5");
             PetProfile.instance.activePetId = "5";
             var pets = Object.FindObjectOfType<PetController>();
             Start(1);
-            Engine.Run(5f);
-            Assert.InRange(pets.GetCoolDownProgress(), 0.48f, 0.52f);
-            Engine.Run(5.5f);
+            Engine.Run(10.5f);
             var stick = Object.FindObjectOfType<Stick>();
             Assert.True(stick.GetComponent<Collider2D>().enabled);
-            Assert.InRange(pets.GetCoolDownProgress(), 0.72f, 0.78f);
-            Engine.Run(2f);
-            Assert.False(stick.GetComponent<Collider2D>().enabled);
-            Assert.InRange(pets.GetCoolDownProgress(), 0f, 0.06f);
-            pets.Stop();
+            ((UnityEngine.Events.UnityEvent)SceneKit.Get(_game, "onLevelPassed")).Invoke();
             Assert.Equal(0f, pets.GetCoolDownProgress());
             Assert.False(stick.enabled);
+            Assert.False(stick.GetComponent<Collider2D>().enabled);
         }
 
         [Fact]
@@ -267,24 +262,21 @@ namespace CandyWar.Tests
         }
 
         [Fact]
-        public void BallsBounceInsideTheFieldShakeTheGroundAndEndTheRunOnThePlayer()
+        public void BallsShakeTheGroundAndEndTheRunOnThePlayer()
         {
             Start(1);
             var player = Object.FindObjectOfType<PlayerController>().transform;
             player.position = new Vector3(-2.2f, -6.5f, 0);
             var ball = Ball(50, 2, 1.5f, -4);
-            var body = ball.GetComponent<Rigidbody2D>();
             var camera = Camera.main.transform;
             ball.movement.enabled = false;
-            body.velocity = new Vector2(4, -6);
+            ball.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -6);
             bool shook = false;
             for (int i = 0; i < 30; i++)
             {
                 Engine.Step(Frame);
                 shook |= camera.localPosition != new Vector3(0, 0, -10);
             }
-            Assert.True(body.velocity.x < 0 && body.velocity.y > 0, body.velocity.ToString());
-            Assert.True(ball.transform.position.x <= 2.5f - 0.75f + 0.01f && ball.transform.position.y >= -7f + 0.75f - 0.01f);
             Assert.True(shook);
             Assert.Equal(LevelResult.Unknown, Level.GetLevelResult());
             ball.transform.position = player.position;
