@@ -70,7 +70,7 @@ namespace CandyWar {
         private void RotateTo()
         {
             _runTime += Time.deltaTime;
-            float s = _runTime / _rotateDuration * Mathf.PI / 2;
+            float s = Mathf.Min(_runTime / _rotateDuration, 1) * Mathf.PI / 2;
 
             s = Mathf.Sin(s);
 

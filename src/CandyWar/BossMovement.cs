@@ -67,7 +67,7 @@ namespace CandyWar {
             Vector3 newPosition = transform.position;
             float deltaProgress = Time.deltaTime * 0.6f;
             _moveProgress += deltaProgress * 2.5f * _velocityMultipler;
-            newPosition.x = bossOriginPos.x + Mathf.Sin(_moveProgress) * (2.5f - bossWidth * 0.5f);
+            newPosition.x = bossOriginPos.x + Mathf.Sin(_moveProgress) * (gameHalfWidth - bossWidth * 0.5f);
             newPosition.y = bossOriginPos.y + Mathf.Cos(_moveProgress * 2) * (bossHeight * 0.3f);
 
             transform.position = newPosition;

@@ -13,6 +13,7 @@ namespace CandyWar {
         [SerializeField] private GameObject _whileValueBg;
         [SerializeField] private GameObject _blackValueBg;
         [SerializeField] private PingPongRotateRectTransformAnimation rotateCanvasAnim;
+        private float _canvasScaleCancelled = 1f;
 
         private void Start()
         {
@@ -78,9 +79,10 @@ namespace CandyWar {
 
         private void FixCanvasLocalScale()
         {
-            // cancel scale
-            Vector3 localScale = _canvasTransform.localScale / transform.localScale.x;
+            // cancel scale, undoing the one cancelled by an earlier call
+            Vector3 localScale = _canvasTransform.localScale * _canvasScaleCancelled / transform.localScale.x;
             _canvasTransform.localScale = localScale;
+            _canvasScaleCancelled = transform.localScale.x;
         }
     }
 

@@ -75,7 +75,7 @@ namespace CandyWar
       {
         _isSleeping = true;
         _velocityBeforeSleep = (Vector3)_rigidbody.velocity;
-        // The stored velocity has the multiplier removed, but it is restored unscaled on resume.
+        // The stored velocity has the multiplier removed; resume applies the multiplier of that time.
         _velocityBeforeSleep /= GetVelocityMultipler();
         _rigidbody.Sleep();
         _rigidbody.isKinematic = true;
@@ -89,7 +89,7 @@ namespace CandyWar
         _isSleeping = false;
         _rigidbody.isKinematic = false;
         _rigidbody.WakeUp();
-        _rigidbody.velocity = _velocityBeforeSleep;
+        _rigidbody.velocity = _velocityBeforeSleep * GetVelocityMultipler();
       }
     }
 
@@ -107,7 +107,7 @@ namespace CandyWar
 
     private void AccelerateWhenAppear()
     {
-      if (_appearFinished)
+      if (_appearFinished || _isSleeping)
         return;
       if (!_isSpawnByBoss)
       {

@@ -19,6 +19,10 @@ namespace CandyWar
     {
       var valueComp = GetComponent<EnemyValue>();
       valueComp.onValueChanged -= OnValueChanged;
+      // The material copies made by SetSkinColor go with the enemy.
+      foreach (var renderer in _skinRenderers)
+        foreach (var m in renderer.materials)
+          Destroy(m);
     }
 
     public void Init(GameObject skin, bool worldPositionStays = true)

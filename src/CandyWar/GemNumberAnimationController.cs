@@ -49,6 +49,7 @@ namespace CandyWar
 
 			_number.color = _startColor;
 			StartTweenColor();
+			var colorTween = _tween1;
 			Vector3 des = _rootRect.anchoredPosition;
 			// The rise distance is speed times duration, 100 × 2 = 200 units with the defaults.
 			des.y += _moveSpeed * _moveDuration;
@@ -58,13 +59,11 @@ namespace CandyWar
 			Go.to( _rootRect, _moveDuration, 
 			       new GoTweenConfig().anchoredPosition(des)
 			                          .onComplete(abs => {
-				// Only the most recent color tween is destroyed here.
-				if(_tween1 != null) 
-				{
-					_tween1.destroy();
-				}
+				// Each play destroys its own tweens; only the latest play hides the number.
+				colorTween.destroy();
 				gt.destroy();
-				_animationRoot.gameObject.SetActive(false);
+				if(_tween1 == colorTween)
+					_animationRoot.gameObject.SetActive(false);
 			}) );
 		}
 

@@ -92,7 +92,7 @@ namespace CandyWar
                 {
                     if (value >= gemInfos[j].value)
                     {
-                        gemInfo = gemInfos[j - 1];
+                        gemInfo = gemInfos[j];
                         break;
                     }
                 }

@@ -137,9 +137,9 @@ namespace CandyWar
 				showInterstitial = true;
 			}
 
-			// The video counter is only reset while ads are available, so without ads it keeps
-			// climbing past 3 and this branch never fires again in that session.
-			if (AdsCenter.IsAvailable() && _fullScreenVideoAdsCounter == 3)
+			// The video counter is only reset while ads are available; without ads it keeps
+			// climbing past 3, and the next call with ads shows the video.
+			if (AdsCenter.IsAvailable() && _fullScreenVideoAdsCounter >= 3)
 			{
 				_fullScreenVideoAdsCounter = 0;
 				if (AdsCenter.IsAdTypeSupported(AdType.FullScreenVideo))

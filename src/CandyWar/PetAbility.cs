@@ -167,9 +167,9 @@ namespace CandyWar
 
             if (!string.IsNullOrEmpty(SessionStats.instance.currentLevel.trialPetId))
             {
-                // Compared with the active pet id, not the petInfo passed in, unlike the two value
-                // methods.
-                isTrialing = (SessionStats.instance.currentLevel.trialPetId == PetProfile.instance.activePetId);
+                // The trial pet counts as max level while it is the active pet.
+                isTrialing = (SessionStats.instance.currentLevel.trialPetId == PetProfile.instance.activePetId &&
+                    petInfo.id == PetProfile.instance.activePetId);
             }
 
             // Only upgrade 1 decides max level.

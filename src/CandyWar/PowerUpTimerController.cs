@@ -92,9 +92,8 @@ namespace CandyWar {
                 if (!_activePowerUpList.Items.Exists(
                     x =>
                     {
-                        // This assumes that no entry in Items is null, unlike CheckAndAddTimer,
-                        // which skips null items.
-                        return x.GetPowerUpType() == item.type;
+                        // Null entries are skipped, as in CheckAndAddTimer.
+                        return x != null && x.GetPowerUpType() == item.type;
                     }))
                 {
                     GameObject.Destroy(item.timer);

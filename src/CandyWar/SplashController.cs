@@ -33,6 +33,9 @@ public class SplashController : MonoBehaviour {
 	void onAndroidPermissionCheckCallback(bool result) {
 		AdsHistory.instance.DoFirstTimeStartGameAction(() => _isFirstTimeStart = true);
 		AdsCenter.Init((success)=> { 
+			// After the timeout the next scene has already been loaded.
+			if(!_customTimeout)
+				return;
 			// No ad is shown on the first launch. In that case, or when init fails or no ad is
 			// ready, the next scene loads at once.
 			if(success && !_isFirstTimeStart && AdsCenter.IsAvailable())         
@@ -56,6 +59,8 @@ public class SplashController : MonoBehaviour {
 	}
 
 	void OnSplashAdsComplete(AbstractAd ad) {	
+		if(!_customTimeout)
+			return;
 		if(ad.result == AdResult.Failed)
 		{
 			AdsCenter.HideAd(AdType.Splash, true);
@@ -84,7 +89,7 @@ public class SplashController : MonoBehaviour {
 			Debug.Log("splash ad timeout.....................");
 			_customTimeout = false;
 			// This removes the component, so no more timeout checks run. The scene load below
-			// still goes ahead.
+			// still goes ahead, and the callbacks still pending load nothing.
 			Destroy(this);
 			AdsCenter.HideAd(Fancy.Ads.AdType.Splash, true);		
 			SceneManager.LoadScene(1);

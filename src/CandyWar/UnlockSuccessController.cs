@@ -137,7 +137,8 @@ namespace CandyWar {
 
             _animationController.In();
             AudioController.instance.PlayAudio(_unlockAudioClip);
-            // Each popup starts its own timer coroutine; Hide after _nextTime advances the queue.
+            // Each popup starts its own timer coroutine, which Hide stops; Hide after _nextTime
+            // advances the queue.
             StartCoroutine(waitToShowNextUnlockInfo());
         }
 
@@ -150,6 +151,8 @@ namespace CandyWar {
             if (_timer >= Time.time) {
                 return;
             }
+            // A dismissed popup's timer must not hide the next one.
+            StopAllCoroutines();
             // The callback clears itself first so a later Out call does not replay it; the
             // profiles are saved only after the last popup.
             _animationController.outFinishAction = delegate {

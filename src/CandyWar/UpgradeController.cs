@@ -558,7 +558,8 @@ namespace CandyWar
                 fireRateButton.gameObject.SetActive(true);
                 fireRateAdsButton.gameObject.SetActive(false);
 
-                if (ad.result == AdResult.Finished)
+                // The ads button can be offered at the top level too, which the reward never passes.
+                if (ad.result == AdResult.Finished && WeaponProfile.instance.fireRateLevel < Gameplay.current.maxFireRateLevel)
                 {
                     WeaponProfile.instance.fireRateLevel += 1;
                     WeaponProfile.instance.Save();

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using CandyWar.Host;
+using UnityEngine;
 using Xunit;
 
 namespace CandyWar.Tests
@@ -63,6 +67,33 @@ namespace CandyWar.Tests
                 Assert.Equal(1, (int)host.Saved("PlayData")["_gemBalance"]);
                 Assert.Equal(1, (int)host.Prefs["Data_Version"]);
             }
+        }
+    }
+
+    public class SplashTimeoutTests : InProcess
+    {
+        [Fact]
+        public void ATimeoutWhileTheSplashAdShowsLoadsTheNextSceneOnce()
+        {
+            var scenes = new List<string>();
+            Action<LogType, string> onLog = (t, s) => { if (s.StartsWith("Scene loaded")) scenes.Add(s); };
+            Debug.onLog += onLog;
+            try
+            {
+                AdsHistory.instance.firstTimeStartGame = 1;
+                Scenes.Register();
+                Engine.LoadScene(0);
+                var splash = UnityEngine.Object.FindObjectOfType<SplashController>();
+                Engine.Run(2f);
+                // The interstitial is showing when the five seconds run out.
+                splash.Set("_timer", 0f);
+                Engine.Run(5f);
+            }
+            finally
+            {
+                Debug.onLog -= onLog;
+            }
+            Assert.Equal(new[] { "Scene loaded: 0 Splash", "Scene loaded: 1 Entrance", "Scene loaded: 2 Game" }, scenes);
         }
     }
 }

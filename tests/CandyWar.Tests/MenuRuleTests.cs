@@ -62,6 +62,15 @@ namespace CandyWar.Tests
             Assert.Equal(videos + 1, AdsHistory.instance.videoAdsTotal);
             Assert.True(Active("FirePower"));
             Assert.False(Active("FirePowerVideo"));
+
+            // The video offered once fire rate reaches its top level raises it no further.
+            WeaponProfile.instance.fireRateLevel = Gameplay.current.maxFireRateLevel - 1;
+            PlayData.instance.gemBalance = 100;
+            upgrade.gameObject.SetActive(false);
+            upgrade.gameObject.SetActive(true);
+            Click("FireRate");
+            Click("FireRateVideo", 4f);
+            Assert.Equal(Gameplay.current.maxFireRateLevel, WeaponProfile.instance.fireRateLevel);
         }
 
         [Fact]

@@ -116,17 +116,16 @@ namespace CandyWar.Tests
         {
             Start(1);
             var spawner = GemSpawner.instance;
-            SessionStats.instance.gemSpeed = 13;
+            SessionStats.instance.gemSpeed = 19;
             Func<int[]> gems = () => Object.FindObjectsOfType<Gem>().Select(g => g.value).OrderBy(v => v).ToArray();
             spawner.TrySpawnGems(Vector3.zero);
-            Assert.Equal(new[] { 2, 2, 5 }, gems());
+            Assert.Equal(new[] { 2, 5, 10 }, gems());
             spawner.CleanUp();
             spawner.TrySpawnGems(Vector3.zero);
-            Assert.Equal(new[] { 2, 5, 5 }, gems());
+            Assert.Equal(new[] { 1, 10, 10 }, gems());
             spawner.CleanUp();
             spawner.SpawnPowerUpGems(Vector3.zero, false);
-            Assert.Equal(100, gems().Sum());
-            Assert.InRange(gems().Length, 2, 15);
+            Assert.Equal(new[] { 100 }, gems());
         }
 
         [Fact]
@@ -148,6 +147,7 @@ namespace CandyWar.Tests
             Assert.False(PetAbility.IsMaxLevel(trial, pet));
             PetProfile.instance.activePetId = "5";
             Assert.True(PetAbility.IsMaxLevel(trial, pet));
+            Assert.False(PetAbility.IsMaxLevel(new PetInfo { id = "1" }, pet));
             Level.ResetPetTrial();
             Assert.Equal(50f, PetAbility.CalculatePetAbilityValue1(trial, pet), 3);
         }
@@ -195,6 +195,30 @@ namespace CandyWar.Tests
             }
             Engine.Run(1f);
             Assert.Equal(74, ball.value.currentValue);
+        }
+
+        [Fact]
+        public void APausedBallHoldsItsEntryAndResumesAtItsFurySpeed()
+        {
+            Start(1);
+            var ball = Ball(10, 1, 0, 3);
+            var body = ball.GetComponent<Rigidbody2D>();
+            SessionStats.instance.enemyPaused = true;
+            Engine.Run(4f);
+            SessionStats.instance.enemyPaused = false;
+            Engine.Step(Frame);
+            Assert.False(ball.movement.IsAppearFinish());
+
+            Engine.Run(3.5f);
+            ball.movement.StartFury();
+            Engine.Step(Frame);
+            float speed = body.velocity.magnitude;
+            SessionStats.instance.enemyPaused = true;
+            Engine.Step(Frame);
+            SessionStats.instance.enemyPaused = false;
+            Engine.Step(Frame);
+            Assert.Equal(speed, body.velocity.magnitude, 3);
+            Assert.Equal(LevelResult.Unknown, Level.GetLevelResult());
         }
 
         [Fact]
