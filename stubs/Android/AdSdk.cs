@@ -1,6 +1,6 @@
 // Stand-in only: what the ad SDK stand-ins share. A load answers after LoadSeconds of simulated time, a shown ad
-// reports its events one StepSeconds apart, and a test can switch loads to fail. Also the SDKs' error object and
-// their builders' settings.
+// reports its events one StepSeconds apart, a test can switch loads to fail or the next video to be closed early.
+// Also the SDKs' error object and their builders' settings.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -15,10 +15,11 @@ namespace Android
 
         static int s_errorCode;
         static string s_errorMessage;
+        static bool s_closeEarly;
 
-        static AdSdk() { Engine.onReset += () => s_errorMessage = null; }
+        static AdSdk() { Engine.onReset += () => { s_errorMessage = null; s_closeEarly = false; }; }
 
-        /// <summary>Set by a test: from now on ad loads fail with this error. Engine.Reset ends it.</summary>
+        /// <summary>Set by a test: from now on ad loads fail with this error. A null message or Engine.Reset ends it.</summary>
         public static void Fail(int code, string message)
         {
             s_errorCode = code;
@@ -42,6 +43,16 @@ namespace Android
         {
             Debug.Log("[AdSdk] showing " + what);
             for (int i = 0; i < events.Length; i++) JavaTime.After((i + 1) * StepSeconds, events[i]);
+        }
+
+        /// <summary>Set by a test: the user closes the next video shown before its reward. Engine.Reset ends it.</summary>
+        public static void CloseEarly() { s_closeEarly = true; }
+
+        /// <summary>Plays a video as Play does: its events, or the closedEarly ones when a test closes it early.</summary>
+        public static void PlayVideo(string what, Action[] closedEarly, params Action[] events)
+        {
+            Play(what, s_closeEarly ? closedEarly : events);
+            s_closeEarly = false;
         }
     }
 

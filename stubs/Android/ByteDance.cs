@@ -1,6 +1,7 @@
 // Stand-in for the ByteDance (Pangle) ad SDK, which the ByteDance and KuaiXiao providers both use: TTAdSdk with its
 // config builder, the ad manager and TTAdNative that loads banner, interaction, reward video, full-screen video and
 // splash ads from AdSlot settings, and the loaded ads, which report through the listeners the code gives them.
+using System;
 using UnityEngine;
 
 namespace Android.ByteDance
@@ -85,7 +86,11 @@ namespace Android.ByteDance
 
     public class TTInteractionAd
     {
-        public void showInteractionAd(Activity activity) { AdSdk.Play("Pangle interaction ad"); }
+        AndroidJavaProxy _l;
+
+        public void setAdInteractionListener(AndroidJavaProxy l) { _l = l; }
+
+        public void showInteractionAd(Activity activity) { AdSdk.Play("Pangle interaction ad", () => _l.Invoke("onAdShow"), () => _l.Invoke("onAdDismiss")); }
     }
 
     public class TTRewardVideoAd
@@ -100,8 +105,9 @@ namespace Android.ByteDance
         public void showRewardVideoAd(Activity activity)
         {
             var amount = (int)_slot.values["setRewardAmount"];
-            AdSdk.Play("Pangle reward video", () => _l.Invoke("onAdShow"), () => _l.Invoke("onVideoComplete"),
-                () => _l.Invoke("onRewardVerify", true, amount, _slot.Get("setRewardName")), () => _l.Invoke("onAdClose"));
+            Action shown = () => _l.Invoke("onAdShow"), closed = () => _l.Invoke("onAdClose");
+            AdSdk.PlayVideo("Pangle reward video", new[] { shown, () => _l.Invoke("onSkippedVideo"), closed }, shown, () => _l.Invoke("onVideoComplete"),
+                () => _l.Invoke("onRewardVerify", true, amount, _slot.Get("setRewardName")), closed);
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the 4399 AdUnion SDK: init, banner, interstitial and video ads that load when built, and the splash
 // that loads into the layout it is given; each reports through the listener the code gives it.
+using System;
 using UnityEngine;
 
 namespace Android.FourThreeNineNine
@@ -56,7 +57,8 @@ namespace Android.FourThreeNineNine
 
         public void show()
         {
-            AdSdk.Play("4399 video " + _id, () => _l.Invoke("onVideoAdShow"), () => _l.Invoke("onVideoAdComplete"), () => _l.Invoke("onVideoAdClosed"));
+            Action shown = () => _l.Invoke("onVideoAdShow"), closed = () => _l.Invoke("onVideoAdClosed");
+            AdSdk.PlayVideo("4399 video " + _id, new[] { shown, closed }, shown, () => _l.Invoke("onVideoAdComplete"), closed);
         }
     }
 

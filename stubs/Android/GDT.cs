@@ -1,5 +1,6 @@
 // Stand-in for the GDT (Tencent) ad SDK: the unified banner view, the reward video and the splash that loads and
 // shows in the layout it is given; each reports through the listener the code gives it.
+using System;
 using UnityEngine;
 
 namespace Android.GDT
@@ -47,8 +48,8 @@ namespace Android.GDT
 
         public void showAD()
         {
-            AdSdk.Play("GDT reward video " + _posId, () => { _l.Invoke("onADShow"); _l.Invoke("onADExpose"); },
-                () => { _l.Invoke("onVideoComplete"); _l.Invoke("onReward"); }, () => _l.Invoke("onADClose"));
+            Action shown = () => { _l.Invoke("onADShow"); _l.Invoke("onADExpose"); }, closed = () => _l.Invoke("onADClose");
+            AdSdk.PlayVideo("GDT reward video " + _posId, new[] { shown, closed }, shown, () => { _l.Invoke("onVideoComplete"); _l.Invoke("onReward"); }, closed);
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the MeiZu (shenqi SQ) ad SDK: SQInit, the video and interstitial that load, report ready and show,
 // the banner and full-screen splash that show in the layout they are given; each reports through its listener.
+using System;
 using UnityEngine;
 
 namespace Android.MeiZu
@@ -41,7 +42,8 @@ namespace Android.MeiZu
         public void playVideoAd(Activity activity)
         {
             _ready = false;
-            AdSdk.Play("MeiZu video " + _id, () => _l.Invoke("onVideoAdPlayComplete"), () => _l.Invoke("onVideoAdClose"));
+            Action closed = () => _l.Invoke("onVideoAdClose");
+            AdSdk.PlayVideo("MeiZu video " + _id, new[] { closed }, () => _l.Invoke("onVideoAdPlayComplete"), closed);
         }
 
         public void onDestory() { _ready = false; }

@@ -53,8 +53,8 @@ namespace Android.Mul
         {
             if (!s_rwCached) { Debug.Log("[Mul] no reward video cached"); return; }
             s_rwCached = false;
-            AdSdk.Play("Mul reward video", () => callback.Invoke("onVideoAdDisplayed"), () => callback.Invoke("onVideoAdReward"),
-                () => { callback.Invoke("onVideoAdClosed"); cacheAd(); });
+            Action displayed = () => callback.Invoke("onVideoAdDisplayed"), closed = () => { callback.Invoke("onVideoAdClosed"); cacheAd(); };
+            AdSdk.PlayVideo("Mul reward video", new[] { displayed, closed }, displayed, () => callback.Invoke("onVideoAdReward"), closed);
         }
 
         public static void showBannerAd(FrameLayout container)

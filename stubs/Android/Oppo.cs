@@ -1,5 +1,6 @@
 // Stand-in for the OPPO SDKs: GameCenterSDK (init, and onExit whose dialog the user confirms), MobAdManager with its
 // params builders, and the banner, interstitial, reward video and splash ads; each reports through its listener.
+using System;
 using UnityEngine;
 
 namespace Android.Oppo
@@ -106,8 +107,10 @@ namespace Android.Oppo
         public void showAd()
         {
             _ready = false;
-            AdSdk.Play("Oppo reward video " + _id, () => _l.Invoke("onVideoPlayStart"), () => _l.Invoke("onVideoPlayComplete"),
-                () => _l.Invoke("onReward", (object)new object[0]), () => _l.Invoke("onVideoPlayClose", (long)(AdSdk.StepSeconds * 2000)));
+            Action started = () => _l.Invoke("onVideoPlayStart");
+            AdSdk.PlayVideo("Oppo reward video " + _id, new[] { started, () => _l.Invoke("onVideoPlayClose", (long)(AdSdk.StepSeconds * 1000)) },
+                started, () => _l.Invoke("onVideoPlayComplete"), () => _l.Invoke("onReward", (object)new object[0]),
+                () => _l.Invoke("onVideoPlayClose", (long)(AdSdk.StepSeconds * 2000)));
         }
     }
 

@@ -46,13 +46,22 @@ namespace Android
     /// <summary>The Unity player's activity. Runnables for its UI thread run at once.</summary>
     public class Activity
     {
+        /// <summary>Stand-in only: true while a runnable runs on the UI thread, the one looper thread here.</summary>
+        internal static bool onUiThread;
+
         public const int ContentId = 0x01020002; // android.R.id.content
         public readonly FrameLayout content;
         readonly HashSet<string> _granted = new HashSet<string>();
 
         public Activity() { content = new FrameLayout(this) { isWindowContent = true }; }
 
-        public void runOnUiThread(AndroidJavaRunnable action) { action(); }
+        public void runOnUiThread(AndroidJavaRunnable action)
+        {
+            var was = onUiThread;
+            onUiThread = true;
+            try { action(); }
+            finally { onUiThread = was; }
+        }
         public Resources getResources() { return new Resources(); }
         public View findViewById(int id) { return id == ContentId ? content : null; }
         public Activity getApplicationContext() { return this; }

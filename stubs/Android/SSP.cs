@@ -1,5 +1,6 @@
 // Stand-in for the SSP mediation SDK (TAdManager, the banner, interstitial and splash ads with their request body and
 // listener wrapper, the TAdView container) and Google Mobile Ads' rewarded video; each reports through its listener.
+using System;
 using UnityEngine;
 
 namespace Android.SSP
@@ -137,8 +138,9 @@ namespace Android.SSP
 
         public void show()
         {
-            AdSdk.Play("AdMob rewarded video " + _id, () => { _l.Invoke("onRewardedVideoAdOpened"); _l.Invoke("onRewardedVideoStarted"); },
-                () => { _l.Invoke("onRewardedVideoCompleted"); _l.Invoke("onRewarded", new RewardItem()); }, () => _l.Invoke("onRewardedVideoAdClosed"));
+            Action opened = () => { _l.Invoke("onRewardedVideoAdOpened"); _l.Invoke("onRewardedVideoStarted"); }, closed = () => _l.Invoke("onRewardedVideoAdClosed");
+            AdSdk.PlayVideo("AdMob rewarded video " + _id, new[] { opened, closed }, opened,
+                () => { _l.Invoke("onRewardedVideoCompleted"); _l.Invoke("onRewarded", new RewardItem()); }, closed);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Vivo SDKs: VivoUnionSDK (init, and exit whose dialog the user confirms), VivoAdManager, the params
 // builders, and the banner, interstitial, splash and video ads; each reports through its listener. The splash keeps
 // its view in the private field mSplashContainerView, which the code reaches by Java reflection.
+using System;
 using UnityEngine;
 
 namespace Android.Vivo
@@ -75,6 +76,7 @@ namespace Android.Vivo
         }
 
         public View getAdView() { return _view; }
+        public void destroy() { if (_view.parent != null) _view.parent.removeView(_view); }
     }
 
     [JavaClass("com.vivo.mobilead.interstitial.VivoInterstitialAd")]
@@ -145,7 +147,9 @@ namespace Android.Vivo
 
         public void playVideoAD(Activity activity)
         {
-            AdSdk.Play("Vivo video " + _posId, () => _l.Invoke("onVideoStart"), () => _l.Invoke("onVideoCompletion"), () => _l.Invoke("onVideoCloseAfterComplete"));
+            Action started = () => _l.Invoke("onVideoStart");
+            AdSdk.PlayVideo("Vivo video " + _posId, new[] { started, () => _l.Invoke("onVideoClose", 1000) },
+                started, () => _l.Invoke("onVideoCompletion"), () => _l.Invoke("onVideoCloseAfterComplete"));
         }
     }
 }

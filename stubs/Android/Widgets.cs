@@ -1,5 +1,6 @@
 // Stand-in for the Android widgets that the ad code builds (View, RelativeLayout, FrameLayout and their LayoutParams)
-// and android.widget.Toast, whose text prints through Debug.Log.
+// and android.widget.Toast, whose text prints through Debug.Log; as on Android, a toast is made only on a looper
+// (UI) thread.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +17,7 @@ namespace Android
         public View(string name) { this.name = name; }
 
         public void setVisibility(int visibility) { this.visibility = visibility; }
+        public ViewGroup getParent() { return parent; }
 
         /// <summary>Stand-in only: on screen, in the activity's content with every parent visible.</summary>
         public bool shown { get { return visibility == VISIBLE && (parent != null ? parent.shown : isWindowContent); } }
@@ -76,7 +78,11 @@ namespace Android
 
         Toast(string text) { this.text = text; }
 
-        public static Toast makeText(Activity context, string text, int duration) { return new Toast(text); }
+        public static Toast makeText(Activity context, string text, int duration)
+        {
+            if (!Activity.onUiThread) throw new AndroidJavaException("java.lang.RuntimeException: Can't toast on a thread that has not called Looper.prepare()");
+            return new Toast(text);
+        }
 
         public void show() { Debug.Log("[Toast] " + text); }
 

@@ -77,6 +77,10 @@ namespace CandyWar.Tests
             Engine.Run(4f);
             Assert.NotSame(video, got[1]);
             Assert.Equal(AdResult.Finished, got[1].result);
+            AdSdk.CloseEarly();
+            AdsCenter.ShowAdOnce(AdType.RewardVideo, got.Add);
+            Engine.Run(4f);
+            Assert.Equal(AdResult.Skipped, got[2].result);
 
             AdsCenter.ShowAd(AdType.Banner);
             Engine.Run(0.1f);
@@ -118,6 +122,9 @@ namespace CandyWar.Tests
             Assert.True(ok);
 
             Assert.Equal(AdResult.Finished, Show(p.ReqeustNewAd(AdType.RewardVideo, true), 5f).Single().result);
+            AdSdk.CloseEarly();
+            Assert.Equal(AdResult.Skipped, Show(p.ReqeustNewAd(AdType.RewardVideo, true), 5f).Single().result);
+            Assert.Equal(1f, AudioListener.volume);
             if (name == "KuaiXiao") Assert.Equal(AdResult.Finished, Show(p.ReqeustNewAd(AdType.FullScreenVideo, true), 5f).Single().result);
 
             var splash = p.ReqeustNewAd(AdType.Splash, true);
@@ -131,8 +138,17 @@ namespace CandyWar.Tests
             splash.Hide();
             Assert.False(splashView.shown);
 
+            // A banner whose first load gets no fill is loaded again in the one layout: nothing is
+            // reported loaded before an ad arrives, and no earlier layout stays behind.
+            var layouts = UnityPlayer.currentActivity.content.children.Count;
+            _log.Clear();
+            AdSdk.Fail(7, "no fill");
             var banner = p.ReqeustNewAd(AdType.Banner, true);
+            Assert.Equal(AdResult.Failed, Show(banner, 1f).Single().result);
+            Assert.False(Logged("Ad is loaded"));
+            AdSdk.Fail(0, null);
             Show(banner, 1f);
+            Assert.Equal(layouts + 1, UnityPlayer.currentActivity.content.children.Count);
             var bannerView = View("banner");
             Assert.True(bannerView.shown);
             banner.Hide();
@@ -148,8 +164,9 @@ namespace CandyWar.Tests
             if (!unsupported.Contains(AdType.Interstitial))
             {
                 _log.Clear();
-                Assert.Empty(Show(p.ReqeustNewAd(AdType.Interstitial, true), 5f));
+                var closed = Show(p.ReqeustNewAd(AdType.Interstitial, true), 5f);
                 Assert.Equal(name != "GDT", Logged("[AdSdk] showing"));
+                Assert.Equal(name == "GDT" ? new AdResult[0] : new[] { AdResult.Finished }, closed.Select(r => r.result));
             }
 
             AdSdk.Fail(7, "no fill");
@@ -157,6 +174,9 @@ namespace CandyWar.Tests
             Assert.Equal(AdResult.Failed, failed.result);
             Assert.Equal(failCode, failed.errorCode);
             Assert.Equal(failMessage, failed.error);
+            _log.Clear();
+            Assert.Equal(AdResult.Failed, Show(p.ReqeustNewAd(AdType.Splash, true), 1f).Single().result);
+            Assert.False(Logged("Ad is loaded"));
             Assert.Empty(Engine.exceptions);
         }
 

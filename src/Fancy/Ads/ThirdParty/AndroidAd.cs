@@ -161,8 +161,8 @@ namespace Fancy.Ads.ThirdParty
         }
 
         /// <summary>
-        /// The state goes back to Idle at once, on the calling thread, so a later Show or Preload
-        /// can start a new load.
+        /// The state goes back to Idle on the main thread, like every other state change, just
+        /// before the failure is reported, so a later Show or Preload can start a new load.
         /// </summary>
         protected static void HandleNativeAdError(AndroidAd baseAd, int errorCode, string message)
         {
@@ -174,11 +174,11 @@ namespace Fancy.Ads.ThirdParty
             }
             baseAd._errorCode = errorCode;
             baseAd._error = message;
-            baseAd._loadingState = AdLoadingState.Idle;
             UnityThreadRunner.RunOnUnityThread(delegate
             {
                 if (baseAd != null)
                 {
+                    baseAd._loadingState = AdLoadingState.Idle;
                     baseAd.HandleResult(AdResult.Failed);
                 }
             });

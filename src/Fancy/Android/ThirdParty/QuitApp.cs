@@ -48,19 +48,23 @@ namespace Fancy.Android.ThirdParty {
         private void ShowAndroidConfirmToast() {
             // No new toast is made while a previous one is still tracked.
             if (_toast == null) {
-                AndroidJavaObject currentActivity =
+                AndroidJavaObject activity =
                     new AndroidJavaClass("com.unity3d.player.UnityPlayer")
-                        .GetStatic<AndroidJavaObject>("currentActivity")
-                        .Call<AndroidJavaObject>("getApplicationContext");
+                        .GetStatic<AndroidJavaObject>("currentActivity");
+                AndroidJavaObject currentActivity = activity.Call<AndroidJavaObject>("getApplicationContext");
                 var androidToastClass = new AndroidJavaClass("android.widget.Toast");
                 string toastText = IsChinese() ? "再按一次退出" : "one again to quit ";
                 toastText += Application.productName;
-                _toast = androidToastClass.CallStatic<AndroidJavaObject>(
-                    "makeText",
-                    currentActivity,
-                    toastText,
-                    androidToastClass.GetStatic<int>("LENGTH_SHORT"));
-                _toast.Call("show");
+                // Android makes toasts only on a looper thread, which Unity's game thread is not, so
+                // the toast is made and shown on the UI thread.
+                activity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
+                    _toast = androidToastClass.CallStatic<AndroidJavaObject>(
+                        "makeText",
+                        currentActivity,
+                        toastText,
+                        androidToastClass.GetStatic<int>("LENGTH_SHORT"));
+                    _toast.Call("show");
+                }));
             }
         }
         // 隐藏提示信息

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Fancy.Ads.ThirdParty.ByteDance
 {
     /// <summary>
-    /// Bottom-aligned banner scaled to the screen width. The layout is built once, on the first
-    /// successful load.
+    /// Bottom-aligned banner scaled to the screen width. The layout is built on each successful
+    /// load, in place of the earlier one.
     /// </summary>
     public class BDBannerAd : BDBaseAd
     {
@@ -43,13 +43,19 @@ namespace Fancy.Ads.ThirdParty.ByteDance
 
         /// <summary>
         /// Called from the load callback after OnNativeAdLoaded, so _nativeAdObject is the freshly
-        /// loaded banner. The container is only built while _relativeLayout is null, so views from
-        /// later loads are not added to it.
+        /// loaded banner. A later load takes the earlier container off the screen, so its banner
+        /// gets a new one.
         /// </summary>
         protected void CreateBannerLayout()
         {
             _nativeAdObject.Call("setSlideIntervalTime", BannerSlideTime);
             _nativeAdObject.Call("setShowDislikeIcon", new UserInteractionListener(this));
+
+            if (_relativeLayout != null)
+            {
+                _relativeLayout.Call<AndroidJavaObject>("getParent").Call("removeView", _relativeLayout);
+                _relativeLayout = null;
+            }
 
             if (_relativeLayout == null)
             {

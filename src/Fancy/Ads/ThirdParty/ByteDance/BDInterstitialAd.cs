@@ -34,9 +34,12 @@ namespace Fancy.Ads.ThirdParty.ByteDance
 
         protected override void ShowNativeAd()
         {
-            // No interaction listener is registered, so this ad never reports Finished or Skipped,
-            // only load success or errors.
-            var runnable = new AndroidJavaRunnable(() => { _nativeAdObject.Call("showInteractionAd", _androidNative.activity); });
+            // The interaction listener is registered first, so dismissing the ad reports Finished.
+            var runnable = new AndroidJavaRunnable(() =>
+            {
+                _nativeAdObject.Call("setAdInteractionListener", new UserInteractionListener(this));
+                _nativeAdObject.Call("showInteractionAd", _androidNative.activity);
+            });
             _androidNative.RunOnUIThread(runnable);
         }
         
@@ -61,9 +64,6 @@ namespace Fancy.Ads.ThirdParty.ByteDance
             }
         }
 
-        /// <summary>
-        /// Its constructor does not store the ad, and nothing here attaches it.
-        /// </summary>
         private class UserInteractionListener : AndroidJavaProxy
         {
             private BDInterstitialAd _interactionAd;
@@ -71,7 +71,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
             public UserInteractionListener(BDInterstitialAd interactionAd) :
                 base("com.bytedance.sdk.openadsdk.TTInteractionAd$AdInteractionListener")
             {
-                
+                _interactionAd = interactionAd;
             }
             
             void onAdClicked()
@@ -86,7 +86,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
             
             void onAdDismiss()
             {
-                
+                AndroidAd.HandleNativeAdResult(_interactionAd, AdResult.Finished);
             }
         }
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Fancy.Ads.ThirdParty.ByteDance
 {
     /// <summary>
-    /// Rewarded video ad. The reward callback reports Finished and skipping reports Skipped.
+    /// Rewarded video ad. A verified reward reports Finished and skipping reports Skipped.
     /// </summary>
     public class BDRewardVideoAd : BDBaseAd
     {
@@ -109,9 +109,8 @@ namespace Fancy.Ads.ThirdParty.ByteDance
 
             void onRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
             {
-                // Finished is reported whatever the rewardVerify flag is, so a failed verification
-                // still counts as finished.
-                AndroidAd.HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
+                // A failed verification grants no reward, so it is reported as Failed.
+                AndroidAd.HandleNativeAdResult(_rewardVideoAd, rewardVerify ? AdResult.Finished : AdResult.Failed);
             }
 
             void onSkippedVideo()

@@ -40,8 +40,8 @@ namespace Fancy.Ads.ThirdParty.ByteDance
         }
 
         /// <summary>
-        /// Each Show adds a new full-screen layout and does not remove any earlier one, so it
-        /// should be called once per loaded ad.
+        /// Each Show adds a new full-screen layout, taking the earlier one and the splash view in it
+        /// off the content first.
         /// </summary>
         protected override void ShowNativeAd()
         {
@@ -54,6 +54,12 @@ namespace Fancy.Ads.ThirdParty.ByteDance
                 var resources = activity.Call<AndroidJavaObject>("getResources");
                 var resourceId = resources.Call<int>("getIdentifier", "content", "id", "android");
                 var contentView = activity.Call<AndroidJavaObject>("findViewById", resourceId);
+
+                if (_relativeLayout != null)
+                {
+                    contentView.Call("removeView", _relativeLayout);
+                    _relativeLayout.Call("removeView", bannerView);
+                }
 
                 // 创建一个相对布局并添加到内容视图中
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);

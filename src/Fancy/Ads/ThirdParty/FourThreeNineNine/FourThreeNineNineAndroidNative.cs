@@ -54,8 +54,8 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
             public void onSucceed()
             {
                 // The null check runs on the callback thread while the clearing happens on the
-                // Unity thread, so a second callback can queue after the first clears it. In that
-                // case the inner temp is null.
+                // Unity thread, so a second callback can queue before the first clears it. In that
+                // case the inner temp is null and nothing is called.
                 if (_onComplete != null)
                 {
                     UnityThreadRunner.RunOnUnityThread(() =>
@@ -64,7 +64,10 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                         // even if both success and failure callbacks queue.
                         var temp = _onComplete;
                         _onComplete = null;
-                        temp(true);
+                        if (temp != null)
+                        {
+                            temp(true);
+                        }
                     });
                 }
             }
@@ -78,7 +81,10 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                     {
                         var temp = _onComplete;
                         _onComplete = null;
-                        temp(false);
+                        if (temp != null)
+                        {
+                            temp(false);
+                        }
                     });
                 }
             }

@@ -69,7 +69,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
 
             public void onInterstitialClosed()
             {
-
+                AndroidAd.HandleNativeAdResult(_InterstitialAd, AdResult.Finished);
             }
         }
     }

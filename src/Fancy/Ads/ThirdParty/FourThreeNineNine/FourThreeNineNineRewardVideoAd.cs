@@ -45,6 +45,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
         {
 
             FourThreeNineNineRewardVideoAd _rewardVideoAd;
+            bool _completed;
             public OnAuVideoAdListener(FourThreeNineNineBaseAd ad) : base("com.mob4399.adunion.listener.OnAuVideoAdListener")
             {
                 _rewardVideoAd = (FourThreeNineNineRewardVideoAd)ad;
@@ -69,13 +70,18 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
             {
 
             }
+            // Closing before the video completes reports Skipped.
             void onVideoAdClosed()
             {
-
+                if (!_completed)
+                {
+                    AndroidAd.HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
+                }
             }
             void onVideoAdComplete()
             {
                 Debug.Log("onVideoAdComplete...");
+                _completed = true;
                 AndroidAd.HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
             }
         }

@@ -21,6 +21,10 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                 AndroidJavaObject resource = activity.Call<AndroidJavaObject>("getResources");
                 int identifier = resource.Call<int>("getIdentifier", "content", "id", "android");
                 AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", identifier);
+                if (_relativeLayout != null)
+                {
+                    content.Call("removeView", _relativeLayout);
+                }
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
                 AndroidJavaObject relativeParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
                 content.Call("addView", _relativeLayout, relativeParams);
@@ -28,7 +32,6 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                 _nativeAdObject = new AndroidJavaObject("com.mob4399.adunion.AdUnionSplash");
                 _nativeAdObject.Call("loadSplashAd", _androidNative.activity, _relativeLayout, _adId, new OnAuSplashAdListener(this));
 
-                AndroidAd.HandleNativeAdLoaded(this, _nativeAdObject);
                 Debug.Log("splash start finish.....");
             });
 
@@ -71,6 +74,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
 
             void onSplashExposure()
             {
+                AndroidAd.HandleNativeAdLoaded(_splashAd, _splashAd._nativeAdObject);
             }
 
             void onSplashDismissed()

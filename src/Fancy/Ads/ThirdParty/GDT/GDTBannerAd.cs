@@ -14,8 +14,8 @@ namespace Fancy.Ads.ThirdParty.GDT
         {
         }
         /// <summary>
-        /// Every load adds another container and banner view to the content view; earlier ones are
-        /// not removed.
+        /// Every load puts a new container and banner view on the content view in place of the
+        /// earlier ones.
         /// </summary>
         protected override void LoadNativeAd()
         {
@@ -31,9 +31,6 @@ namespace Fancy.Ads.ThirdParty.GDT
                 _relativeLayout.Call("addView", _nativeAdObject, lp2);
 
                 _nativeAdObject.Call("loadAD");
-                // Loaded is reported right after loadAD is requested, before any ad arrives. A
-                // later onNoAD still reports an error.
-                AndroidAd.HandleNativeAdLoaded(this, _nativeAdObject);
             });
                 _androidNative.RunOnUIThread(runnable);
         }
@@ -63,13 +60,18 @@ namespace Fancy.Ads.ThirdParty.GDT
             _androidNative.RunOnUIThread(runnable);
         }
         /// <summary>
-        /// Adds a full-screen RelativeLayout on top of android.R.id.content to hold the banner.
+        /// Adds a full-screen RelativeLayout on top of android.R.id.content to hold the banner,
+        /// removing the one an earlier load added.
         /// </summary>
         private void CreateContainer() {
             AndroidJavaObject activity = _androidNative.activity;
             var resource = activity.Call<AndroidJavaObject>("getResources");
             int contentId = resource.Call<int>("getIdentifier", "content", "id", "android");
             AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", contentId);
+            if (_relativeLayout != null)
+            {
+                content.Call("removeView", _relativeLayout);
+            }
             _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
             AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
             content.Call("addView", _relativeLayout, layoutParams);
@@ -94,9 +96,13 @@ namespace Fancy.Ads.ThirdParty.GDT
                 HandleNativeAdError(_bannerAd, errorCode, errorMsg);
             }
 
+            /// <summary>
+            /// Loaded is reported once an ad arrives, so a fetch that gets no fill reports only the
+            /// error.
+            /// </summary>
             void onADReceive()
             {
-
+                HandleNativeAdLoaded(_bannerAd, _bannerAd._nativeAdObject);
             }
 
             void onADExposure()

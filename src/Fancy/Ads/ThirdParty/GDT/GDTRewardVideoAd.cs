@@ -45,6 +45,7 @@ namespace Fancy.Ads.ThirdParty.GDT
         public class RewardVideoADListener : AndroidJavaProxy
         {
             GDTRewardVideoAd _rewardVideoAd;
+            bool _rewarded;
 
             public RewardVideoADListener(GDTRewardVideoAd rewardVideoAd) : base("com.qq.e.ads.rewardvideo.RewardVideoADListener")
             {
@@ -76,12 +77,12 @@ namespace Fancy.Ads.ThirdParty.GDT
             }
 
             /// <summary>
-            /// Only onReward reports Finished. Closing without a reward sends nothing, so there is
-            /// no Skipped result for GDT.
+            /// Only onReward reports Finished. Closing without a reward reports Skipped.
             /// </summary>
             void onReward()
             {
                 Debug.Log("onReward...");
+                _rewarded = true;
                 HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
             }
 
@@ -96,6 +97,10 @@ namespace Fancy.Ads.ThirdParty.GDT
 
             void onADClose()
             {
+                if (!_rewarded)
+                {
+                    HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
+                }
             }
 
             void onError(AndroidJavaObject adError)

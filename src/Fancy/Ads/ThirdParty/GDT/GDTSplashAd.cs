@@ -26,12 +26,9 @@ namespace Fancy.Ads.ThirdParty.GDT
                 CreateContainer();
 
                 // The last argument is the fetch delay passed to SplashAD; SplashTimeout is not
-                // used here. The SplashAD is reported as loaded as soon as it is constructed,
-                // before any fill callback, so a later onNoAD can still report an error for the
-                // same ad.
+                // used here. The SplashAD is reported as loaded when its ad is presented.
                 _nativeAdObject = new AndroidJavaObject("com.qq.e.ads.splash.SplashAD", _androidNative.activity,
                     _relativeLayout, null, _androidNative.appId, _adId, new SplashADListener(this), 0);
-                AndroidAd.HandleNativeAdLoaded(this, _nativeAdObject);
             });
 
             _androidNative.RunOnUIThread(runnable);
@@ -72,6 +69,11 @@ namespace Fancy.Ads.ThirdParty.GDT
             var resourceId = resources.Call<int>("getIdentifier", "content", "id", "android");
             var contentView = activity.Call<AndroidJavaObject>("findViewById", resourceId);
 
+            // A reload takes the earlier container off the screen first.
+            if (_relativeLayout != null)
+            {
+                contentView.Call("removeView", _relativeLayout);
+            }
             _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
 
             // Full width but wrap-content height, so the container only takes as much height as
@@ -110,6 +112,7 @@ namespace Fancy.Ads.ThirdParty.GDT
             private void onADPresent()
             {
                 Debug.Log("onADPresent...");
+                AndroidAd.HandleNativeAdLoaded(_splashAd, _splashAd._nativeAdObject);
             }
 
             private void onADClicked()

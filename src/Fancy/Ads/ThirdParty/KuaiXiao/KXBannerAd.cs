@@ -45,13 +45,19 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
         }
 
         /// <summary>
-        /// Runs from the load callback; the layout is attached only once, so a reload keeps the
-        /// first banner view in the hierarchy.
+        /// Runs from the load callback; a reload takes the earlier layout and banner view out of
+        /// the hierarchy and attaches the new banner in a layout of its own.
         /// </summary>
         protected void CreateBannerLayout()
         {
             _nativeAdObject.Call("setSlideIntervalTime", BannerSlideTime);
             _nativeAdObject.Call("setShowDislikeIcon", new UserInteractionListener(this));
+
+            if (_relativeLayout != null)
+            {
+                _relativeLayout.Call<AndroidJavaObject>("getParent").Call("removeView", _relativeLayout);
+                _relativeLayout = null;
+            }
 
             if (_relativeLayout == null)
             {

@@ -28,13 +28,13 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
         }
 
         /// <summary>
-        /// No interaction listener is attached, so the game gets no finish or skip result for
-        /// interstitials.
+        /// The interaction listener is attached first, so dismissing the ad reports Finished.
         /// </summary>
         protected override void ShowNativeAd()
         {
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
+                _nativeAdObject.Call("setAdInteractionListener", new UserInteractionListener(this));
                 _nativeAdObject.Call("showInteractionAd", _androidNative.activity);
             });
             _androidNative.RunOnUIThread(runnable);
@@ -60,15 +60,13 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             }
         }
 
-        /// <summary>
-        /// Never attached, and its constructor does not store the ad.
-        /// </summary>
         class UserInteractionListener : AndroidJavaProxy
         {
             KXInterstitialAd _interactionAd;
 
             public UserInteractionListener(KXInterstitialAd interactionAd) : base("com.bytedance.sdk.openadsdk.TTInteractionAd$AdInteractionListener")
             {
+                _interactionAd = interactionAd;
             }
 
             void onAdClicked()
@@ -83,7 +81,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
 
             void onAdDismiss()
             {
-                
+                HandleNativeAdResult(_interactionAd, AdResult.Finished);
             }
         }
     }

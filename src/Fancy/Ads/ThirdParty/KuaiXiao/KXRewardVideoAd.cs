@@ -103,11 +103,12 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             }
 
             /// <summary>
-            /// Reward verification always counts as Finished, even when rewardVerify is false.
+            /// A passed reward verification counts as Finished; a failed one grants no reward and
+            /// counts as Failed.
             /// </summary>
             void onRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
             {
-                HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
+                HandleNativeAdResult(_rewardVideoAd, rewardVerify ? AdResult.Finished : AdResult.Failed);
             }
 
             void onSkippedVideo()

@@ -37,8 +37,8 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
         }
 
         /// <summary>
-        /// Each show creates and attaches a new full-screen layout. Earlier ones stay in the view
-        /// tree, and Hide only reaches the newest.
+        /// Each show creates and attaches a new full-screen layout, taking the earlier one and the
+        /// splash view in it out of the view tree first.
         /// </summary>
         protected override void ShowNativeAd()
         {
@@ -49,6 +49,11 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                 AndroidJavaObject resources = activity.Call<AndroidJavaObject>("getResources");
                 int contentId = resources.Call<int>("getIdentifier", "content", "id", "android");
                 AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", contentId);
+                if (_relativeLayout != null)
+                {
+                    content.Call("removeView", _relativeLayout);
+                    _relativeLayout.Call("removeView", splashView);
+                }
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
                 AndroidJavaObject lp = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
                 content.Call("addView", _relativeLayout, lp);

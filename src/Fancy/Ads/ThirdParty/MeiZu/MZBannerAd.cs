@@ -22,8 +22,8 @@ namespace Fancy.Ads.ThirdParty.MeiZu
         }
 
         /// <summary>
-        /// Each load adds a new overlay to the content view and creates a new SQBanner, while the
-        /// older views stay attached.
+        /// Each load adds a new overlay to the content view and creates a new SQBanner, in place of
+        /// the earlier overlay and banner.
         /// </summary>
         protected override void LoadNativeAd()
         {
@@ -34,6 +34,11 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 int resouceId = resouceJavaObject.Call<int>("getIdentifier", "content", "id", "android");
                 AndroidJavaObject contentView = activity.Call<AndroidJavaObject>("findViewById", resouceId);
 
+                if (_relativeLayout != null)
+                {
+                    contentView.Call("removeView", _relativeLayout);
+                    _nativeAdObject.Call(_nativeDestroyFunction);
+                }
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
 
                 AndroidJavaObject relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
@@ -49,13 +54,9 @@ namespace Fancy.Ads.ThirdParty.MeiZu
 
                 _relativeLayout.Call("addView", _frameLayout, frameParam);
 
-                // The SDK renders into _frameLayout. Errors come back later through
+                // The SDK renders into _frameLayout. Loaded and errors come back later through
                 // BannerListener.
                 _nativeAdObject = new AndroidJavaObject("com.shenqi.sqsdk.SQBanner", activity, _adId, _frameLayout, new BannerListener(this));
-
-                // Loaded is reported once the object is created, before any ad content arrives. A
-                // later failure comes through onAdError.
-                HandleNativeAdLoaded(this, _nativeAdObject);
             };
             _androidNative.RunOnUIThread(r);
         }
@@ -98,16 +99,20 @@ namespace Fancy.Ads.ThirdParty.MeiZu
 
         private class BannerListener : AndroidJavaProxy
         {
-            private MZBaseAd _bannerAd;
+            private MZBannerAd _bannerAd;
 
-            public BannerListener(MZBaseAd bannerAd) : base("com.shenqi.sdk.listener.BannerListener")
+            public BannerListener(MZBannerAd bannerAd) : base("com.shenqi.sdk.listener.BannerListener")
             {
                 _bannerAd = bannerAd;
             }
 
+            /// <summary>
+            /// Loaded is reported once the banner shows an ad, not when it is created.
+            /// </summary>
             public void onAdShow()
             {
                 Debug.Log("BannerListener onAdShow");
+                HandleNativeAdLoaded(_bannerAd, _bannerAd._nativeAdObject);
             }
 
             public void onAdClick()

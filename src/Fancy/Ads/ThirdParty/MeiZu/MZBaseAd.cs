@@ -21,8 +21,8 @@ namespace Fancy.Ads.ThirdParty.MeiZu
         }
 
         /// <summary>
-        /// With a destroy function set, cleanup happens later on the UI thread. Without one,
-        /// references are cleared at once on the caller's thread.
+        /// Cleanup happens later on the UI thread, after the load or show work already queued
+        /// there. With a destroy function set, the native object is destroyed first.
         /// </summary>
         public void Destroy()
         {
@@ -40,7 +40,8 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             }
             else
             {
-                OnDestroy();
+                AndroidJavaRunnable r = OnDestroy;
+                _androidNative.RunOnUIThread(r);
             }
         }
 

@@ -63,9 +63,12 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 HandleNativeAdError(_interactionAd, -1, message);
             }
 
+            /// <summary>
+            /// Closing the interstitial counts as Finished.
+            /// </summary>
             void onInterstitialAdClose()
             {
-
+                HandleNativeAdResult(_interactionAd, AdResult.Finished);
             }
 
             /// <summary>

@@ -45,12 +45,14 @@ namespace Fancy.Ads.ThirdParty.MeiZu
         public class VideoListener : AndroidJavaProxy, IMZAdBinder
         {
             private MZRewardVideoAd _rewardVideoAd;
+            private bool _completed;
 
             public VideoListener() : base("com.shenqi.sdk.listener.VideoListener") { }
 
             public void BindAd(MZBaseAd ad)
             {
                 _rewardVideoAd = (MZRewardVideoAd)ad;
+                _completed = false;
             }
 
             void onVideoAdReady()
@@ -72,18 +74,22 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             }
 
             /// <summary>
-            /// Finished is reported only when playback completes. A close on its own reports
-            /// nothing.
+            /// Finished is reported only when playback completes. A close before that reports
+            /// Skipped.
             /// </summary>
             void onVideoAdPlayComplete()
             {
                 Debug.Log("onVideoAdPlayComplete...");
+                _completed = true;
                 HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
             }
 
             void onVideoAdClose()
             {
-                
+                if (!_completed)
+                {
+                    HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
+                }
             }
         }
     }

@@ -37,10 +37,6 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 _relativeLayout.Call("addView", frameLayout, frameParam);
                 _nativeAdObject = new AndroidJavaObject("com.shenqi.sqsdk.SQFullScreen", _androidNative.activity,
                     frameLayout, _adId, new FullScreenListener(this), SplashDuration);
-
-                // Loaded is reported right after creation. The SDK may already be showing the ad
-                // at this point.
-                HandleNativeAdLoaded(this, _nativeAdObject);
             };
             _androidNative.RunOnUIThread(r);
         }
@@ -67,16 +63,19 @@ namespace Fancy.Ads.ThirdParty.MeiZu
 
         private class FullScreenListener : AndroidJavaProxy
         {
-            private MZBaseAd _splashAd;
+            private MZSplashAd _splashAd;
 
-            public FullScreenListener(MZBaseAd ad) : base("com.shenqi.sdk.listener.FullScreenListener")
+            public FullScreenListener(MZSplashAd ad) : base("com.shenqi.sdk.listener.FullScreenListener")
             {
                 _splashAd = ad;
             }
 
+            /// <summary>
+            /// Loaded is reported when the SDK shows the ad, not when it is created.
+            /// </summary>
             void onFullScreenAdShow()
             {
-
+                HandleNativeAdLoaded(_splashAd, _splashAd._nativeAdObject);
             }
 
             void onFullScreenAdFailed(string message)

@@ -45,6 +45,7 @@ namespace Fancy.Ads.ThirdParty.Mul
         private class RewardAdCallBack : AndroidJavaProxy
         {
             private MulBaseAd _MulAd;
+            private bool _rewarded;
             public RewardAdCallBack(MulBaseAd MulAd)
                 : base("com.unapp.shelln.coren.RewardAdCallBack")
             {
@@ -55,12 +56,15 @@ namespace Fancy.Ads.ThirdParty.Mul
 
             }
             /// <summary>
-            /// Closing without the reward callback reports nothing, so the game never receives a
-            /// result for a skipped video.
+            /// Closing without the reward callback reports Skipped, so the game gets a result for a
+            /// video closed early.
             /// </summary>
             public void onVideoAdClosed()
             {
-
+                if (!_rewarded)
+                {
+                    HandleNativeAdResult(_MulAd, AdResult.Skipped);
+                }
             }
             public void onVideoAdDisplayed()
             {
@@ -72,6 +76,7 @@ namespace Fancy.Ads.ThirdParty.Mul
             /// </summary>
             public void onVideoAdReward()
             {
+                _rewarded = true;
                 HandleNativeAdResult(_MulAd, AdResult.Finished);
             }
         }

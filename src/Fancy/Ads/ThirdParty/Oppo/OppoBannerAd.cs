@@ -41,10 +41,6 @@ namespace Fancy.Ads.ThirdParty.Oppo
 
                     _relativeLayout.Call("addView", obj, layoutParam);
                 }
-
-                // Loaded is reported as soon as load is requested, not when onAdReady arrives,
-                // which is ignored.
-                HandleNativeAdLoaded(this, _nativeAdObject);
             };
 
             this._androidNative.RunOnUIThread(runnable);
@@ -79,7 +75,8 @@ namespace Fancy.Ads.ThirdParty.Oppo
         }
 
         /// <summary>
-        /// Each call adds one more match-parent RelativeLayout to the content root.
+        /// Each call adds a match-parent RelativeLayout to the content root in place of the one an
+        /// earlier load added.
         /// </summary>
         private void CreateContainer()
         {
@@ -89,6 +86,11 @@ namespace Fancy.Ads.ThirdParty.Oppo
             var layoutId = resources.Call<int>("getIdentifier", "content", "id", "android");
             var containerLayout = activity.Call<AndroidJavaObject>("findViewById", layoutId);
 
+
+            if (this._relativeLayout != null)
+            {
+                containerLayout.Call("removeView", this._relativeLayout);
+            }
 
             this._relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
             var frameLayoutParams =
@@ -119,8 +121,12 @@ namespace Fancy.Ads.ThirdParty.Oppo
                 HandleNativeAdError(_interactionAd, -1, message);
             }
 
+            /// <summary>
+            /// Loaded is reported once the banner is ready, not when the load is requested.
+            /// </summary>
             public void onAdReady()
             {
+                HandleNativeAdLoaded(_interactionAd, _interactionAd._nativeAdObject);
             }
 
             public void onAdClick()

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Fancy.Ads.ThirdParty.Oppo
 {
     /// <summary>
-    /// OPPO interstitial; a loaded ad is reported only through onAdReady.
+    /// OPPO interstitial; a loaded ad is reported only through onAdReady, and closing it counts as
+    /// Finished.
     /// </summary>
     public class OppoInterstitialAd : OppoBaseAd
     {
@@ -72,6 +73,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
 
             public void onAdClose()
             {
+                HandleNativeAdResult(_interactionAd, AdResult.Finished);
             }
         }
     }

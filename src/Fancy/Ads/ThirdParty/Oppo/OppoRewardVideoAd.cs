@@ -65,6 +65,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
         public class IRewardVideoAdListener : AndroidJavaProxy
         {
             private OppoRewardVideoAd _rewardVideoAd;
+            private bool _rewarded;
 
             public IRewardVideoAdListener(OppoRewardVideoAd ad) : base(
                 "com.oppo.mobad.api.listener.IRewardVideoAdListener")
@@ -110,8 +111,15 @@ namespace Fancy.Ads.ThirdParty.Oppo
                 HandleNativeAdError(_rewardVideoAd, -1, message);
             }
 
+            /// <summary>
+            /// Closing before the reward reports Skipped.
+            /// </summary>
             public void onVideoPlayClose(long playTime)
             {
+                if (!_rewarded)
+                {
+                    HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
+                }
             }
 
             public void onLandingPageOpen()
@@ -123,11 +131,12 @@ namespace Fancy.Ads.ThirdParty.Oppo
             }
 
             /// <summary>
-            /// Only the reward callback grants the reward; closing early reports nothing.
+            /// Only the reward callback grants the reward; closing early reports Skipped.
             /// </summary>
             public void onReward(AndroidJavaObject[] rewardArgs)
             {
                 Debug.Log("onVideoCloseAfterComplete...");
+                _rewarded = true;
 
                 // AudioListener may only be touched on the Unity thread, not on the Java callback
                 // thread.

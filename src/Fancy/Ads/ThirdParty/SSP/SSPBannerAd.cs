@@ -59,8 +59,8 @@ namespace Fancy.Ads.ThirdParty.SSP
 
 
         /// <summary>
-        /// Adds a match-parent RelativeLayout to the activity's root content view and puts the
-        /// banner view inside it.
+        /// Adds a match-parent RelativeLayout to the activity's root content view, in place of the
+        /// one an earlier load added, and puts the banner view inside it.
         /// </summary>
         private void CreateViewContainer()
         {
@@ -74,6 +74,11 @@ namespace Fancy.Ads.ThirdParty.SSP
             var layoutId = resources.Call<int>("getIdentifier", "content", "id", "android");
             var containerLayout = activity.Call<AndroidJavaObject>("findViewById", layoutId);
 
+
+            if (this._relativeLayout != null)
+            {
+                containerLayout.Call("removeView", this._relativeLayout);
+            }
 
             this._relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
             // -1 is MATCH_PARENT, so the layout covers the whole content area and only its child

@@ -105,8 +105,12 @@ namespace Fancy.Ads.ThirdParty.SSP
             }
 
 
+            /// <summary>
+            /// Closing the ad counts as Finished.
+            /// </summary>
             public void onClosed()
             {
+                HandleNativeAdResult(_sspAd, AdResult.Finished);
             }
 
             /// <summary>

@@ -65,6 +65,7 @@ namespace Fancy.Ads.ThirdParty.SSP
         public class RewardedVideoAdListener : AndroidJavaProxy
         {
             private SSPRewardVideoAd _rewardVideoAd;
+            private bool _rewarded;
 
             public RewardedVideoAdListener(SSPRewardVideoAd videoAd) : base(
                 "com.google.android.gms.ads.reward.RewardedVideoAdListener")
@@ -90,15 +91,20 @@ namespace Fancy.Ads.ThirdParty.SSP
 
             void onRewardedVideoAdClosed()
             {
+                if (!_rewarded)
+                {
+                    HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
+                }
             }
 
             /// <summary>
             /// The reward callback is the only path that reports Finished; closing early reports
-            /// nothing.
+            /// Skipped.
             /// </summary>
             void onRewarded(AndroidJavaObject rewardItem)
             {
                 Debug.Log("onRewarded...");
+                _rewarded = true;
                 HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
             }
 

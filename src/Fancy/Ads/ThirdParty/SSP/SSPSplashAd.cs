@@ -84,8 +84,8 @@ namespace Fancy.Ads.ThirdParty.SSP
                 {
                     if (this._splashViewContainer != null)
                     {
-                        // Hiding makes the container GONE but leaves it attached, so a later load
-                        // adds one more container.
+                        // Hiding makes the container GONE but leaves it attached; a later load
+                        // replaces it.
                         this._splashViewContainer.Call("setVisibility", 8);
                         Debug.Log("ssp splash hide...........");
                     }
@@ -96,7 +96,8 @@ namespace Fancy.Ads.ThirdParty.SSP
 
 
         /// <summary>
-        /// Adds a match-parent (-1, -1) splash view straight onto the activity's root content view.
+        /// Adds a match-parent (-1, -1) splash view straight onto the activity's root content view,
+        /// in place of the one an earlier load added.
         /// </summary>
         private void CreateSplashViewContainer()
         {
@@ -105,6 +106,11 @@ namespace Fancy.Ads.ThirdParty.SSP
             var resources = activity.Call<AndroidJavaObject>("getResources");
             var layoutId = resources.Call<int>("getIdentifier", "content", "id", "android");
             var containerLayout = activity.Call<AndroidJavaObject>("findViewById", layoutId);
+
+            if (this._splashViewContainer != null)
+            {
+                containerLayout.Call("removeView", this._splashViewContainer);
+            }
 
             this._splashViewContainer =
                 new AndroidJavaObject("com.zero.mediation.ad.view.TAdView", activity);

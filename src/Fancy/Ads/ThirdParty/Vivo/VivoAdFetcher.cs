@@ -25,8 +25,8 @@ namespace Fancy.Ads.ThirdParty.Vivo
 
         /// <summary>
         /// Returns the cached native object for adType and points its listener at the given ad.
-        /// Only RewardVideo builds a native object. The activity, containerLayout and duration
-        /// arguments are not read.
+        /// Only RewardVideo builds a native object and listener; other types get null. The
+        /// activity, containerLayout and duration arguments are not read.
         /// </summary>
         public AndroidJavaObject Get(VivoBaseAd ad, AdType adType, AndroidJavaObject activity, string adId,
             AndroidJavaObject containerLayout, long duration)
@@ -53,7 +53,10 @@ namespace Fancy.Ads.ThirdParty.Vivo
 
             // Rebinding here lets the next load and finish events reach the newest ad instead of
             // the first one fetched.
-            info.listener.SetAd(ad);
+            if (info.listener != null)
+            {
+                info.listener.SetAd(ad);
+            }
             return info.native;
         }
 

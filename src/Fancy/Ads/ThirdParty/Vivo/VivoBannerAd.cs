@@ -28,8 +28,12 @@ namespace Fancy.Ads.ThirdParty.Vivo
                 HandleNativeAdError(_interactionAd, code, msg);
             }
 
+            /// <summary>
+            /// Loaded is reported once the banner is ready, not when its view is attached.
+            /// </summary>
             public void onAdReady()
             {
+                HandleNativeAdLoaded(_interactionAd, _interactionAd._nativeAdObject);
             }
 
             public void onAdClick()
@@ -50,8 +54,8 @@ namespace Fancy.Ads.ThirdParty.Vivo
 
 
         /// <summary>
-        /// Builds a new native banner on each load. Its view is attached only while no layout
-        /// exists yet, so only the first load reports loaded.
+        /// Builds a new native banner on each load, destroying the earlier one, and attaches its
+        /// view in a new layout in place of the earlier layout.
         /// </summary>
         protected override void LoadNativeAd()
         {
@@ -60,12 +64,21 @@ namespace Fancy.Ads.ThirdParty.Vivo
                 AndroidJavaObject builder =
                     new AndroidJavaObject("com.vivo.mobilead.banner.BannerAdParams$Builder", _adId);
                 AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
+                if (_nativeAdObject != null)
+                {
+                    _nativeAdObject.Call("destroy");
+                }
                 _nativeAdObject = new AndroidJavaObject("com.vivo.mobilead.banner.VivoBannerAd",
                     _androidNative.activity, objBuilders, new IAdListener(this));
                 Debug.Log("banner init ....");
                 AndroidJavaObject ad2 = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
                 if (ad2 != null)
                 {
+                    if (_relativeLayout != null)
+                    {
+                        _relativeLayout.Call<AndroidJavaObject>("getParent").Call("removeView", _relativeLayout);
+                        _relativeLayout = null;
+                    }
                     if (_relativeLayout == null)
                     {
                         AndroidJavaObject activity = _androidNative.activity;
@@ -84,8 +97,6 @@ namespace Fancy.Ads.ThirdParty.Vivo
                         // bottom edge.
                         @params.Call("addRule", 12);
                         _relativeLayout.Call("addView", ad2, @params);
-                        // Loaded is reported as soon as the view is attached, not from onAdReady.
-                        HandleNativeAdLoaded(this, _nativeAdObject);
                     }
                 }
                 else

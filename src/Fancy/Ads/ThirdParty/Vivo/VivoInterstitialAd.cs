@@ -39,8 +39,12 @@ namespace Fancy.Ads.ThirdParty.Vivo
             {
             }
 
+            /// <summary>
+            /// Closing the interstitial counts as Finished.
+            /// </summary>
             public void onAdClosed()
             {
+                HandleNativeAdResult(_interactionAd, AdResult.Finished);
             }
         }
 

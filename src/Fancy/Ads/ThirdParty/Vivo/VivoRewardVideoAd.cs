@@ -53,11 +53,19 @@ namespace Fancy.Ads.ThirdParty.Vivo
             }
 
             /// <summary>
-            /// Closing before completion reports no result, and the game audio is not restored
-            /// here.
+            /// Closing before completion reports Skipped and restores the game audio.
             /// </summary>
             public void onVideoClose(int position)
             {
+                UnityThreadRunner.RunOnUnityThread(() =>
+                {
+                    if (needResetAudioListener)
+                    {
+                        needResetAudioListener = false;
+                        AudioListener.volume = 1;
+                    }
+                });
+                HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
             }
 
             public void onVideoCloseAfterComplete()
@@ -79,6 +87,15 @@ namespace Fancy.Ads.ThirdParty.Vivo
             public void onVideoError(string message)
             {
                 Debug.Log("onVideoError...");
+                // Playback failed after show muted the game, so the audio comes back here too.
+                UnityThreadRunner.RunOnUnityThread(() =>
+                {
+                    if (needResetAudioListener)
+                    {
+                        needResetAudioListener = false;
+                        AudioListener.volume = 1;
+                    }
+                });
                 HandleNativeAdError(_rewardVideoAd, -1, message);
             }
 

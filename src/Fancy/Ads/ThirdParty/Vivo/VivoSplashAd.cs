@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Fancy.Ads.ThirdParty.Vivo
 {
     /// <summary>
-    /// Splash ad that is created and reported loaded in one step. The SDK shows it on its own, so
-    /// ShowNativeAd does nothing.
+    /// Splash ad that the SDK fetches and shows on its own once created, so ShowNativeAd does
+    /// nothing.
     /// </summary>
     public class VivoSplashAd : VivoBaseAd
     {
@@ -35,6 +35,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
             public void onADPresent()
             {
                 Debug.Log("onADPresent...");
+                HandleNativeAdLoaded(_splashAd, _splashAd._nativeAdObject);
             }
 
             public void onADClicked()
@@ -53,8 +54,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
         }
 
         /// <summary>
-        /// Creates the splash only once per ad. Loaded is reported right after construction, before
-        /// the SDK has fetched anything.
+        /// Creates the splash only once per ad. Loaded is reported when the SDK presents the ad.
         /// </summary>
         protected override void LoadNativeAd()
         {
@@ -72,7 +72,6 @@ namespace Fancy.Ads.ThirdParty.Vivo
                     AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
                     _nativeAdObject = new AndroidJavaObject("com.vivo.mobilead.splash.VivoSplashAd",
                         _androidNative.activity, new SplashADListener(this), objBuilders);
-                    HandleNativeAdLoaded(this, _nativeAdObject);
                     Debug.Log("splash start finish.....");
                 }
             });
