@@ -57,30 +57,14 @@ namespace Fancy.Ads.ThirdParty.Vivo
             /// </summary>
             public void onVideoClose(int position)
             {
-                UnityThreadRunner.RunOnUnityThread(() =>
-                {
-                    if (needResetAudioListener)
-                    {
-                        needResetAudioListener = false;
-                        AudioListener.volume = 1;
-                    }
-                });
+                RestoreAudio();
                 HandleNativeAdResult(_rewardVideoAd, AdResult.Skipped);
             }
 
             public void onVideoCloseAfterComplete()
             {
                 Debug.Log("onVideoCloseAfterComplete...");
-                // AudioListener may only be touched on the Unity thread, while this callback comes
-                // from Java.
-                UnityThreadRunner.RunOnUnityThread(() =>
-                {
-                    if (needResetAudioListener)
-                    {
-                        needResetAudioListener = false;
-                        AudioListener.volume = 1;
-                    }
-                });
+                RestoreAudio();
                 HandleNativeAdResult(_rewardVideoAd, AdResult.Finished);
             }
 
@@ -88,6 +72,16 @@ namespace Fancy.Ads.ThirdParty.Vivo
             {
                 Debug.Log("onVideoError...");
                 // Playback failed after show muted the game, so the audio comes back here too.
+                RestoreAudio();
+                HandleNativeAdError(_rewardVideoAd, -1, message);
+            }
+
+            /// <summary>
+            /// Unmutes the game after a video. AudioListener may only be touched on the Unity
+            /// thread, while the callbacks come from Java.
+            /// </summary>
+            static void RestoreAudio()
+            {
                 UnityThreadRunner.RunOnUnityThread(() =>
                 {
                     if (needResetAudioListener)
@@ -96,7 +90,6 @@ namespace Fancy.Ads.ThirdParty.Vivo
                         AudioListener.volume = 1;
                     }
                 });
-                HandleNativeAdError(_rewardVideoAd, -1, message);
             }
 
             public void onFrequency()
