@@ -76,9 +76,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
                 // 向相对布局中添加视图
                 var rlayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams",
                     Screen.width, BannerHeight * Screen.width / BannerWidth);
-                // 12 is RelativeLayout.ALIGN_PARENT_BOTTOM, which pins the banner to the bottom of
-                // the screen.
-                rlayoutParams.Call("addRule", 12);
+                rlayoutParams.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                 _relativeLayout.Call("addView", bannerView, rlayoutParams);
             }
         }
@@ -88,7 +86,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
             // Before the first load succeeds there is no layout, so Show only logs.
             if (_relativeLayout != null)
             {
-                var runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", 0); });
+                var runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", View.Visible); });
                 _androidNative.RunOnUIThread(runnable);
             }
             else
@@ -101,7 +99,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
         {
             if (_relativeLayout != null)
             {
-                var runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", 8); });
+                var runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", View.Gone); });
                 _androidNative.RunOnUIThread(runnable);
             }
         }

@@ -70,8 +70,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
                 // 向相对布局中添加视图
                 var rlayoutParams =
                     new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
-                // 13 is RelativeLayout.CENTER_IN_PARENT.
-                rlayoutParams.Call("addRule", 13);
+                rlayoutParams.Call("addRule", AndroidConstants.CENTER_IN_PARENT);
                 _relativeLayout.Call("addView", bannerView, rlayoutParams);
 
                 // The listener is set after the view is attached, so skip and time-over are only
@@ -92,7 +91,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
             {
                 if (_relativeLayout != null)
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 }
             });
 

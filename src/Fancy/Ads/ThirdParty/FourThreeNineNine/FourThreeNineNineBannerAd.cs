@@ -37,15 +37,15 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                     int identifier = resource.Call<int>("getIdentifier", "content", "id", "android");
                     AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", identifier);
                     _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                    AndroidJavaObject relativeParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                    AndroidJavaObject relativeParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                     content.Call("addView", _relativeLayout, relativeParams);
 
-                    AndroidJavaObject bannerParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
-                    bannerParams.Call("addRule", 12);
+                    AndroidJavaObject bannerParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, WRAP_CONTENT);
+                    bannerParams.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                     _relativeLayout.Call("addView", _nativeAdObject, bannerParams);
                 }
 
-                _relativeLayout.Call("setVisibility", 0);
+                _relativeLayout.Call("setVisibility", View.Visible);
             });
             _androidNative.RunOnUIThread(javaRunnable);
         }
@@ -57,7 +57,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
             {
                 AndroidJavaRunnable javaRunnable = new AndroidJavaRunnable(() =>
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 });
                 _androidNative.RunOnUIThread(javaRunnable);
             }

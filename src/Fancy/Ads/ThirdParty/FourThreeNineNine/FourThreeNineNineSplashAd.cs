@@ -26,7 +26,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                     content.Call("removeView", _relativeLayout);
                 }
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                AndroidJavaObject relativeParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                AndroidJavaObject relativeParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                 content.Call("addView", _relativeLayout, relativeParams);
 
                 _nativeAdObject = new AndroidJavaObject("com.mob4399.adunion.AdUnionSplash");
@@ -45,7 +45,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
             {
                 AndroidJavaRunnable javaRunnable = new AndroidJavaRunnable(() =>
                 {
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", View.Visible);
                 });
                 _androidNative.RunOnUIThread(javaRunnable);
             }
@@ -57,7 +57,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
             {
                 AndroidJavaRunnable javaRunnable = new AndroidJavaRunnable(() =>
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 });
                 _androidNative.RunOnUIThread(javaRunnable);
             }

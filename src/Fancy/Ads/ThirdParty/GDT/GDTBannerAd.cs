@@ -26,8 +26,8 @@ namespace Fancy.Ads.ThirdParty.GDT
                 _nativeAdObject.Call("setRefresh", BannerSlideTime);
                 // Full width (-1) and wrap-content height (-2). Rule 12 pins the banner to the
                 // bottom.
-                AndroidJavaObject lp2 = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
-                lp2.Call("addRule", 12);
+                AndroidJavaObject lp2 = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, WRAP_CONTENT);
+                lp2.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                 _relativeLayout.Call("addView", _nativeAdObject, lp2);
 
                 _nativeAdObject.Call("loadAD");
@@ -73,7 +73,7 @@ namespace Fancy.Ads.ThirdParty.GDT
                 content.Call("removeView", _relativeLayout);
             }
             _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-            AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+            AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
             content.Call("addView", _relativeLayout, layoutParams);
         }
         class UnifiedBannerADListener : AndroidJavaProxy

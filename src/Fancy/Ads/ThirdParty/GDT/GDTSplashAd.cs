@@ -41,7 +41,7 @@ namespace Fancy.Ads.ThirdParty.GDT
                 if (_relativeLayout != null)
                 {
                     // 0 is View.VISIBLE and 8 is View.GONE, the Android visibility constants.
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", View.Visible);
                 }
             });
 
@@ -54,7 +54,7 @@ namespace Fancy.Ads.ThirdParty.GDT
             {
                 if (_relativeLayout != null)
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 }
             });
 

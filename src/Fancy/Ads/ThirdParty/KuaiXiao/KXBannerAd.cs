@@ -69,15 +69,13 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                 int contentId = resource.Call<int>("getIdentifier", "content", "id", "android");
                 AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", contentId);
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                 content.Call("addView", _relativeLayout, layoutParams);
 
                 // Height keeps the slot ratio at full screen width, e.g. on a 1440-wide screen 169
                 // * 1440 / 1080 = 225 px. Integer math rounds down.
                 AndroidJavaObject lp2 = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", Screen.width, BannerHeight * Screen.width / BannerWidth);
-                // 12 is RelativeLayout.ALIGN_PARENT_BOTTOM, which pins the banner to the bottom
-                // edge.
-                lp2.Call("addRule", 12);
+                lp2.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                 _relativeLayout.Call("addView", bannerView, lp2);
             }
 

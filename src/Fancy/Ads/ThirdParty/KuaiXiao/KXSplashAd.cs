@@ -55,12 +55,11 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                     _relativeLayout.Call("removeView", splashView);
                 }
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                AndroidJavaObject lp = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                AndroidJavaObject lp = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                 content.Call("addView", _relativeLayout, lp);
 
-                AndroidJavaObject lp2 = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -1);
-                // 13 is RelativeLayout.CENTER_IN_PARENT.
-                lp2.Call("addRule", 13);
+                AndroidJavaObject lp2 = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
+                lp2.Call("addRule", AndroidConstants.CENTER_IN_PARENT);
                 _relativeLayout.Call("addView", splashView, lp2);
 
                 // The listener is set after the view is attached, so skip and time-over results

@@ -41,16 +41,15 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 }
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
 
-                AndroidJavaObject relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                AndroidJavaObject relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
 
                 contentView.Call("addView", _relativeLayout, relativeParam);
 
                 _frameLayout = new AndroidJavaObject("android.widget.FrameLayout", activity);
 
-                // Full width (-1), wrap height (-2), with rule 12 (ALIGN_PARENT_BOTTOM) to pin the
-                // banner to the bottom.
-                AndroidJavaObject frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
-                frameParam.Call("addRule", 12);
+                // Full width, wrap height, pinned to the bottom.
+                AndroidJavaObject frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, WRAP_CONTENT);
+                frameParam.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
 
                 _relativeLayout.Call("addView", _frameLayout, frameParam);
 
@@ -71,7 +70,7 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             {
                 AndroidJavaRunnable r = delegate
                 {
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", View.Visible);
                 };
                 _androidNative.RunOnUIThread(r);
             }
@@ -91,7 +90,7 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             {
                 AndroidJavaRunnable r = delegate
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 };
                 _androidNative.RunOnUIThread(r);
             }

@@ -28,12 +28,12 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 AndroidJavaObject contentView = _androidNative.activity.Call<AndroidJavaObject>("findViewById", resouceId);
 
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", _androidNative.activity);
-                AndroidJavaObject relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                AndroidJavaObject relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                 contentView.Call("addView", _relativeLayout, relativeParam);
 
                 AndroidJavaObject frameLayout = new AndroidJavaObject("android.widget.FrameLayout", _androidNative.activity);
                 // Unlike the banner, the inner frame fills the whole screen (-1, -1).
-                AndroidJavaObject frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -1);
+                AndroidJavaObject frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                 _relativeLayout.Call("addView", frameLayout, frameParam);
                 _nativeAdObject = new AndroidJavaObject("com.shenqi.sqsdk.SQFullScreen", _androidNative.activity,
                     frameLayout, _adId, new FullScreenListener(this), SplashDuration);
@@ -55,7 +55,7 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             {
                 if (_relativeLayout != null)
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 }
             };
             _androidNative.RunOnUIThread(r);

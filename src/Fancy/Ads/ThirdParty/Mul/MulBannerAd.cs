@@ -38,9 +38,8 @@ namespace Fancy.Ads.ThirdParty.Mul
         }
 
         /// <summary>
-        /// Builds a full-screen RelativeLayout (MATCH_PARENT = -1) holding a FrameLayout that is
-        /// full width, WRAP_CONTENT (-2) high and aligned with rule 12, ALIGN_PARENT_BOTTOM, so the
-        /// banner sits at the bottom of the screen.
+        /// Builds a full-screen RelativeLayout holding a FrameLayout that is full width, wraps its
+        /// height and is aligned to the parent's bottom, so the banner sits at the bottom of the screen.
         /// </summary>
         private void CreateViewContainer()
         {
@@ -51,12 +50,12 @@ namespace Fancy.Ads.ThirdParty.Mul
             int resouceId = resouceJavaObject.Call<int>("getIdentifier", "content", "id", "android");
             AndroidJavaObject contentView = activity.Call<AndroidJavaObject>("findViewById", resouceId);
             _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-            var relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+            var relativeParam = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
             contentView.Call("addView", _relativeLayout, relativeParam);
 
             _frameLayout = new AndroidJavaObject("android.widget.FrameLayout", activity);
-            var frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
-            frameParam.Call("addRule", 12);
+            var frameParam = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, WRAP_CONTENT);
+            frameParam.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
             _relativeLayout.Call("addView", _frameLayout, frameParam);
         }
 
@@ -70,7 +69,7 @@ namespace Fancy.Ads.ThirdParty.Mul
                 {
                     // 0 is View.VISIBLE. If called before the load runnable has run, nothing
                     // happens.
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", View.Visible);
                 }
             };
             _androidNative.RunOnUIThread(r);
@@ -88,7 +87,7 @@ namespace Fancy.Ads.ThirdParty.Mul
             {
                 AndroidJavaRunnable r = delegate
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 };
                 _androidNative.RunOnUIThread(r);
             }

@@ -31,12 +31,11 @@ namespace Fancy.Ads.ThirdParty.Oppo
 
                 if (obj != null)
                 {
-                    // MATCH_PARENT width and WRAP_CONTENT height; rule 12 is ALIGN_PARENT_BOTTOM.
                     AndroidJavaObject layoutParam =
                         new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams",
-                            (-1), (-2));
+                            MATCH_PARENT, WRAP_CONTENT);
 
-                    layoutParam.Call("addRule", (12));
+                    layoutParam.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
 
 
                     _relativeLayout.Call("addView", obj, layoutParam);
@@ -54,7 +53,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
             {
                 if (this._relativeLayout != null)
                 {
-                    this._relativeLayout.Call("setVisibility", 0);
+                    this._relativeLayout.Call("setVisibility", View.Visible);
                 }
             };
             this._androidNative.RunOnUIThread(runnable);
@@ -67,7 +66,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
             {
                 if (this._relativeLayout != null)
                 {
-                    this._relativeLayout.Call("setVisibility", 8);
+                    this._relativeLayout.Call("setVisibility", View.Gone);
                 }
             };
 
@@ -94,7 +93,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
 
             this._relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
             var frameLayoutParams =
-                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
 
             containerLayout.Call("addView", this._relativeLayout, frameLayoutParams);
         }

@@ -81,18 +81,16 @@ namespace Fancy.Ads.ThirdParty.SSP
             }
 
             this._relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-            // -1 is MATCH_PARENT, so the layout covers the whole content area and only its child
-            // is drawn.
+            // The layout covers the whole content area and only its child is drawn.
             var frameLayoutParams =
-                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
 
             containerLayout.Call("addView", this._relativeLayout, frameLayoutParams);
 
-            // -2 is WRAP_CONTENT; rule 12 is ALIGN_PARENT_BOTTOM and 14 is CENTER_HORIZONTAL,
-            // which puts the banner bottom-centre.
-            AndroidJavaObject toolBarLayout = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -2, -2);
-            toolBarLayout.Call("addRule", 12);
-            toolBarLayout.Call("addRule", 14);
+            // The banner sits bottom-centre.
+            AndroidJavaObject toolBarLayout = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", WRAP_CONTENT, WRAP_CONTENT);
+            toolBarLayout.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
+            toolBarLayout.Call("addRule", AndroidConstants.CENTER_HORIZONTAL);
 
             this._relativeLayout.Call("addView", _bannerViewContainer, toolBarLayout);
         }
@@ -105,7 +103,7 @@ namespace Fancy.Ads.ThirdParty.SSP
                 if (this._relativeLayout != null)
                 {
                     // 0 is View.VISIBLE.
-                    this._relativeLayout.Call("setVisibility", 0);
+                    this._relativeLayout.Call("setVisibility", View.Visible);
                 }
 
 
@@ -133,7 +131,7 @@ namespace Fancy.Ads.ThirdParty.SSP
             if (this._relativeLayout != null)
             {
                 // 8 is View.GONE, so the hidden banner takes up no layout space.
-                AndroidJavaRunnable runnable = () => { this._relativeLayout.Call("setVisibility", 8); };
+                AndroidJavaRunnable runnable = () => { this._relativeLayout.Call("setVisibility", View.Gone); };
 
                 this._androidNative.RunOnUIThread(runnable);
             }

@@ -65,7 +65,7 @@ namespace Fancy.Ads.ThirdParty.SSP
                 {
                     if (this._splashViewContainer != null)
                     {
-                        this._splashViewContainer.Call("setVisibility", 0);
+                        this._splashViewContainer.Call("setVisibility", View.Visible);
                         // This assumes load has already set the native object, since only the
                         // container is null-checked.
                         this._nativeAdObject.Call("showAd", this._splashViewContainer);
@@ -86,7 +86,7 @@ namespace Fancy.Ads.ThirdParty.SSP
                     {
                         // Hiding makes the container GONE but leaves it attached; a later load
                         // replaces it.
-                        this._splashViewContainer.Call("setVisibility", 8);
+                        this._splashViewContainer.Call("setVisibility", View.Gone);
                         Debug.Log("ssp splash hide...........");
                     }
                 };
@@ -115,7 +115,7 @@ namespace Fancy.Ads.ThirdParty.SSP
             this._splashViewContainer =
                 new AndroidJavaObject("com.zero.mediation.ad.view.TAdView", activity);
             var frameLayoutParams =
-                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
 
             containerLayout.Call("addView", this._splashViewContainer, frameLayoutParams);
         }

@@ -86,16 +86,13 @@ namespace Fancy.Ads.ThirdParty.Vivo
                             .Call<int>("getIdentifier", "content", "id", "android");
                         AndroidJavaObject container = activity.Call<AndroidJavaObject>("findViewById", content);
                         _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                        // -1, -1 is MATCH_PARENT for both sides, so the holder layout covers the
-                        // whole screen.
+                        // The holder layout covers the whole screen.
                         AndroidJavaObject param =
-                            new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                            new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                         container.Call("addView", _relativeLayout, param);
                         AndroidJavaObject @params =
-                            new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
-                        // 12 is RelativeLayout.ALIGN_PARENT_BOTTOM, which pins the banner to the
-                        // bottom edge.
-                        @params.Call("addRule", 12);
+                            new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, WRAP_CONTENT);
+                        @params.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                         _relativeLayout.Call("addView", ad2, @params);
                     }
                 }
@@ -115,7 +112,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
                 if (_relativeLayout != null)
                 {
                     // 0 is View.VISIBLE.
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", View.Visible);
                 }
             });
             _androidNative.RunOnUIThread(runnable);
@@ -131,7 +128,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
                 AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
                 {
                     // 8 is View.GONE, so the hidden banner takes no layout space.
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", View.Gone);
                 });
                 _androidNative.RunOnUIThread(runnable);
             }
@@ -144,7 +141,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
         {
             if (_relativeLayout != null)
             {
-                AndroidJavaRunnable runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", 8); });
+                AndroidJavaRunnable runnable = new AndroidJavaRunnable(() => { _relativeLayout.Call("setVisibility", View.Gone); });
                 _androidNative.RunOnUIThread(runnable);
             }
         }

@@ -96,7 +96,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
                     AndroidJavaObject field = _nativeAdObject.Call<AndroidJavaObject>("getClass")
                         .Call<AndroidJavaObject>("getDeclaredField", "mSplashContainerView");
                     field.Call("setAccessible", true);
-                    field.Call<AndroidJavaObject>("get", _nativeAdObject).Call("setVisibility", 8);
+                    field.Call<AndroidJavaObject>("get", _nativeAdObject).Call("setVisibility", View.Gone);
                     Debug.Log("hide splash...........");
                 }
             });
