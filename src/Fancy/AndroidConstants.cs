@@ -13,7 +13,7 @@ namespace Fancy {
         public const int CENTER_HORIZONTAL = 14;
         public const int CENTER_VERTICAL = 15;
         public const int VIEW_VISIBLE = 0x00000000;
-        public const int VIEW_VISIBLINVISIBLE = 0x00000004;
+        public const int VIEW_INVISIBLE = 0x00000004;
         public const int VIEW_GONE = 0x00000008;
     }
 }

@@ -121,8 +121,7 @@ namespace Fancy.Ads.ThirdParty
         /// </summary>
         public void OnDestroy()
         {
-            MZBaseAd[] adList = _adsList.ads;
-            foreach (MZBaseAd ad in adList)
+            foreach (MZBaseAd ad in _adsList.ads)
             {
                 if (ad != null)
                 {

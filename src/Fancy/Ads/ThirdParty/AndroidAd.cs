@@ -187,7 +187,7 @@ namespace Fancy.Ads.ThirdParty
         /// <summary>
         /// Entry point for native load callbacks. A null ad is logged and dropped.
         /// </summary>
-        protected static void HandleNativeAdLoaded(AndroidAd baseAd, AndroidJavaObject ttAdObject)
+        protected static void HandleNativeAdLoaded(AndroidAd baseAd, AndroidJavaObject nativeAd)
         {
             Debug.LogFormat("Ad is loaded: {0}", baseAd);
             if (baseAd == null)
@@ -195,7 +195,7 @@ namespace Fancy.Ads.ThirdParty
                 Debug.LogError(typeof(AndroidAd) + " is null.");
                 return;
             }
-            baseAd.OnNativeAdLoaded(ttAdObject);
+            baseAd.OnNativeAdLoaded(nativeAd);
         }
 
         #endregion

@@ -8,7 +8,7 @@ namespace Fancy.Ads.ThirdParty
     /// </summary>
     public class RandomResultAd : AbstractAd
     {
-        #region MyRegion
+        #region Settings
 
         public const AdResult FixedAdResult = AdResult.Failed;
         /// <summary>

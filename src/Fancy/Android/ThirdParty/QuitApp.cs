@@ -51,7 +51,7 @@ namespace Fancy.Android.ThirdParty {
                 AndroidJavaObject activity =
                     new AndroidJavaClass("com.unity3d.player.UnityPlayer")
                         .GetStatic<AndroidJavaObject>("currentActivity");
-                AndroidJavaObject currentActivity = activity.Call<AndroidJavaObject>("getApplicationContext");
+                AndroidJavaObject applicationContext = activity.Call<AndroidJavaObject>("getApplicationContext");
                 var androidToastClass = new AndroidJavaClass("android.widget.Toast");
                 string toastText = IsChinese() ? "再按一次退出" : "one again to quit ";
                 toastText += Application.productName;
@@ -60,7 +60,7 @@ namespace Fancy.Android.ThirdParty {
                 activity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
                     _toast = androidToastClass.CallStatic<AndroidJavaObject>(
                         "makeText",
-                        currentActivity,
+                        applicationContext,
                         toastText,
                         androidToastClass.GetStatic<int>("LENGTH_SHORT"));
                     _toast.Call("show");
@@ -115,12 +115,12 @@ namespace Fancy.Android.ThirdParty {
         private void TryToExit() {
             // The exit call is posted to the Android UI thread. The game quits only when the Java
             // callback calls back.
-            AndroidJavaRunnable runOnUIThread = new AndroidJavaRunnable(() => {
+            AndroidJavaRunnable exitRunnable = new AndroidJavaRunnable(() => {
                 AndroidJavaClass gameCenterSDK = new AndroidJavaClass("com.nearme.game.sdk.GameCenterSDK");
                 AndroidJavaObject instance = gameCenterSDK.CallStatic<AndroidJavaObject>("getInstance");
                 instance.Call("onExit", _activity, new GameExitCallback());
             });            
-            _activity.Call("runOnUiThread", runOnUIThread);
+            _activity.Call("runOnUiThread", exitRunnable);
         }
 
         /// <summary>
@@ -153,11 +153,11 @@ namespace Fancy.Android.ThirdParty {
         }
 
         private void TryToExit() {
-            AndroidJavaRunnable runOnUIThread = new AndroidJavaRunnable(() => {
+            AndroidJavaRunnable exitRunnable = new AndroidJavaRunnable(() => {
                 var sdkClass = new AndroidJavaClass("com.vivo.unionsdk.open.VivoUnionSDK");
                 sdkClass.CallStatic("exit", _activity, new VivoExitCallback());
             });            
-            _activity.Call("runOnUiThread", runOnUIThread);
+            _activity.Call("runOnUiThread", exitRunnable);
         }
         
         /// <summary>

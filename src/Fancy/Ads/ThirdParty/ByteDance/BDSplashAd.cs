@@ -48,7 +48,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
             var runnable = new AndroidJavaRunnable(() =>
             {
                 var activity = _androidNative.activity;
-                var bannerView = _nativeAdObject.Call<AndroidJavaObject>("getSplashView");
+                var splashView = _nativeAdObject.Call<AndroidJavaObject>("getSplashView");
 
                 // 获取Activity中内容部分的视图
                 var resources = activity.Call<AndroidJavaObject>("getResources");
@@ -58,7 +58,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
                 if (_relativeLayout != null)
                 {
                     contentView.Call("removeView", _relativeLayout);
-                    _relativeLayout.Call("removeView", bannerView);
+                    _relativeLayout.Call("removeView", splashView);
                 }
 
                 // 创建一个相对布局并添加到内容视图中
@@ -71,7 +71,7 @@ namespace Fancy.Ads.ThirdParty.ByteDance
                 var rlayoutParams =
                     new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
                 rlayoutParams.Call("addRule", AndroidConstants.CENTER_IN_PARENT);
-                _relativeLayout.Call("addView", bannerView, rlayoutParams);
+                _relativeLayout.Call("addView", splashView, rlayoutParams);
 
                 // The listener is set after the view is attached, so skip and time-over are only
                 // reported once the ad is on screen.

@@ -55,18 +55,18 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
             {
                 // The null check runs on the callback thread while the clearing happens on the
                 // Unity thread, so a second callback can queue before the first clears it. In that
-                // case the inner temp is null and nothing is called.
+                // case the inner handler is null and nothing is called.
                 if (_onComplete != null)
                 {
                     UnityThreadRunner.RunOnUnityThread(() =>
                     {
                         // The handler is cleared before it is invoked, so it fires at most once
                         // even if both success and failure callbacks queue.
-                        var temp = _onComplete;
+                        var handler = _onComplete;
                         _onComplete = null;
-                        if (temp != null)
+                        if (handler != null)
                         {
-                            temp(true);
+                            handler(true);
                         }
                     });
                 }
@@ -79,11 +79,11 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
                 {
                     UnityThreadRunner.RunOnUnityThread(() =>
                     {
-                        var temp = _onComplete;
+                        var handler = _onComplete;
                         _onComplete = null;
-                        if (temp != null)
+                        if (handler != null)
                         {
-                            temp(false);
+                            handler(false);
                         }
                     });
                 }

@@ -44,21 +44,21 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
         class OnAuInterstitialAdListener : AndroidJavaProxy
         {
 
-            FourThreeNineNineInterstitialAd _InterstitialAd;
-            public OnAuInterstitialAdListener(FourThreeNineNineInterstitialAd InterstitialAd)
+            FourThreeNineNineInterstitialAd _interstitialAd;
+            public OnAuInterstitialAdListener(FourThreeNineNineInterstitialAd interstitialAd)
                 : base("com.mob4399.adunion.listener.OnAuInterstitialAdListener")
             {
-                _InterstitialAd = InterstitialAd;
+                _interstitialAd = interstitialAd;
             }
 
             public void onInterstitialLoaded()
             {
-                AndroidAd.HandleNativeAdLoaded(_InterstitialAd, _InterstitialAd._nativeAdObject);
+                AndroidAd.HandleNativeAdLoaded(_interstitialAd, _interstitialAd._nativeAdObject);
             }
 
             public void onInterstitialLoadFailed(string message)
             {
-                AndroidAd.HandleNativeAdError(_InterstitialAd, -1, message);
+                AndroidAd.HandleNativeAdError(_interstitialAd, -1, message);
 
             }
 
@@ -69,7 +69,7 @@ namespace Fancy.Ads.ThirdParty.FourThreeNineNine
 
             public void onInterstitialClosed()
             {
-                AndroidAd.HandleNativeAdResult(_InterstitialAd, AdResult.Finished);
+                AndroidAd.HandleNativeAdResult(_interstitialAd, AdResult.Finished);
             }
         }
     }

@@ -16,8 +16,8 @@ namespace Fancy.Ads.ThirdParty.GDT
         /// SDK is never shown to be ready.
         /// </summary>
         public void Init(string appId, InitCompleteHandler onComplete) {
-            AndroidJavaClass c = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            activity = c.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             this.appId = appId;
             if (onComplete != null) {
                 UnityThreadRunner.RunOnUnityThread(() =>

@@ -46,10 +46,10 @@ namespace Fancy.Ads.ThirdParty.GDT
                 Debug.Log("onAdShow....");
             }
 
-            void onAdFailed(AndroidJavaObject GDTAdError)
+            void onAdFailed(AndroidJavaObject adError)
             {
-                int errorCode = GDTAdError.Call<int>("getErrorCode");
-                string errorMsg = GDTAdError.Call<string>("getErrorMsg");
+                int errorCode = adError.Call<int>("getErrorCode");
+                string errorMsg = adError.Call<string>("getErrorMsg");
                 HandleNativeAdError(_interactionAd, errorCode, errorMsg);
             }
 

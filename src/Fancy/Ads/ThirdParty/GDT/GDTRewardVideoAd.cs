@@ -56,9 +56,9 @@ namespace Fancy.Ads.ThirdParty.GDT
             {
                 // Local clock ticks and the SDK expire timestamp are only logged, in different
                 // units; expiry is not enforced.
-                var crshTs = System.DateTime.Now.Ticks;
-                long exts = _rewardVideoAd._nativeAdObject.Call<long>("getExpireTimestamp");
-                Debug.Log("onADLoad..."+ crshTs+", "+ exts);
+                var localTicks = System.DateTime.Now.Ticks;
+                long expireTimestamp = _rewardVideoAd._nativeAdObject.Call<long>("getExpireTimestamp");
+                Debug.Log("onADLoad..."+ localTicks+", "+ expireTimestamp);
                 AndroidAd.HandleNativeAdLoaded(_rewardVideoAd, _rewardVideoAd._nativeAdObject);
             }
 

@@ -23,7 +23,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             AndroidJavaClass unityPlayer = new AndroidJavaClass(PlayerClass);
             activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-            AndroidJavaRunnable r = delegate
+            AndroidJavaRunnable runnable = delegate
             {
                 AndroidJavaClass ttAdSdkClass = new AndroidJavaClass("com.bytedance.sdk.openadsdk.TTAdSdk");
                 AndroidJavaObject configBuilder = new AndroidJavaObject("com.bytedance.sdk.openadsdk.TTAdConfig$Builder");
@@ -36,8 +36,8 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                 configBuilder.Call<AndroidJavaObject>("allowShowNotify", true);
                 configBuilder.Call<AndroidJavaObject>("allowShowPageWhenScreenLock", true);
                 configBuilder.Call<AndroidJavaObject>("debug", true);
-                var typeArray = new int[] { 4, 3 };
-                configBuilder.Call<AndroidJavaObject>("directDownloadNetworkType", typeArray);
+                var networkTypes = new int[] { 4, 3 };
+                configBuilder.Call<AndroidJavaObject>("directDownloadNetworkType", networkTypes);
                 configBuilder.Call<AndroidJavaObject>("supportMultiProcess", false);
                 AndroidJavaObject ttAdConfig = configBuilder.Call<AndroidJavaObject>("build");
                 // init has to come before getAdManager, and createAdNative needs the manager. This
@@ -49,7 +49,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                 ttAdManager.Call("requestPermissionIfNecessary", activity);
                 ttAdNative = ttAdManager.Call<AndroidJavaObject>("createAdNative", activity);
             };
-            RunOnUIThread(r);
+            RunOnUIThread(runnable);
         }
         public void RunOnUIThread(AndroidJavaRunnable runnable)
         {

@@ -22,26 +22,26 @@ namespace Fancy.Ads.ThirdParty.MeiZu
         /// </summary>
         public AndroidJavaObject Get(MZBaseAd ad, AdType adType, AndroidJavaObject activity, string adId, AndroidJavaObject containerLayout, long duration)
         {
-            MZAdFetcherInfo fetcher = null;
-            _adNativeObjDict.TryGetValue(adType, out fetcher);
+            MZAdFetcherInfo info = null;
+            _adNativeObjDict.TryGetValue(adType, out info);
             // The adId is only used on first creation. Later calls of the same type get the first
             // object, even if they pass a different adId.
-            if (fetcher == null)
+            if (info == null)
             {
-                fetcher = new MZAdFetcherInfo();
+                info = new MZAdFetcherInfo();
                 switch (adType)
                 {
                     case AdType.RewardVideo:
-                        fetcher.listener = new MZRewardVideoAd.VideoListener();
-                        fetcher.native = new AndroidJavaObject("com.shenqi.sqsdk.SQVideo", activity, adId, fetcher.listener);
-                        _adNativeObjDict.Add(AdType.RewardVideo, fetcher);
+                        info.listener = new MZRewardVideoAd.VideoListener();
+                        info.native = new AndroidJavaObject("com.shenqi.sqsdk.SQVideo", activity, adId, info.listener);
+                        _adNativeObjDict.Add(AdType.RewardVideo, info);
                         break;
                     case AdType.Interstitial:
-                        fetcher.listener = new MZInterstitialAd.InterstitialListener();
+                        info.listener = new MZInterstitialAd.InterstitialListener();
                         // adId is passed twice, filling two separate id parameters of the
                         // constructor.
-                        fetcher.native = new AndroidJavaObject("com.shenqi.sqsdk.SQInterstitial", activity, adId, adId, fetcher.listener);
-                        _adNativeObjDict.Add(AdType.Interstitial, fetcher);
+                        info.native = new AndroidJavaObject("com.shenqi.sqsdk.SQInterstitial", activity, adId, adId, info.listener);
+                        _adNativeObjDict.Add(AdType.Interstitial, info);
                         break;
                     case AdType.Splash:
                         break;
@@ -51,12 +51,12 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             }
             // Re-binding sends listener callbacks to the ad that called most recently. Only one ad
             // per type can receive events at a time.
-            IMZAdBinder binder = fetcher.listener as IMZAdBinder;
+            IMZAdBinder binder = info.listener as IMZAdBinder;
             if(binder != null)
             {
                 binder.BindAd(ad);
             }
-            return fetcher.native;
+            return info.native;
         }
 
         public void SetAndroidNative(MZAndroidNative androidNative)

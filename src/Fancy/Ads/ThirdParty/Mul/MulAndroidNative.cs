@@ -30,8 +30,8 @@ namespace Fancy.Ads.ThirdParty.Mul
             {
                 // The Facebook application id is set before CoreMain.init runs, so it is already
                 // in place when init starts.
-                AndroidJavaClass fUClass = new AndroidJavaClass("com.facebook.FacebookSdk");
-                fUClass.CallStatic("setApplicationId", "YOUR_FACEBOOK_APP_ID");
+                AndroidJavaClass facebookSdkClass = new AndroidJavaClass("com.facebook.FacebookSdk");
+                facebookSdkClass.CallStatic("setApplicationId", "YOUR_FACEBOOK_APP_ID");
                 AndroidJavaClass javaClass = new AndroidJavaClass("com.unapp.shelln.coren.CoreMain");
                 javaClass.CallStatic("init", activity);
 
@@ -83,10 +83,10 @@ namespace Fancy.Ads.ThirdParty.Mul
             AndroidJavaObject[] signatures = packageInfo.Get<AndroidJavaObject[]>("signatures");
             foreach (AndroidJavaObject signature in signatures)
             {
-                AndroidJavaClass msClass = new AndroidJavaClass("java.security.MessageDigest");
+                AndroidJavaClass messageDigestClass = new AndroidJavaClass("java.security.MessageDigest");
                 // A new MessageDigest is created for each signature so that the digests of
                 // different certificates are never mixed.
-                AndroidJavaObject md = msClass.CallStatic<AndroidJavaObject>("getInstance", "SHA");
+                AndroidJavaObject md = messageDigestClass.CallStatic<AndroidJavaObject>("getInstance", "SHA");
                 byte[] b = signature.Call<byte[]>("toByteArray");
                 md.Call("update", b);
                 string key = new AndroidJavaClass("android.util.Base64").CallStatic<string>("encodeToString", md.Call<byte[]>("digest"), 0);

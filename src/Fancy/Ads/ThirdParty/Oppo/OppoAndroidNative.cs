@@ -20,8 +20,8 @@ namespace Fancy.Ads.ThirdParty.Oppo
         /// </summary>
         public void Init(string appId, InitCompleteHandler onComplete)
         {
-            AndroidJavaClass _Java = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            this.activity = _Java.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            this.activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             this.appId = appId;
 
             AndroidJavaRunnable runnable = () =>
@@ -42,9 +42,9 @@ namespace Fancy.Ads.ThirdParty.Oppo
                 // The ad SDK is always initialised in debug mode.
                 initBuilder.Call<AndroidJavaObject>("setDebug", true);
 
-                AndroidJavaObject initBody = initBuilder.Call<AndroidJavaObject>("build");
+                AndroidJavaObject initParams = initBuilder.Call<AndroidJavaObject>("build");
 
-                mobAdManager.Call("init", this.activity, this.appId, initBody);
+                mobAdManager.Call("init", this.activity, this.appId, initParams);
 
                 if (onComplete != null)
                 {

@@ -27,9 +27,9 @@ namespace Fancy.Ads.ThirdParty.Oppo
                 // attached.
                 this._nativeAdObject.Call("loadAd");
 
-                AndroidJavaObject obj = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
+                AndroidJavaObject adView = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
 
-                if (obj != null)
+                if (adView != null)
                 {
                     AndroidJavaObject layoutParam =
                         new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams",
@@ -38,7 +38,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
                     layoutParam.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
 
 
-                    _relativeLayout.Call("addView", obj, layoutParam);
+                    _relativeLayout.Call("addView", adView, layoutParam);
                 }
             };
 
@@ -82,30 +82,30 @@ namespace Fancy.Ads.ThirdParty.Oppo
             AndroidJavaObject activity = this._androidNative.activity;
 
             var resources = activity.Call<AndroidJavaObject>("getResources");
-            var layoutId = resources.Call<int>("getIdentifier", "content", "id", "android");
-            var containerLayout = activity.Call<AndroidJavaObject>("findViewById", layoutId);
+            var contentId = resources.Call<int>("getIdentifier", "content", "id", "android");
+            var contentView = activity.Call<AndroidJavaObject>("findViewById", contentId);
 
 
             if (this._relativeLayout != null)
             {
-                containerLayout.Call("removeView", this._relativeLayout);
+                contentView.Call("removeView", this._relativeLayout);
             }
 
             this._relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
             var frameLayoutParams =
                 new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
 
-            containerLayout.Call("addView", this._relativeLayout, frameLayoutParams);
+            contentView.Call("addView", this._relativeLayout, frameLayoutParams);
         }
 
         private class IBannerAdListener : AndroidJavaProxy
         {
-            private OppoBannerAd _interactionAd;
+            private OppoBannerAd _bannerAd;
 
-            public IBannerAdListener(OppoBannerAd interactionAd) : base(
+            public IBannerAdListener(OppoBannerAd bannerAd) : base(
                 "com.oppo.mobad.api.listener.IBannerAdListener")
             {
-                _interactionAd = interactionAd;
+                _bannerAd = bannerAd;
             }
 
             public void onAdShow()
@@ -117,7 +117,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
             /// </summary>
             public void onAdFailed(string message)
             {
-                HandleNativeAdError(_interactionAd, -1, message);
+                HandleNativeAdError(_bannerAd, -1, message);
             }
 
             /// <summary>
@@ -125,7 +125,7 @@ namespace Fancy.Ads.ThirdParty.Oppo
             /// </summary>
             public void onAdReady()
             {
-                HandleNativeAdLoaded(_interactionAd, _interactionAd._nativeAdObject);
+                HandleNativeAdLoaded(_bannerAd, _bannerAd._nativeAdObject);
             }
 
             public void onAdClick()

@@ -30,16 +30,16 @@ namespace Fancy.Ads.ThirdParty.Oppo
                     this._androidNative.activity, this._adId,
                     new IRewardVideoAdListener(this));
 
-                AndroidJavaObject initBuilder =
+                AndroidJavaObject paramsBuilder =
                     new AndroidJavaObject("com.oppo.mobad.api.params.RewardVideoAdParams$Builder");
 
                 // Passed as long to match the Java builder's signature.
-                initBuilder.Call<AndroidJavaObject>("setFetchTimeout", RewardVideoTimeout);
+                paramsBuilder.Call<AndroidJavaObject>("setFetchTimeout", RewardVideoTimeout);
 
-                AndroidJavaObject initBody = initBuilder.Call<AndroidJavaObject>("build");
+                AndroidJavaObject videoParams = paramsBuilder.Call<AndroidJavaObject>("build");
 
 
-                this._nativeAdObject.Call("loadAd", initBody);
+                this._nativeAdObject.Call("loadAd", videoParams);
             };
 
             this._androidNative.RunOnUIThread(runnable);

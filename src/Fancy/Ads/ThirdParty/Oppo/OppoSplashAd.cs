@@ -17,23 +17,23 @@ namespace Fancy.Ads.ThirdParty.Oppo
         {
             AndroidJavaRunnable runnable = () =>
             {
-                AndroidJavaObject initBuilder =
+                AndroidJavaObject paramsBuilder =
                     new AndroidJavaObject("com.oppo.mobad.api.params.SplashAdParams$Builder");
 
                 // 3000 ms fetch timeout; no pre-load page is shown while fetching.
-                initBuilder.Call<AndroidJavaObject>("setFetchTimeout", SplashTimeout);
-                initBuilder.Call<AndroidJavaObject>("setShowPreLoadPage", false);
+                paramsBuilder.Call<AndroidJavaObject>("setFetchTimeout", SplashTimeout);
+                paramsBuilder.Call<AndroidJavaObject>("setShowPreLoadPage", false);
 
-                initBuilder.Call<AndroidJavaObject>("setTitle", "糖果大作战");
-                initBuilder.Call<AndroidJavaObject>("setDesc", "放松解压神器");
+                paramsBuilder.Call<AndroidJavaObject>("setTitle", "糖果大作战");
+                paramsBuilder.Call<AndroidJavaObject>("setDesc", "放松解压神器");
 
-                AndroidJavaObject initBody = initBuilder.Call<AndroidJavaObject>("build");
+                AndroidJavaObject splashParams = paramsBuilder.Call<AndroidJavaObject>("build");
 
 
                 // Creating the object starts the ad at once, and no loaded event is ever sent for
                 // this type.
                 this._nativeAdObject = new AndroidJavaObject("com.oppo.mobad.api.ad.SplashAd",
-                    this._androidNative.activity, this._adId, new ISplashAdListener(this), initBody);
+                    this._androidNative.activity, this._adId, new ISplashAdListener(this), splashParams);
             };
 
             this._androidNative.RunOnUIThread(runnable);

@@ -88,11 +88,11 @@ namespace Fancy.Ads.ThirdParty.SSP
             containerLayout.Call("addView", this._relativeLayout, frameLayoutParams);
 
             // The banner sits bottom-centre.
-            AndroidJavaObject toolBarLayout = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", WRAP_CONTENT, WRAP_CONTENT);
-            toolBarLayout.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
-            toolBarLayout.Call("addRule", AndroidConstants.CENTER_HORIZONTAL);
+            AndroidJavaObject bannerParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", WRAP_CONTENT, WRAP_CONTENT);
+            bannerParams.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
+            bannerParams.Call("addRule", AndroidConstants.CENTER_HORIZONTAL);
 
-            this._relativeLayout.Call("addView", _bannerViewContainer, toolBarLayout);
+            this._relativeLayout.Call("addView", _bannerViewContainer, bannerParams);
         }
 
         protected override void ShowNativeAd()

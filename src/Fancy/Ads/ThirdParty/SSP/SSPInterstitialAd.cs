@@ -88,11 +88,11 @@ namespace Fancy.Ads.ThirdParty.SSP
                 HandleNativeAdLoaded(_sspAd, this._sspAd.GetNativeAdObject());
             }
 
-            public void onAllianceError(AndroidJavaObject errorCode)
+            public void onAllianceError(AndroidJavaObject adError)
             {
                 // The error object has no numeric code here, so -1 is reported along with its
                 // text.
-                var error = errorCode.Call<string>("toString");
+                var error = adError.Call<string>("toString");
                 HandleNativeAdError(_sspAd, -1, error);
             }
 
@@ -126,7 +126,7 @@ namespace Fancy.Ads.ThirdParty.SSP
             }
 
 
-            private void onClickIntercept(AndroidJavaObject interceptAdapter1)
+            private void onClickIntercept(AndroidJavaObject interceptAdapter)
             {
             }
         }

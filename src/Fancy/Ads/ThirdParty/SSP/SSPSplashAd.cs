@@ -153,9 +153,9 @@ namespace Fancy.Ads.ThirdParty.SSP
                 });
             }
 
-            public void onAllianceError(AndroidJavaObject errorCode)
+            public void onAllianceError(AndroidJavaObject adError)
             {
-                var error = errorCode.Call<string>("toString");
+                var error = adError.Call<string>("toString");
                 HandleNativeAdError(_sspAd, -1, error);
             }
 
@@ -184,7 +184,7 @@ namespace Fancy.Ads.ThirdParty.SSP
             }
 
 
-            private void onClickIntercept(AndroidJavaObject interceptAdapter1)
+            private void onClickIntercept(AndroidJavaObject interceptAdapter)
             {
             }
         }

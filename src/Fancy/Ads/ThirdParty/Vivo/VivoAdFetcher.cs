@@ -45,9 +45,9 @@ namespace Fancy.Ads.ThirdParty.Vivo
                     // so SetAndroidNative must have been called first.
                     AndroidJavaObject builder = new AndroidJavaObject("com.vivo.mobilead.video.VideoAdParams$Builder", adId);
                     builder.Call<AndroidJavaObject>("setGameId", _androidNative.appId);
-                    AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
+                    AndroidJavaObject videoAdParams = builder.Call<AndroidJavaObject>("build");
                     info.native = new AndroidJavaObject("com.vivo.mobilead.video.VivoVideoAd", _androidNative.activity,
-                        objBuilders, info.listener);
+                        videoAdParams, info.listener);
                 }
             }
 

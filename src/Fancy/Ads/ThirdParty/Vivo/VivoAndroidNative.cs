@@ -23,8 +23,8 @@ namespace Fancy.Ads.ThirdParty.Vivo
             // Union SDK init runs before the ad manager init, inside the same UI-thread task.
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
-                AndroidJavaClass aClz = new AndroidJavaClass("com.vivo.unionsdk.open.VivoUnionSDK");
-                aClz.CallStatic("initSdk", activity, appId, false);
+                AndroidJavaClass unionSdkClass = new AndroidJavaClass("com.vivo.unionsdk.open.VivoUnionSDK");
+                unionSdkClass.CallStatic("initSdk", activity, appId, false);
 
                 //初始化广告SDK
                 AndroidJavaClass managerClz = new AndroidJavaClass("com.vivo.mobilead.manager.VivoAdManager");

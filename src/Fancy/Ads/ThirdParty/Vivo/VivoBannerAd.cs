@@ -10,11 +10,11 @@ namespace Fancy.Ads.ThirdParty.Vivo
     {
         class IAdListener : AndroidJavaProxy
         {
-            private VivoBannerAd _interactionAd;
+            private VivoBannerAd _bannerAd;
 
-            public IAdListener(VivoBannerAd interactionAd) : base("com.vivo.mobilead.listener.IAdListener")
+            public IAdListener(VivoBannerAd bannerAd) : base("com.vivo.mobilead.listener.IAdListener")
             {
-                _interactionAd = interactionAd;
+                _bannerAd = bannerAd;
             }
 
             public void onAdShow()
@@ -25,7 +25,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
             {
                 int code = vivoAdError.Call<int>("getErrorCode");
                 string msg = vivoAdError.Call<string>("getErrorMsg");
-                HandleNativeAdError(_interactionAd, code, msg);
+                HandleNativeAdError(_bannerAd, code, msg);
             }
 
             /// <summary>
@@ -33,7 +33,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
             /// </summary>
             public void onAdReady()
             {
-                HandleNativeAdLoaded(_interactionAd, _interactionAd._nativeAdObject);
+                HandleNativeAdLoaded(_bannerAd, _bannerAd._nativeAdObject);
             }
 
             public void onAdClick()
@@ -63,16 +63,16 @@ namespace Fancy.Ads.ThirdParty.Vivo
             {
                 AndroidJavaObject builder =
                     new AndroidJavaObject("com.vivo.mobilead.banner.BannerAdParams$Builder", _adId);
-                AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
+                AndroidJavaObject bannerAdParams = builder.Call<AndroidJavaObject>("build");
                 if (_nativeAdObject != null)
                 {
                     _nativeAdObject.Call("destroy");
                 }
                 _nativeAdObject = new AndroidJavaObject("com.vivo.mobilead.banner.VivoBannerAd",
-                    _androidNative.activity, objBuilders, new IAdListener(this));
+                    _androidNative.activity, bannerAdParams, new IAdListener(this));
                 Debug.Log("banner init ....");
-                AndroidJavaObject ad2 = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
-                if (ad2 != null)
+                AndroidJavaObject adView = _nativeAdObject.Call<AndroidJavaObject>("getAdView");
+                if (adView != null)
                 {
                     if (_relativeLayout != null)
                     {
@@ -87,13 +87,13 @@ namespace Fancy.Ads.ThirdParty.Vivo
                         AndroidJavaObject container = activity.Call<AndroidJavaObject>("findViewById", content);
                         _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
                         // The holder layout covers the whole screen.
-                        AndroidJavaObject param =
+                        AndroidJavaObject holderParams =
                             new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", MATCH_PARENT, MATCH_PARENT);
-                        container.Call("addView", _relativeLayout, param);
-                        AndroidJavaObject @params =
+                        container.Call("addView", _relativeLayout, holderParams);
+                        AndroidJavaObject bannerParams =
                             new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", MATCH_PARENT, WRAP_CONTENT);
-                        @params.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
-                        _relativeLayout.Call("addView", ad2, @params);
+                        bannerParams.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
+                        _relativeLayout.Call("addView", adView, bannerParams);
                     }
                 }
                 else

@@ -68,9 +68,9 @@ namespace Fancy.Ads.ThirdParty.Vivo
                         "com.vivo.mobilead.interstitial.InterstitialAdParams$Builder",
                         _adId);
                     builder.Call<AndroidJavaObject>("setGameId", _androidNative.appId);
-                    AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
+                    AndroidJavaObject interstitialAdParams = builder.Call<AndroidJavaObject>("build");
                     _nativeAdObject = new AndroidJavaObject("com.vivo.mobilead.interstitial.VivoInterstitialAd",
-                        _androidNative.activity, objBuilders, new IAdListener(this));
+                        _androidNative.activity, interstitialAdParams, new IAdListener(this));
                 }
 
                 _nativeAdObject.Call("load");

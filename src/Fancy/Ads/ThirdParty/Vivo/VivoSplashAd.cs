@@ -69,9 +69,9 @@ namespace Fancy.Ads.ThirdParty.Vivo
                     builder.Call<AndroidJavaObject>("setAppTitle", "糖果大作战");
                     builder.Call<AndroidJavaObject>("setAppDesc", "甜蜜之旅");
                     builder.Call<AndroidJavaObject>("setGameId", _androidNative.appId);
-                    AndroidJavaObject objBuilders = builder.Call<AndroidJavaObject>("build");
+                    AndroidJavaObject splashAdParams = builder.Call<AndroidJavaObject>("build");
                     _nativeAdObject = new AndroidJavaObject("com.vivo.mobilead.splash.VivoSplashAd",
-                        _androidNative.activity, new SplashADListener(this), objBuilders);
+                        _androidNative.activity, new SplashADListener(this), splashAdParams);
                     Debug.Log("splash start finish.....");
                 }
             });
