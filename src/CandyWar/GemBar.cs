@@ -93,7 +93,7 @@ namespace CandyWar
 				float t = (Time.time - _bumpStartTime) / bumpDuration;
 				// Scale follows half a sine wave, from 1 up to 1.15 and back to 1 over
 				// bumpDuration.
-				float scale = 1 + Mathf.Sin( t * 3.1415927f ) * 0.15f;
+				float scale = 1 + Mathf.Sin( t * Mathf.PI ) * 0.15f;
 				
 				if( t >= 1)
 				{

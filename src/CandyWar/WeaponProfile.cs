@@ -18,7 +18,7 @@ namespace CandyWar {
 
         public int bulletsPerSecond {
             // Level 0 fires 3 bullets per second, and level 2 fires 5.
-            get { return fireRateLevel + 3;}
+            get { return fireRateLevel + Gameplay.MinBulletCount;}
         }
 
         public int firePowerPercentage {
