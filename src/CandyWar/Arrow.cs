@@ -22,7 +22,7 @@ namespace CandyWar
         /// <summary>
         /// Static, so every Arrow shares one pool. Reload replaces it for all of them.
         /// </summary>
-        private static SimpleGameObjectPool s_bulletPool;
+        private static SimpleGameObjectPool s_arrowPool;
 
         void Awake()
         {
@@ -94,29 +94,29 @@ namespace CandyWar
             }
         }
 
-        public static void Reload(GameObject bulletPrefab)
+        public static void Reload(GameObject arrowPrefab)
         {
             ClearUP();
             // Initial size 0, so arrows are created only when first requested.
-            s_bulletPool = new SimpleGameObjectPool(bulletPrefab, 0);
+            s_arrowPool = new SimpleGameObjectPool(arrowPrefab, 0);
         }
 
         public static GameObject Get()
         {
-            return s_bulletPool.GetPooledObject();
+            return s_arrowPool.GetPooledObject();
            
         }
 
-        public static void Return(GameObject bullet)
+        public static void Return(GameObject arrow)
         {
-            s_bulletPool.ReturnObjectToPool(bullet);
+            s_arrowPool.ReturnObjectToPool(arrow);
         }
 
         public static void ClearUP()
         {
-            if(s_bulletPool != null)
+            if(s_arrowPool != null)
             {
-                s_bulletPool.Clear();
+                s_arrowPool.Clear();
             }
         }
 

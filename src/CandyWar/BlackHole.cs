@@ -115,44 +115,44 @@ namespace CandyWar
 
         void HitEnemies()
         {
-            foreach (var _controller in aliveEnemies.Items)
+            foreach (var enemy in aliveEnemies.Items)
             {
-                if (_controller.GetComponent<BossMovement>() != null)
+                if (enemy.GetComponent<BossMovement>() != null)
                 {
                     continue;
                 }
 
                 // Each enemy is caught once per effect, so attracters do not stack.
-                if (_hitedEnemies.Contains(_controller))
+                if (_hitedEnemies.Contains(enemy))
                 {
                     continue;
                 }
 
-                var position = _controller.transform.position;
+                var position = enemy.transform.position;
                 position.z = 0f; 
-                var hisPosition = _blackHole.transform.position;
-                hisPosition.z = 0f;
+                var blackHolePosition = _blackHole.transform.position;
+                blackHolePosition.z = 0f;
 
                 // Takes the first child circle collider and uses the x scale only. An enemy
                 // without one throws here.
-                float colliderRadius = _controller.GetComponentInChildren<CircleCollider2D>().radius * _controller.transform.localScale.x;
+                float colliderRadius = enemy.GetComponentInChildren<CircleCollider2D>().radius * enemy.transform.localScale.x;
                 
-                if (Vector3.Distance(position, hisPosition) < _radius + colliderRadius)
+                if (Vector3.Distance(position, blackHolePosition) < _radius + colliderRadius)
                 {
                     // Collected apart from the loop and added afterwards, so aliveEnemies is never
                     // changed during iteration.
-                    _newHitEnemies.Add(_controller);
+                    _newHitEnemies.Add(enemy);
                 }
             }
 
             // pause movement
-            foreach (var _newController in _newHitEnemies)
+            foreach (var newEnemy in _newHitEnemies)
             {
                 // Movement is disabled and stopped so the attracter alone moves the enemy until
                 // EndEffect resumes it.
-                _newController.movement.enabled = false;
-                _newController.movement.Stop();
-                _newController.gameObject.AddComponent<AttractByBlackHole>().SetTarget(_blackHole.transform);
+                newEnemy.movement.enabled = false;
+                newEnemy.movement.Stop();
+                newEnemy.gameObject.AddComponent<AttractByBlackHole>().SetTarget(_blackHole.transform);
             }
 
             _hitedEnemies.AddRange(_newHitEnemies);

@@ -127,7 +127,7 @@ namespace CandyWar
 			// The shake and fade are chained from the background scale tween alone, so that tween
 			// controls when the whole sequence ends.
 			Go.to (rt, duration, new GoTweenConfig().scale(des).setDelay(_delayTime).
-				onComplete ( onComplete => 
+				onComplete ( tween => 
 				{ 
 					OnScaleCompleted();
 				} 
@@ -142,13 +142,13 @@ namespace CandyWar
 		void StartShakeAndFadeOut() 
 		{
 			Go.to(bossPanel.transform, shakeDuration, new GoTweenConfig().shake(shakeMagnitude, GoShakeType.Position, 1)
-				.onComplete ( onComplete1 => 
+				.onComplete ( tween => 
 				{
 					// The fade starts only after the shake finishes. onBossUIDisappear fires after
 					// the delay plus the fade, about 3.5 s with the defaults.
 					Go.to( _cg, fadeoutDuration, new GoTweenConfig().floatProp("alpha", 0f, false).
 						setDelay(fadeoutDelay)
-						.onComplete ( onComplete2 => 
+						.onComplete ( fadeTween => 
 						{ 
 							bossPanel.SetActive (false);
 							onBossUIDisappear.Invoke ();

@@ -31,9 +31,9 @@ namespace CandyWar
 
         public Boolean IsCharacterUnlocked(String id)
         {
-            for (int i = unlockedIds.Count, j = 0; j < i; j++)
+            for (int count = unlockedIds.Count, i = 0; i < count; i++)
             {
-                if (unlockedIds[j].Equals(id))
+                if (unlockedIds[i].Equals(id))
                 {
                     return true;
                 }

@@ -45,9 +45,7 @@ namespace CandyWar
                 return;
             }
 
-            var shakeCamera = UnitySingleton<CandyWar.ShakeCamera>.instance;
-
-            shakeCamera.PlayGroundHitShake(_hitSize);
+            UnitySingleton<CandyWar.ShakeCamera>.instance.PlayGroundHitShake(_hitSize);
         }
     }
 }

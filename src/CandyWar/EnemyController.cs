@@ -80,8 +80,7 @@ namespace CandyWar {
         private void FixCanvasLocalScale()
         {
             // cancel scale, undoing the one cancelled by an earlier call
-            Vector3 localScale = _canvasTransform.localScale * _canvasScaleCancelled / transform.localScale.x;
-            _canvasTransform.localScale = localScale;
+            _canvasTransform.localScale = _canvasTransform.localScale * _canvasScaleCancelled / transform.localScale.x;
             _canvasScaleCancelled = transform.localScale.x;
         }
     }

@@ -9,7 +9,7 @@ namespace CandyWar {
 
         private void OnEnable()
         {
-            Invoke("Destroy", lifeTime);
+            Invoke("ReturnToPool", lifeTime);
         }
 
         private void OnDisable()
@@ -36,7 +36,7 @@ namespace CandyWar {
             s_pool.ReturnObjectToPool(vfx);
         }
 
-        private void Destroy()
+        private void ReturnToPool()
         {
             ReturnDieVFX(gameObject);
         }

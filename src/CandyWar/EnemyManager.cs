@@ -187,11 +187,11 @@ namespace CandyWar
       var size = 2;
       if (_spawnedEnemiesTotalCount != 0)
         size = _shuffleQueueEnemySize.GetNext();
-      var sizeCount = _currentLevel.smallEnemiesNeededCount - _spawnedSmallEnemiesTotalCount;
+      var smallEnemiesLeft = _currentLevel.smallEnemiesNeededCount - _spawnedSmallEnemiesTotalCount;
       while (true)
       {
         var count = EnemyUtil.CalcContainedEnemiesForSize(size);
-        if (count <= sizeCount)
+        if (count <= smallEnemiesLeft)
           break;
         size--;
       }
@@ -204,8 +204,8 @@ namespace CandyWar
     {
       // The multiplier grows from 15 at level 0 to 45 at level 150. Levels past 150 extrapolate,
       // because Mathf.Lerp clamps t to 1.
-      float weightedTarget = Mathf.Lerp(15, 45, _currentLevel.levelNumber / 150.0f);
-      _currentLevel.InitBossHitPoints((int)((_currentLevel.firePower * _currentLevel.bulletsPerSecond) * weightedTarget));
+      float hitPointsMultiplier = Mathf.Lerp(15, 45, _currentLevel.levelNumber / 150.0f);
+      _currentLevel.InitBossHitPoints((int)((_currentLevel.firePower * _currentLevel.bulletsPerSecond) * hitPointsMultiplier));
       return _currentLevel.bossHitPoints;
     }
 
@@ -406,19 +406,18 @@ namespace CandyWar
       // Each child gets half the parent's original value, at least 1. For example, 7 becomes 3 and
       // 3, and 1 becomes 1 and 1.
       var subhp = System.Math.Max(enemy.value.originalValue / 2, 1);
-      SplitOneAndNegativeVelocityZ(subhp, size, left, enemy.skin.skinPrefab, 15, rb.velocity, enemy.isNormal);
-      SplitOneAndNegativeVelocityZ(subhp, size, right, enemy.skin.skinPrefab, -15, rb.velocity, enemy.isNormal);
+      SplitOne(subhp, size, left, enemy.skin.skinPrefab, 15, rb.velocity, enemy.isNormal);
+      SplitOne(subhp, size, right, enemy.skin.skinPrefab, -15, rb.velocity, enemy.isNormal);
     }
 
-    private void SplitOneAndNegativeVelocityZ(long value, int size, Vector3 pos, GameObject skin, float angle, Vector2 velocity, bool isNormal)
+    private void SplitOne(long value, int size, Vector3 pos, GameObject skin, float angle, Vector2 velocity, bool isNormal)
     {
       // A full depth pool only logs a warning. The child still spawns, but without a z slot.
       if (!_enemyLayer.HasEmptyDepth(size))
         Debug.LogWarning("depth list is full, " + size);
       var controller = SpawnEnemy(value, size, pos, skin);
       controller.isNormal = isNormal;
-      var enemy = controller.gameObject;
-      _enemyLayer.InsertEnemy(enemy, size);
+      _enemyLayer.InsertEnemy(controller.gameObject, size);
       controller.movement.InitForSplit(angle, velocity);
     }
 

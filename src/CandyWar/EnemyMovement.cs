@@ -27,8 +27,7 @@ namespace CandyWar
         onEnemyMovementAwake(gameObject);
       _rigidbody = GetComponent<Rigidbody2D>();
       _startSpeed = Mathf.Max(_startSpeed, 0.5f);
-      var angle = RandomAngle();
-      InitVelocity(_rigidbody, angle, _startSpeed * GetVelocityMultipler());
+      InitVelocity(_rigidbody, RandomAngle(), _startSpeed * GetVelocityMultipler());
       _appearDuration = Mathf.Max(1, _appearDuration);
       _speed = speed;
       // Example: with start 0.5, speed 2 and duration 3, _runTime starts at 0.75, so 25% of the

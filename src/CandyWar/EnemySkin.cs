@@ -38,8 +38,7 @@ namespace CandyWar
     
     private void OnValueChanged(long value)
     {
-      var color = GetColor(value);
-      SetSkinColor(color);
+      SetSkinColor(GetColor(value));
     }
 
     /// <summary>

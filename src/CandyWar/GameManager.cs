@@ -145,8 +145,8 @@ namespace CandyWar
             FancyAnalytics.CustomEvent("shengli", curLevel);
 
             //levelResult
-            var profile = _runningSession;
-            profile.currentLevel.SetLevelResult(LevelResult.Won);
+            var session = _runningSession;
+            session.currentLevel.SetLevelResult(LevelResult.Won);
 
             //playData
             var playData = PlayData.instance;
@@ -155,14 +155,14 @@ namespace CandyWar
             playData.currentLevel++;
             playData.currentLevelAttempts = 0;
 
-            playData.UpdateHighScores(profile.GetScore(), profile.loadedCharacterId, profile.loadedThemeId);
+            playData.UpdateHighScores(session.GetScore(), session.loadedCharacterId, session.loadedThemeId);
 
             playData.Save();
 
             onLevelPassed.Invoke();
             
             // pet 试用失效
-            profile.currentLevel.ResetPetTrial();
+            session.currentLevel.ResetPetTrial();
         }
 
         //Player died
@@ -173,8 +173,8 @@ namespace CandyWar
             FancyAnalytics.FailLevel(curLevel);
             FancyAnalytics.CustomEvent("shibai", curLevel);
 
-            var profile = _runningSession;
-            profile.currentLevel.SetLevelResult(LevelResult.Lost);
+            var session = _runningSession;
+            session.currentLevel.SetLevelResult(LevelResult.Lost);
             
             //playData
             var playData = PlayData.instance;
@@ -182,17 +182,17 @@ namespace CandyWar
             playData.currentLevelAttempts++;
             playData.gamesPlayed++;
 
-            playData.UpdateHighScores(profile.GetScore(), profile.loadedCharacterId, profile.loadedThemeId);
+            playData.UpdateHighScores(session.GetScore(), session.loadedCharacterId, session.loadedThemeId);
 
             playData.Save();
 
             // pet 试用失效
-            profile.currentLevel.ResetPetTrial();
+            session.currentLevel.ResetPetTrial();
 
             //Pet
             if (playData.currentLevelAttempts >= 2)
             {
-                profile.currentLevel.availableTrialPetId =
+                session.currentLevel.availableTrialPetId =
                     PetProfile.instance.GetRandomUnlockedPetId();
             }
 
@@ -204,7 +204,7 @@ namespace CandyWar
             StartCoroutine(PauseEnemyOnPlayerDied());
 
             // wait some time before our game over screen appear
-            StartCoroutine(GameOverring());
+            StartCoroutine(WaitToShowGameOver());
         }
 
         void ReloadStage()
@@ -212,7 +212,7 @@ namespace CandyWar
             onStageReload.Invoke();
         }
 
-        IEnumerator GameOverring()
+        IEnumerator WaitToShowGameOver()
         {
             // A fixed 1 second delay before the game over screen.
             yield return new WaitForSeconds(1f);

@@ -93,7 +93,7 @@ namespace CandyWar
 			_isVideoAdStart = false;
 
 			_levelScore = SessionStats.instance.GetScore();
-			_highScore = (long)PlayData.instance.highScore.score;
+			_highScore = PlayData.instance.highScore.score;
 
 			_levelScoreText.text = _levelScore.ToString("#,##0");
 

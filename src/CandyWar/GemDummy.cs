@@ -64,10 +64,10 @@ namespace CandyWar
             }
         }
 
-        private static Rect RectTransformToScreenSpace(RectTransform transform)
+        private static Rect RectTransformToScreenSpace(RectTransform rectTransform)
         {
-            Vector2 size = Vector2.Scale(transform.rect.size, transform.lossyScale);
-            return new Rect((Vector2)transform.position - (size * 0.5f), size);
+            Vector2 size = Vector2.Scale(rectTransform.rect.size, rectTransform.lossyScale);
+            return new Rect((Vector2)rectTransform.position - (size * 0.5f), size);
         }
 
         private static SimpleGameObjectPool s_gemDummyPool;

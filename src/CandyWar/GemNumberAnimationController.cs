@@ -28,7 +28,7 @@ namespace CandyWar
 		private RectTransform _rootRect;
 
 
-		private GoTween _tween1;
+		private GoTween _colorTween;
 		public override void Play ()
 		{
 			// The number object is created on first play and reused after that.
@@ -45,11 +45,11 @@ namespace CandyWar
 			_number.text = "+" + _gem.value.ToString();
 			_animationRoot.transform.localEulerAngles =new Vector3( 0, 0, _rotateAngle);
 			// The rotation ping-pongs forever and is destroyed when the rise completes.
-			GoTween gt = Go.to( _animationRoot,_rotateDuration, new GoTweenConfig().localEulerAngles( new Vector3(0,0,-_rotateAngle), false ).setIterations(-1,GoLoopType.PingPong) );
+			GoTween rotateTween = Go.to( _animationRoot,_rotateDuration, new GoTweenConfig().localEulerAngles( new Vector3(0,0,-_rotateAngle), false ).setIterations(-1,GoLoopType.PingPong) );
 
 			_number.color = _startColor;
 			StartTweenColor();
-			var colorTween = _tween1;
+			var colorTween = _colorTween;
 			Vector3 des = _rootRect.anchoredPosition;
 			// The rise distance is speed times duration, 100 × 2 = 200 units with the defaults.
 			des.y += _moveSpeed * _moveDuration;
@@ -58,18 +58,18 @@ namespace CandyWar
 
 			Go.to( _rootRect, _moveDuration, 
 			       new GoTweenConfig().anchoredPosition(des)
-			                          .onComplete(abs => {
+			                          .onComplete(tween => {
 				// Each play destroys its own tweens; only the latest play hides the number.
 				colorTween.destroy();
-				gt.destroy();
-				if(_tween1 == colorTween)
+				rotateTween.destroy();
+				if(_colorTween == colorTween)
 					_animationRoot.gameObject.SetActive(false);
 			}) );
 		}
 
 		void StartTweenColor()
 		{
-			_tween1 = Go.to( _number, _changeColorDuration, new GoTweenConfig()
+			_colorTween = Go.to( _number, _changeColorDuration, new GoTweenConfig()
 			                .colorProp( "color", _endColor).setIterations( -1, GoLoopType.PingPong) );
 		}
 	}

@@ -77,7 +77,7 @@ namespace CandyWar
             long spawnTotalValue = 0;
 
             float radius = 1f;
-            float angle = Mathf.PI / maxCount;
+            float angleStep = Mathf.PI / maxCount;
             var originalPosition = position;
 
             for (int i = 0; i < maxCount; i++)
@@ -99,9 +99,9 @@ namespace CandyWar
 
                 if (circlePosition)
                 {
-                    float deltaAngle = angle * i;
-                    position.x = originalPosition.x + Mathf.Cos(deltaAngle) * radius;
-                    position.y = originalPosition.y + Mathf.Sin(deltaAngle) * radius;
+                    float gemAngle = angleStep * i;
+                    position.x = originalPosition.x + Mathf.Cos(gemAngle) * radius;
+                    position.y = originalPosition.y + Mathf.Sin(gemAngle) * radius;
                 }
 
                 SpawnSingleGem(position, gemInfo);

@@ -12,7 +12,7 @@ namespace CandyWar
     {
       // Returns the effect to the pool after lifeTime. OnDisable cancels the pending return if the
       // effect is deactivated earlier.
-      Invoke("Destroy", lifeTime);
+      Invoke("ReturnToPool", lifeTime);
     }
 
     private void OnDisable()
@@ -20,7 +20,7 @@ namespace CandyWar
       CancelInvoke();
     }
 
-    private void Destroy()
+    private void ReturnToPool()
     {
       ReturnVFX(gameObject);
     }

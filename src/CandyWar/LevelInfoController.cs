@@ -305,13 +305,13 @@ namespace CandyWar
 				scaleScoreTextDuration,
 				new GoTweenConfig()
 					.scale(scoreTextEndScale, false)
-					.onComplete((onComplete) => {
+					.onComplete((tween) => {
 						_scoreTween = Go.to(
 							trans,
 							scaleScoreTextDuration,
 							new GoTweenConfig()
 								.scale(originalScale, false)
-								.onComplete((onComplete2) => {
+								.onComplete((scaleBackTween) => {
 									_scoreTween = null;
 								}));
 					}));
@@ -337,8 +337,7 @@ namespace CandyWar
 			// Gives the firework and victory sound three seconds before the panel leaves for the
 			// game-over panel.
 			yield return new WaitForSeconds(3);
-			GameObject gameOverPanel = _gameOverAnimationController.gameObject;
-			_levelInfoAnimationController.Out(gameOverPanel);
+			_levelInfoAnimationController.Out(_gameOverAnimationController.gameObject);
 		}
 
 		private void OnValueHitZero(GameObject enemy)

@@ -69,10 +69,6 @@ namespace CandyWar
 
         LanguageSource GetDefaultLanguage()
         {
-            // Shadows the field of the same name. The value is the same because it comes from the
-            // field getter.
-            int _defaultLanguageId = GetDefaultLanguageId();
-
             if (_defaultLanguageId >= languages.Length)
             {
                 return null;

@@ -74,8 +74,7 @@ namespace CandyWar
 			format = UnitySingleton<LocalizationManager>.instance.GetText("BeatLevel2");
 			// The level just beaten is one below currentLevel, which has already moved on.
 			_lastLevelText.text = string.Format(format, PlayData.instance.currentLevel - 1);
-			long score = SessionStats.instance.GetScore();
-			_gameScoreText.text = score.ToString("#,##0");
+			_gameScoreText.text = SessionStats.instance.GetScore().ToString("#,##0");
 			_animationController.In();
 		}
 
@@ -178,10 +177,10 @@ namespace CandyWar
 
 			PreloadAds();
 
-			CheckPetTrail();
+			CheckPetTrial();
 		}
 
-		private void CheckPetTrail()
+		private void CheckPetTrial()
 		{
 			if (!string.IsNullOrEmpty(SessionStats.instance.currentLevel.availableTrialPetId) &&
 				string.IsNullOrEmpty(SessionStats.instance.currentLevel.trialPetId))

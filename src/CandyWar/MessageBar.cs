@@ -86,7 +86,7 @@ namespace CandyWar
 			_text.text = _currentMsg.text;
 
 			_canvasGroup.alpha = 0.0f;
-			Go.to(_canvasGroup,_appearTime,new GoTweenConfig().floatProp("alpha",1.0f, false).onComplete((onComplete) => {
+			Go.to(_canvasGroup,_appearTime,new GoTweenConfig().floatProp("alpha",1.0f, false).onComplete((tween) => {
 				// The hold timer starts after the fade-in, so the text is fully visible for the
 				// full requested time.
 				_timer = Time.time + _currentMsg.time;
@@ -100,7 +100,7 @@ namespace CandyWar
 			{
 				_state = State_E.Disappear;
 
-				Go.to(_canvasGroup,_appearTime,new GoTweenConfig().floatProp("alpha",0.0f, false).onComplete((onComplete) => {
+				Go.to(_canvasGroup,_appearTime,new GoTweenConfig().floatProp("alpha",0.0f, false).onComplete((tween) => {
 					_state = State_E.None;
 				}));
 			}

@@ -53,9 +53,7 @@ namespace CandyWar {
                 Debug.Log("<color=red>WARNING: 宠物数据库没有任何数据!</color>");
 			}
 
-            var pets = new List<PetDefinition>();
-            pets.AddRange(_petDefinitions);
-            _petDefinitions = pets.OrderBy(a => a.id).ToList().ToArray();
+            _petDefinitions = _petDefinitions.OrderBy(a => a.id).ToArray();
 		}
 		
 		public PetDefinition GetPetDefinitionById(string id)

@@ -69,12 +69,12 @@ namespace CandyWar {
             if (cnt == 0) {
                 return null;
             }
-            ShuffleQueue<string> shuffls = new ShuffleQueue<string>();
+            ShuffleQueue<string> queue = new ShuffleQueue<string>();
             for (int i = 0; i < cnt; ++i) {
-                shuffls.Add(unlockedPets[i].id, 1);
+                queue.Add(unlockedPets[i].id, 1);
             }
 
-            return shuffls.GetNext();
+            return queue.GetNext();
         }
 
         // 检测一遍是否可以新解锁宠物, 返回新解锁的ID

@@ -77,8 +77,8 @@ namespace CandyWar {
 				return 3;
 			};
 
-			double cost = (double)startPrice;
-			double multiplier = (double)multiplierStart;
+			double cost = startPrice;
+			double multiplier = multiplierStart;
 			// Level 2 costs 5 * 1.2 * 1.19 = 7.14, which truncates to 7.
 			for (int i = 0; i < level; i++) {
 				cost *= multiplier;

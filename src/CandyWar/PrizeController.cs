@@ -203,11 +203,11 @@ namespace CandyWar
 				item.anchoredPosition = pos;
 				// Assumes exactly two items that swap roles: one scrolls out while the other takes
 				// its place.
-				int nIndex = index == 0 ? 1 : 0;
+				int otherIndex = index == 0 ? 1 : 0;
 
 				if (pos.y <= -_moveHeight)
 				{
-					var txt = _texts[nIndex];
+					var txt = _texts[otherIndex];
 					// Stops only after enough full rounds, and only when the other item's label
 					// holds the prize digit.
 					if(_currentRound >= _randomRound)
@@ -226,7 +226,7 @@ namespace CandyWar
 					pos.y = _moveHeight;
 					item.anchoredPosition = pos;
 
-					item = _items[nIndex];
+					item = _items[otherIndex];
 					pos.y = 0;
 					item.anchoredPosition = pos;					
 					

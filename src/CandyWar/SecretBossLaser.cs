@@ -60,9 +60,9 @@ namespace CandyWar {
         {
             _attackStartVfx.SetActive(false);
 
-            foreach (var r in _lasers)
+            foreach (var laser in _lasers)
             {
-                r.SetActive(false);
+                laser.SetActive(false);
             }
         }
     }

@@ -32,7 +32,7 @@ public class SettingController : MonoBehaviour {
 			_audioBtnTween = null;
 		}
 		// The ref flips and saves the shared setting directly.
-		_audioBtnTween = OnBtnClicked(_audioBtn, ref GameSettings.instance.soundFxOn);
+		_audioBtnTween = ToggleButton(_audioBtn, ref GameSettings.instance.soundFxOn);
 		UnitySingleton<AudioController>.instance.SetSoundOnOff(GameSettings.instance.soundFxOn);
 	}
 
@@ -42,10 +42,10 @@ public class SettingController : MonoBehaviour {
 			_shakeBtnTween = null;
 		}
 
-		_shakeBtnTween = OnBtnClicked(_shakeBtn, ref GameSettings.instance.vibrationOn);
+		_shakeBtnTween = ToggleButton(_shakeBtn, ref GameSettings.instance.vibrationOn);
 	}
 
-	GoTween OnBtnClicked(Button btn, ref bool state) {
+	GoTween ToggleButton(Button btn, ref bool state) {
 		state = !state;
 		btn.GetComponent<Image>().sprite = state ? _openBgSprite : _closeBgSprite;
 		// Assumes the first child of the button holds the knob image.
@@ -80,7 +80,6 @@ public class SettingController : MonoBehaviour {
 		var pets = UnitySingleton<PetDatabase>.instance.GetAllPets();
 		foreach (var pet in pets) {
 
-			var petDef = UnitySingleton<PetDatabase>.instance.GetPetDefinitionById(pet.id);
 			PetProfile.instance.MakePetUnlocked(pet.id);
 		}
 		PetProfile.instance.Save();

@@ -69,7 +69,7 @@ namespace CandyWar
         // To be called after the current theme is destroyed
         public void LoadTheme(ThemeDefinition themeData)
         {
-            _themeLoaded = Instantiate(themeData.prefab, this.transform) as GameObject;
+            _themeLoaded = Instantiate(themeData.prefab, this.transform);
 
             if (_themeLoaded == null)
             {

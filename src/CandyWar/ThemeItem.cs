@@ -33,8 +33,7 @@ namespace CandyWar {
         protected override void RefreshUnlockProgress() {
             // Multiplying by 1.0f forces float division; 3 of 10 gives 0.3, whereas integer
             // division would give 0. An unlockValue of 0 yields infinity or NaN.
-            var ratio = UnlockStats.instance.GetCurrentValue(theme.unlockStats) / (theme.unlockValue * 1.0f);
-            _unlockProgressSlider.value = ratio;
+            _unlockProgressSlider.value = UnlockStats.instance.GetCurrentValue(theme.unlockStats) / (theme.unlockValue * 1.0f);
         }
 
         public override void Unlock() {

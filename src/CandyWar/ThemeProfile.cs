@@ -56,12 +56,12 @@ namespace CandyWar {
             if (cnt == 0) {
                 return null;
             }
-            ShuffleQueue<string> shuffls = new ShuffleQueue<string>();
+            ShuffleQueue<string> queue = new ShuffleQueue<string>();
             for (int i = 0; i < cnt; ++i) {
-                shuffls.Add(unlockedIds[i], 1);
+                queue.Add(unlockedIds[i], 1);
             }
 
-            return shuffls.GetNext();
+            return queue.GetNext();
         }
 
         /// <summary>

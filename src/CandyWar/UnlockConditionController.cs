@@ -14,16 +14,16 @@ namespace CandyWar {
             _animationController.In();
             var text = "";
             if (item.GetType() == typeof(CharacterItem)) {
-                var theme = (CharacterItem)item;
+                var characterItem = (CharacterItem)item;
                 // The localized text for the unlockStats key is used as a format string; {0}
                 // receives unlockValue.
-                text = string.Format(LocalizationManager.instance.GetText(theme.character.unlockStats), theme.character.unlockValue);
+                text = string.Format(LocalizationManager.instance.GetText(characterItem.character.unlockStats), characterItem.character.unlockValue);
             }
             else {
                 // Any item that is not exactly CharacterItem is cast to ThemeItem, and the cast
                 // throws for other types.
-                var theme = (ThemeItem)item;
-                text = string.Format(LocalizationManager.instance.GetText(theme.theme.unlockStats), theme.theme.unlockValue);
+                var themeItem = (ThemeItem)item;
+                text = string.Format(LocalizationManager.instance.GetText(themeItem.theme.unlockStats), themeItem.theme.unlockValue);
             }
             _conditionText.text = text;
         }

@@ -97,8 +97,7 @@ namespace CandyWar {
                 // Characters named with "_dog" or "prince" use a lower shadow offset than the -106
                 // default.
                 if (characterData.name.Contains("_dog") || characterData.name.Contains("prince")) {
-                    var newPosition = new Vector2(0, -138);
-                    _shadowBg.rectTransform.anchoredPosition = newPosition;
+                    _shadowBg.rectTransform.anchoredPosition = new Vector2(0, -138);
                 }
                 if (characterData.name.Contains("prince")) {
                     conditionText.gameObject.SetActive(false);

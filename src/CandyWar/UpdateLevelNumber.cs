@@ -15,9 +15,7 @@ namespace CandyWar {
         }
 
         private void AdjustUIPositionByNumberLength() {
-            var currentLevel = PlayData.instance.currentLevel;
-
-            currentLevelText.text = string.Format("{0}", currentLevel);
+            currentLevelText.text = string.Format("{0}", PlayData.instance.currentLevel);
 
             var adjustDistance = 45f; // The distance you want to adjust.
             var textLength = StringExtensions.CalculateTextLength(currentLevelText.text, currentLevelText.font, currentLevelText.fontSize, currentLevelText.fontStyle);

@@ -68,7 +68,7 @@ namespace CandyWar
 			        new GoTweenConfig()
 			        .anchoredPosition( _animationPanelOriginalPosition)
 			        .setEaseType( _easeType )
-			        .onComplete ( onComplete => 
+			        .onComplete ( tween => 
 			        {
 				_state = State_E.InEnd;
 			} ));
@@ -84,7 +84,7 @@ namespace CandyWar
 			       new GoTweenConfig()
 			       .anchoredPosition( _animationPanelEndedPosition)
 			       .setEaseType( _easeType )
-			       .onComplete ( onComplete => 
+			       .onComplete ( tween => 
 			{
 				// The panel is deactivated only when the slide-out ends, and only then is the
 				// start-game tip faded back in.

@@ -148,7 +148,7 @@ namespace CandyWar
             _upgradeAnimationController.In();
             gameObject.SetActive(true);
 
-            if (index == 1)
+            if (index == (int)UpgradeType.Pet)
             {
                 _petTrialLabel.SetActive(false);
             }
@@ -320,7 +320,7 @@ namespace CandyWar
                 CheckAdsBtnState(fireRateButton, fireRateAdsButton);
                 // Hide takes an arrow index: 0 for weapon, 1 for pet, 2 for gem and income. It
                 // suppresses the arrow until the guide is disabled.
-                _upgradeGuideController.Hide(0);
+                _upgradeGuideController.Hide((int)UpgradeType.Weapon);
 
                 Fancy.FancyAnalytics.CustomEvent("shesu", AnalyticsHelper.CurrentLevel);
             }
@@ -341,7 +341,7 @@ namespace CandyWar
             UpdateFirePower();
             CheckButtonStates();
             CheckAdsBtnState(firePowerButton, firePowerAdsButton);
-            _upgradeGuideController.Hide(0);
+            _upgradeGuideController.Hide((int)UpgradeType.Weapon);
 
             Fancy.FancyAnalytics.CustomEvent("huoli", AnalyticsHelper.CurrentLevel);
         }
@@ -355,7 +355,7 @@ namespace CandyWar
             UpdateGem();
             CheckButtonStates();
             CheckAdsBtnState(gemButton, gemAdsButton);
-            _upgradeGuideController.Hide(2);
+            _upgradeGuideController.Hide((int)UpgradeType.Gem);
 
             Fancy.FancyAnalytics.CustomEvent("baoshi", AnalyticsHelper.CurrentLevel);
         }
@@ -369,7 +369,7 @@ namespace CandyWar
             UpdateOfflineIncome();
             CheckButtonStates();
             CheckAdsBtnState(offlineIncomeButton, offlineIncomeAdsButton);
-            _upgradeGuideController.Hide(2);
+            _upgradeGuideController.Hide((int)UpgradeType.Gem);
 
             Fancy.FancyAnalytics.CustomEvent("lixian", AnalyticsHelper.CurrentLevel);
         }
@@ -495,7 +495,7 @@ namespace CandyWar
 
             UpdatePetOption1();
             CheckButtonStates();
-            _upgradeGuideController.Hide(1);
+            _upgradeGuideController.Hide((int)UpgradeType.Pet);
 
             PetDefinition petDefinition = PetDatabase.instance.GetPetDefinitionById(PetProfile.instance.activePetId);
             FancyAnalytics.CustomEvent(petDefinition.customEvent1, AnalyticsHelper.CurrentLevel);
@@ -510,7 +510,7 @@ namespace CandyWar
 
             UpdatePetOption2();
             CheckButtonStates();
-            _upgradeGuideController.Hide(1);
+            _upgradeGuideController.Hide((int)UpgradeType.Pet);
 
             PetDefinition petDefinition = PetDatabase.instance.GetPetDefinitionById(PetProfile.instance.activePetId);
             FancyAnalytics.CustomEvent(petDefinition.customEvent2, AnalyticsHelper.CurrentLevel);
@@ -646,7 +646,6 @@ namespace CandyWar
                 if (ad.result == AdResult.Finished)
                 {
                     LevelStats currentLevel = SessionStats.instance.currentLevel;
-                    PetInfo petInfo = PetProfile.instance.GetPetInfoById(currentLevel.availableTrialPetId);
 
                     currentLevel.trialPetId = currentLevel.availableTrialPetId;
                     OnPetChange(currentLevel.trialPetId);

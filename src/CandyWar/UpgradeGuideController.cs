@@ -50,18 +50,18 @@ namespace CandyWar
         {
             long balance = PlayData.instance.gemBalance;
 
-            long _fireRatePrice = PriceUtil.CalculateFireRatePrice();
-            long _firePowerPrice = PriceUtil.CalculateFirePowerPrice();
-            long _gemPrice = PriceUtil.CalculateGemPrice();
-            long _offlineIncomePrice = PriceUtil.CalculateOfflineIncomePrice();
-            long _petPrice1 = PriceUtil.CalculatePetPrice1(PetProfile.instance.activePetId);
-            long _petPrice2 = PriceUtil.CalculatePetPrice2(PetProfile.instance.activePetId);
+            long fireRatePrice = PriceUtil.CalculateFireRatePrice();
+            long firePowerPrice = PriceUtil.CalculateFirePowerPrice();
+            long gemPrice = PriceUtil.CalculateGemPrice();
+            long offlineIncomePrice = PriceUtil.CalculateOfflineIncomePrice();
+            long petPrice1 = PriceUtil.CalculatePetPrice1(PetProfile.instance.activePetId);
+            long petPrice2 = PriceUtil.CalculatePetPrice2(PetProfile.instance.activePetId);
 
             // Assumes _arrows has exactly 3 entries. Fewer throws an error, and extra arrows just
             // follow their stale false flags.
-            _needActive[0] = (balance >= _fireRatePrice && WeaponProfile.instance.fireRateLevel < Gameplay.current.maxFireRateLevel) || (balance >= _firePowerPrice);
-            _needActive[1] = balance >= _petPrice1 || (balance >= _petPrice2);
-            _needActive[2] = balance >= _gemPrice || (balance >= _offlineIncomePrice);
+            _needActive[0] = (balance >= fireRatePrice && WeaponProfile.instance.fireRateLevel < Gameplay.current.maxFireRateLevel) || (balance >= firePowerPrice);
+            _needActive[1] = balance >= petPrice1 || (balance >= petPrice2);
+            _needActive[2] = balance >= gemPrice || (balance >= offlineIncomePrice);
 
             for (int i = 0; i < _needActive.Length; i++)
             {
